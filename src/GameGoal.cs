@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour.
+/// </summary>
+public class GameGoal : MonoBehaviour {
+		
+	void Start() {
+	}
+	
+	void Update() {
+	}
+}

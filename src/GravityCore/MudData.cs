@@ -1,0 +1,62 @@
+using System;
+
+namespace GravityCore
+{
+    /// <summary>
+    /// This class will save the data of mud objects
+    /// </summary>
+	[Serializable]
+	[JsonFx.Json.JsonName("MudData")]
+	public class MudData
+	{
+		/// <summary>
+        /// runtime purporses only: stores the runtime instance of the game object
+        /// </summary>
+        public int instanceId;
+
+        /// <summary>
+        /// NA: Only for serialization
+        /// </summary>
+        public int type;
+
+        /// <summary>
+        /// NA: Only for serialization
+        /// </summary>
+        public string prefabName;
+
+        /// <summary>
+        /// NA: Only for serialization
+        /// </summary>
+        public int startHitPoints;
+
+        /// <summary>
+        /// Vector 3 position for GravityObstacle
+        /// </summary>
+        public float[] worldPosition;
+
+        /// <summary>
+        /// Rotation for GravityObstacle
+        /// </summary>
+        public float[] worldRotation;
+
+        /// <summary>
+        /// Local Scale Vector. Its needed for individual gameObjects
+        /// </summary>
+        public float[] localScale;
+
+        /// <summary>
+        /// Evaluate local flag to decide if GuavityObstalce has kinematic enabled
+        /// </summary>
+        public bool kinematic;
+
+		/// <summary>
+		/// Name of the tile the mud is tied to.
+		/// </summary>
+		public string tileName;
+
+		/// <summary>
+		/// Mudified object ID
+		/// </summary>
+		public int mudifiedObject;
+	}
+}
