@@ -84,7 +84,7 @@ public class AskFriendScreen : View {
                     connectButton.isEnabled = true;
                 }
 			},
-            DNCAnalytics.FbLoginScreen.AskFriendsScreen
+            PELRODORAnalytics.FbLoginScreen.AskFriendsScreen
 		);	
 	
 	}

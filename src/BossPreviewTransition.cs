@@ -213,7 +213,7 @@ public class BossPreviewTransition : ITransition {
 
 		// Reported only in release builds.
 		if (AnalyticsManager.IsReleaseBuild) {
-			AnalyticsManager.Instance.GetAnalytics().DNCMapIntroToCutScene();
+			AnalyticsManager.Instance.GetAnalytics().PELRODORMapIntroToCutScene();
 		}
 	}
 

@@ -117,7 +117,7 @@ public class BundleGoldContainerView : MonoBehaviour
         // Analytics are sent only in release builds.
         if (AnalyticsManager.IsReleaseBuild)
         {
-            DNCAnalytics.ItemId itemId = DNCAnalytics.ItemId.FirstTimeBuyerOffer;
+            PELRODORAnalytics.ItemId itemId = PELRODORAnalytics.ItemId.FirstTimeBuyerOffer;
             AnalyticsManager.Instance.MonetezationGetItem(itemId.ToString());
 
             // Promo purchase is logged only when the bought-instantly key is absent.

@@ -107,7 +107,7 @@ public class ChapterGateScreen : View {
 			PPLSDK.RequestCenter.AskFromFriend(Request.ItemType.MapPiece, OnSendMapRequestCallback,chapterGateLevel);
             if (AnalyticsManager.IsReleaseBuild)
             {
-                AdsEventCenter.GetInstance().GetTracker<PELRODORAppsflyerAdEventTracker>().TrackRequestGate();
+                AppsFlyerUtil.TrackRequestGate();
                 AnalyticsManager.Instance.GetAnalytics().RequestForTorch();
             }
 		} else {

@@ -80,7 +80,7 @@ public class ConnectFbScreen : View
 			{
 				LoginResultAction.HandleResult(success, "LevelWorldMap");
 			}
-		}, DNCAnalytics.FbLoginScreen.FbConnectScreen);
+		}, PELRODORAnalytics.FbLoginScreen.FbConnectScreen);
 	}
 	
 	public void OnCloseButtonClick()

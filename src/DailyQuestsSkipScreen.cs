@@ -92,7 +92,7 @@ public class DailyQuestsSkipScreen : View
 	{
 		if (AnalyticsManager.IsReleaseBuild)
 		{
-			AnalyticsManager.Instance.ReportQuest (sideQuest.GetQuestID(), DNCAnalytics.QuestResult.Skipped);
+			AnalyticsManager.Instance.ReportQuest (sideQuest.GetQuestID(), PELRODORAnalytics.QuestResult.Skipped);
 		}
 	}
 }

@@ -58,7 +58,7 @@ public class FirstTimeBuyerScreen : View
 			promoBundle.PopupDialog(this, GetComponent<UIPanel>(), "PROMO_BUNDLE_EXPIRED_STRING");
 		}
 
-		AnalyticsManager.Instance.MonetizationSelectItem(DNCAnalytics.ItemId.FirstTimeBuyerOffer.ToString());
+		AnalyticsManager.Instance.MonetizationSelectItem(PELRODORAnalytics.ItemId.FirstTimeBuyerOffer.ToString());
 	}
 
 	public PromoBundle PromoBundle
@@ -107,7 +107,7 @@ public class FirstTimeBuyerScreen : View
 		SoundManager.Instance.PlaySFX("popup_out");
 
 		//If not purchased, the bundle must appear on the next app launch
-		PersistentStorage.SetStringIfNotExist ("PROMO_PACKAGE_BOUGHT_INSTANTLY_" + DNCAnalytics.ItemId.FirstTimeBuyerOffer.ToString (),
+		PersistentStorage.SetStringIfNotExist ("PROMO_PACKAGE_BOUGHT_INSTANTLY_" + PELRODORAnalytics.ItemId.FirstTimeBuyerOffer.ToString (),
 		                                       string.Empty);
 	}
 

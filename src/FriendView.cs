@@ -158,7 +158,7 @@ public class FriendView : MonoBehaviour {
 				
 				if (AnalyticsManager.IsReleaseBuild)
 				{
-					AdsEventCenter.GetInstance().GetTracker<DNCAppsflyerAdEventTracker>().TrackSendHeart();
+					AppsFlyerUtil.TrackSendHeart();
 					AnalyticsManager.Instance.ViralitySendHearts();
 				}
 				FacebookFeedHelper.PostShareHeart();

@@ -357,7 +357,7 @@ public class GameHudScreen : View {
 		outOfMovesPanel.SetToAddPanel( GameRules.Instance.GetLimits().LimitsName );
 		outOfMovesPanel.HideSunDial();
 
-		AnalyticsManager.Instance.MonetizationSelectItem(FenvoVan.DNCAnalytics.ItemId.MoreMove.ToString());
+		AnalyticsManager.Instance.MonetizationSelectItem(PELRODORAnalytics.ItemId.MoreMove.ToString());
 	}
 
 	public void HideLimits() {

@@ -19,7 +19,7 @@ public class GameState_GameStart : MonoBehaviour, AbstractStateMachine.IStateFun
 	public void StartState(System.Enum oldState, System.Enum newState) 
 	{ 		
 		if(AnalyticsManager.IsReleaseBuild) {
-			AnalyticsManager.Instance.GetAnalytics().DNCLevelReady(LevelProgressionManager.Instance.GetCurrentLevel());
+			AnalyticsManager.Instance.GetAnalytics().PELRODORLevelReady(LevelProgressionManager.Instance.GetCurrentLevel());
 		}
 
 		if(!initialized) {

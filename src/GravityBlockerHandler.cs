@@ -910,7 +910,7 @@ public class GravityBlockerHandler : MonoBehaviour
 			if (AnalyticsManager.IsReleaseBuild && PlayerInventory.GetFreeBooster("InGameBoosterDestroyObstacle") > 0 && !TutorialHandler.Instance.IsTutorialBoosterActive())
 			{
 				int currentLevel = LevelProgressionManager.Instance.GetCurrentLevel();
-				AnalyticsManager.Instance.GetAnalytics().UsedFreeBooster(currentLevel, 1, DNCAnalytics.FreeBoosterUsedType.UserTriggered);
+				AnalyticsManager.Instance.GetAnalytics().UsedFreeBooster(currentLevel, 1, PELRODORAnalytics.FreeBoosterUsedType.UserTriggered);
 			}
 
 			GravityBoosterHandler.Instance.UseActiveBooster();

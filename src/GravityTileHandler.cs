@@ -1586,7 +1586,7 @@ public class GravityTileHandler : MonoBehaviour
             if (PlayerInventory.GetFreeBooster(boosterKeystring) > 0 && !TutorialHandler.Instance.IsTutorialBoosterActive())
             {
                 int level = LevelProgressionManager.Instance.GetCurrentLevel();
-                AnalyticsManager.Instance.GetAnalytics().UsedFreeBooster(level, 1, DNCAnalytics.FreeBoosterUsedType.UserTriggered);
+                AnalyticsManager.Instance.GetAnalytics().UsedFreeBooster(level, 1, PELRODORAnalytics.FreeBoosterUsedType.UserTriggered);
             }
         }
 

@@ -169,7 +169,7 @@ public class HeartStoreScreen : View
             PurchasingHelper.BuyHeart(addHeart, 2, (bool success) => {
                 if (success)
                 {
-                    AnalyticsManager.Instance.MonetezationGetItem(DNCAnalytics.ItemId.RefillHeart.ToString());
+                    AnalyticsManager.Instance.MonetezationGetItem(PELRODORAnalytics.ItemId.RefillHeart.ToString());
                     UserItemHandler.GetInstance().Controller.AddHeart((uint)(goldAmount / 2));
                     Debug.Log("Bought! Heart Refilled!");
                 }
@@ -182,7 +182,7 @@ public class HeartStoreScreen : View
         else
         {
             ShowGoldStorePanel();
-            AnalyticsManager.Instance.MonetizationSelectItem(DNCAnalytics.ItemId.RefillHeart.ToString());
+            AnalyticsManager.Instance.MonetizationSelectItem(PELRODORAnalytics.ItemId.RefillHeart.ToString());
         }
     }
 
@@ -194,7 +194,7 @@ public class HeartStoreScreen : View
         SocialInitialization.Instance.FacebookLogin ((bool success) => {
             LoginResultAction.HandleResult (success, "LevelWorldMap");
             connectFBButton.isEnabled = true;
-        }, DNCAnalytics.FbLoginScreen.HeartStoreScreen);
+        }, PELRODORAnalytics.FbLoginScreen.HeartStoreScreen);
     }
 
     public void OnAskFriendButtonClick()
@@ -245,7 +245,7 @@ public class HeartStoreScreen : View
         // The friend-heart request is tracked only when it succeeds, and only outside debug
         // builds.
         if (success && !Debug.isDebugBuild)
-            AdsEventCenter.GetInstance().GetTracker<DNCAppsflyerAdEventTracker>().TrackRequestHeart();
+            AppsFlyerUtil.TrackRequestHeart();
 
         if (requestTimeOutRoutine != null)
         {

@@ -311,12 +311,12 @@ public class LevelDataHolder {
 	public int GetStarsEarnedAt(int level)
 	{
 		int stars = 0;
-		LevelStarInventoryData levelstarData = PELRODORPlayerDataHandler.Instance.GetLevelStarData(level);
+		LevelStarInventoryData levelstarData = DNCPlayerDataHandler.Instance.GetLevelStarData(level);
 		if (levelstarData != null) {
 			stars = levelstarData.count;
 		} else {
 			stars = UserProgressHandler.GetInstance().Controller.GetLevelStar(level, -1);
-			PELRODORPlayerDataHandler.Instance.SetStarToLevel(level,stars);
+			DNCPlayerDataHandler.Instance.SetStarToLevel(level,stars);
 		}
 
 		return stars;

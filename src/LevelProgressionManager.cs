@@ -314,12 +314,12 @@ public class LevelProgressionManager
 				ProfileDataSystem.Instance.RedeemReward("threeStars", this.currentLevel, true);
 			}
 
-			PELRODORPlayerDataHandler.Instance.SetStarToLevel(this.currentLevel, starEarned);
+			DNCPlayerDataHandler.Instance.SetStarToLevel(this.currentLevel, starEarned);
         }
 	}
 	public int GetTotalStarsEarned()
 	{
-		return PELRODORPlayerDataHandler.Instance.GetTotalStarEarned();
+		return DNCPlayerDataHandler.Instance.GetTotalStarEarned();
 	}
 
 	/// <summary>
@@ -332,9 +332,9 @@ public class LevelProgressionManager
 			AnalyticsManager.Instance.LevelDesignLevelSuccess();
 		}
 
-		PELRODORChartboostController.IncrementInterstitialShowCount();
+		DNCChartboostController.IncrementInterstitialShowCount();
 		if(IsInBossLevel()){
-			PELRODORStaticGameVariables.SetGameCompleteBossLevel (true);
+			DNCStaticGameVariables.SetGameCompleteBossLevel (true);
 		}
 
 		// Replaying an earlier level unlocks nothing; the map pointers are sent back to the

@@ -541,7 +541,7 @@ public class LevelSelectHudScreen : View {
 					// to enable clicking connect again if not success
 					fbUIButton.isEnabled = true;
 				}
-			}, DNCAnalytics.FbLoginScreen.SettingScreen);
+			}, PELRODORAnalytics.FbLoginScreen.SettingScreen);
 		} else {
 			Debug.Log("LOGOUT BUTTON CLICKED");
 

@@ -39,7 +39,7 @@ public class LongRunBundleScreen : View {
             promoBundle.PopupDialog(this, GetComponent<UIPanel>(), "PROMO_BUNDLE_EXPIRED_STRING");
         }
 
-        AnalyticsManager.Instance.MonetizationSelectItem(DNCAnalytics.ItemId.LongRunBundle.ToString());
+        AnalyticsManager.Instance.MonetizationSelectItem(PELRODORAnalytics.ItemId.LongRunBundle.ToString());
     }
     public override void OnShowEvent()
     {
@@ -51,7 +51,7 @@ public class LongRunBundleScreen : View {
         SoundManager.Instance.PlaySFX("popup_out", 0, 1);
         // Writes the key only if it is absent, so the first stored value is kept; OnVerifyCallback
         // reads whether it exists.
-        PersistentStorage.SetStringIfNotExist("PROMO_PACKAGE_BOUGHT_INSTANTLY_"+DNCAnalytics.ItemId.LongRunBundle.ToString(), string.Empty);
+        PersistentStorage.SetStringIfNotExist("PROMO_PACKAGE_BOUGHT_INSTANTLY_"+PELRODORAnalytics.ItemId.LongRunBundle.ToString(), string.Empty);
     }
     public override void OnHideEvent()
     {
@@ -104,7 +104,7 @@ public class LongRunBundleScreen : View {
 
     void OnVerifyCallback() {
         if(AnalyticsManager.IsReleaseBuild) {
-            DNCAnalytics.ItemId pkg = DNCAnalytics.ItemId.LongRunBundle;
+            PELRODORAnalytics.ItemId pkg = PELRODORAnalytics.ItemId.LongRunBundle;
             AnalyticsManager.Instance.MonetezationGetItem(pkg.ToString());
             // A buy reported here as instant happens only when Hide has not yet written the key.
             if(!PersistentStorage.Exists("PROMO_PACKAGE_BOUGHT_INSTANTLY_" + pkg.ToString())) AnalyticsManager.Instance.GetAnalytics().BuyPromoPackage(pkg, true);

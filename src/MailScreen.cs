@@ -84,7 +84,7 @@ public class MailScreen : View
     {
         SocialInitialization.Instance.FacebookLogin((bool success) =>{
             LoginResultAction.HandleResult(success, "LevelWorldMap");
-        }, DNCAnalytics.FbLoginScreen.MailScreen);
+        }, PELRODORAnalytics.FbLoginScreen.MailScreen);
     }
 
     public override void Hide()
@@ -200,13 +200,13 @@ public class MailScreen : View
             if(count > 0) FacebookFeedHelper.PostShareHeart();
 
             for(int i = 0; i < count; ++i)
-                if(AnalyticsManager.IsReleaseBuild) AdsEventCenter.GetInstance().GetTracker<DNCAppsflyerAdEventTracker>().TrackSendHeart();
+                if(AnalyticsManager.IsReleaseBuild) AppsFlyerUtil.TrackSendHeart();
 
             int gateCount = askRequest.Count(m => m.itemType == Request.ItemType.MapPiece); 
             GameTotalMetrics.AddToMetric(QuestMetricNames.SENT_MAPPIECE, gateCount);
             for(int i = 0; i < gateCount; ++i) {
                 if(AnalyticsManager.IsReleaseBuild) {
-                    AdsEventCenter.GetInstance().GetTracker<DNCAppsflyerAdEventTracker>().TrackSendGate();
+                    AppsFlyerUtil.TrackSendGate();
                     AnalyticsManager.Instance.ViralitySendPassport();
                 }
             }
@@ -214,7 +214,7 @@ public class MailScreen : View
             int moveCount = askRequest.Count(m => m.itemType == Request.ItemType.MoreMove); 
             GameTotalMetrics.AddToMetric(QuestMetricNames.SENT_MOVES, moveCount);
             for(int i = 0; i < moveCount; ++i)
-                if(AnalyticsManager.IsReleaseBuild) AdsEventCenter.GetInstance().GetTracker<DNCAppsflyerAdEventTracker>().TrackSendMove();
+                if(AnalyticsManager.IsReleaseBuild) AppsFlyerUtil.TrackSendMove();
 
             PPLSDK.RequestCenter.AcceptAskRequest(askRequest, OnAcceptRequestCallback);
         }

@@ -66,7 +66,7 @@ public class MainMenuScreen : MonoBehaviour
     
     public void OnConnectToFbButtonClicked()
     {
-        SocialInitialization.Instance.FacebookLogin(OnFacebookLoginCallback, DNCAnalytics.FbLoginScreen.MainMenuScreen);
+        SocialInitialization.Instance.FacebookLogin(OnFacebookLoginCallback, PELRODORAnalytics.FbLoginScreen.MainMenuScreen);
     }
 
     void OnFacebookLoginCallback(bool success)

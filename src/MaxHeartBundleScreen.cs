@@ -42,7 +42,7 @@ public class MaxHeartBundleScreen : View {
             promoBundle.PopupDialog(this, GetComponent<UIPanel>(), "PROMO_BUNDLE_EXPIRED_STRING");
         }
     
-        AnalyticsManager.Instance.MonetizationSelectItem(DNCAnalytics.ItemId.MaxHeartBundle.ToString());
+        AnalyticsManager.Instance.MonetizationSelectItem(PELRODORAnalytics.ItemId.MaxHeartBundle.ToString());
     }
     public override void OnShowEvent()
     {
@@ -54,7 +54,7 @@ public class MaxHeartBundleScreen : View {
         SoundManager.Instance.PlaySFX("popup_out", 0, 1);
         // Written only if absent, so OnVerifyCallback can tell whether the screen was closed
         // before the buy was verified.
-        PersistentStorage.SetStringIfNotExist("PROMO_PACKAGE_BOUGHT_INSTANTLY_"+DNCAnalytics.ItemId.MaxHeartBundle.ToString(), string.Empty);
+        PersistentStorage.SetStringIfNotExist("PROMO_PACKAGE_BOUGHT_INSTANTLY_"+PELRODORAnalytics.ItemId.MaxHeartBundle.ToString(), string.Empty);
     }
     public override void OnHideEvent()
     {
@@ -105,7 +105,7 @@ public class MaxHeartBundleScreen : View {
 
     void OnVerifyCallback() {
         if(AnalyticsManager.IsReleaseBuild) {
-            DNCAnalytics.ItemId pkg = DNCAnalytics.ItemId.MaxHeartBundle;
+            PELRODORAnalytics.ItemId pkg = PELRODORAnalytics.ItemId.MaxHeartBundle;
             AnalyticsManager.Instance.MonetezationGetItem(pkg.ToString());
             if(!PersistentStorage.Exists("PROMO_PACKAGE_BOUGHT_INSTANTLY_"+ pkg.ToString())) AnalyticsManager.Instance.GetAnalytics().BuyPromoPackage(pkg, true);
         }

@@ -1,5 +1,4 @@
 using System;
-using PELRODORAnalytics;
 using UnityEngine;
 
 /// <summary>
@@ -40,7 +39,7 @@ public class OutOfHeartsScreen : View
     public override void OnHideEvent()
     {
         base.OnHideEvent();
-        PELRODORChartboostController.ShowInterstitial(DNCCBLocation.OutOfHeartScreen);
+        DNCChartboostController.ShowInterstitial(DNCCBLocation.OutOfHeartScreen);
     }
 
     public override void Hide()

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using PELRODORAnalytics;
+using static PELRODORAnalytics;
 using UnityEngine;
 
 /// <summary>

@@ -40,7 +40,7 @@ public class QuestDetailsScreen : View
 
 		// Quest views are reported only in release builds.
 		if (AnalyticsManager.IsReleaseBuild)
-			AnalyticsManager.Instance.GetAnalytics().ViewQuest(DNCAnalytics.QuestScreen.QuestDetailScreen);
+			AnalyticsManager.Instance.GetAnalytics().ViewQuest(PELRODORAnalytics.QuestScreen.QuestDetailScreen);
     }
 
 	public override void OnShowEvent()

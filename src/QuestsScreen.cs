@@ -42,7 +42,7 @@ public class QuestsScreen : View
 		grid.Reposition();
 
 		if (AnalyticsManager.IsReleaseBuild)
-			AnalyticsManager.Instance.GetAnalytics().ViewQuest(DNCAnalytics.QuestScreen.QuestMainScreen);
+			AnalyticsManager.Instance.GetAnalytics().ViewQuest(PELRODORAnalytics.QuestScreen.QuestMainScreen);
     }
 
 	public void OnCloseButtonClicked()

@@ -53,7 +53,7 @@ public class ResultsUIScreen : View
 
             facebookButton.isEnabled = true;
 
-        }, DNCAnalytics.FbLoginScreen.LevelSummaryScreen);
+        }, PELRODORAnalytics.FbLoginScreen.LevelSummaryScreen);
     }
 
     public void SwitchFriendPaneView(bool isOnline)
@@ -121,7 +121,7 @@ public class ResultsUIScreen : View
 
             if (AnalyticsManager.IsReleaseBuild)
             {
-                AnalyticsManager.Instance.GetAnalytics().DNCLevelComplete();
+                AnalyticsManager.Instance.GetAnalytics().PELRODORLevelComplete();
 
                 int level = LevelProgressionManager.Instance.GetCurrentLevel();
                 int shuffleCountInThisLevel = GravityAnalytics.Instance.GetIntData(GravityAnalyticsKeys.SHUFFLE_COUNT);

@@ -76,7 +76,7 @@ public class ShareBossCompleteScreen : View {
 					FacebookFeedHelper.PostCompleteBossLevel(level);
 				}
 			}
-		}, DNCAnalytics.FbLoginScreen.ShareBossCompleteScreen);
+		}, PELRODORAnalytics.FbLoginScreen.ShareBossCompleteScreen);
 	}
 
 	public void OnCloseButtonClick() {

@@ -127,7 +127,7 @@ public class SocialInitialization : MonoBehaviour
     /// Checks real connectivity first; without it the connection panel is shown and login is never
     /// attempted.
     /// </summary>
-    public void FacebookLogin(Action<bool> onLoginCallback, DNCAnalytics.FbLoginScreen fromScreen)
+    public void FacebookLogin(Action<bool> onLoginCallback, PELRODORAnalytics.FbLoginScreen fromScreen)
     {
         LoadingOverlay.Show();
 
@@ -163,7 +163,7 @@ public class SocialInitialization : MonoBehaviour
                         if (AnalyticsManager.IsReleaseBuild)
                         {
                             AnalyticsManager.Instance.GetAnalytics().FacebookLogin(fromScreen);
-                            AdsEventCenter.GetInstance().GetTracker<DNCAppsflyerAdEventTracker>().FacebookLogin();
+                            AdsEventCenter.GetInstance().GetTracker<PELRODORAppsflyerAdEventTracker>().FacebookLogin();
                         }
                         
                         ActivityWatcher.ReportRecentlyLoggedIn();

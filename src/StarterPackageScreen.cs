@@ -51,7 +51,7 @@ public class StarterPackageScreen : View
 			promoBundle.PopupDialog(this, GetComponent<UIPanel>(), "PROMO_BUNDLE_EXPIRED_STRING");
 		}
 
-		AnalyticsManager.Instance.MonetizationSelectItem(DNCAnalytics.ItemId.StarterPackageBundle.ToString());
+		AnalyticsManager.Instance.MonetizationSelectItem(PELRODORAnalytics.ItemId.StarterPackageBundle.ToString());
 	}
 
 	public override void OnShowEvent ()
@@ -79,7 +79,7 @@ public class StarterPackageScreen : View
 		// therefore does not count as an instant buy, and only a purchase before the first hide
 		// reports BuyPromoPackage as instant.
 		PersistentStorage.SetStringIfNotExist("PROMO_PACKAGE_BOUGHT_INSTANTLY_" + 
-		                                      DNCAnalytics.ItemId.StarterPackageBundle.ToString(), string.Empty);
+		                                      PELRODORAnalytics.ItemId.StarterPackageBundle.ToString(), string.Empty);
 	}
 
 	public void OnCloseButtonClick()
@@ -131,7 +131,7 @@ public class StarterPackageScreen : View
 	{
 		if (AnalyticsManager.IsReleaseBuild)
 		{
-			DNCAnalytics.ItemId starterPackage = DNCAnalytics.ItemId.StarterPackageBundle;
+			PELRODORAnalytics.ItemId starterPackage = PELRODORAnalytics.ItemId.StarterPackageBundle;
 			AnalyticsManager.Instance.MonetezationGetItem(starterPackage.ToString());
 
 			if (!PersistentStorage.Exists("PROMO_PACKAGE_BOUGHT_INSTANTLY_" + 

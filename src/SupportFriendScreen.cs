@@ -97,7 +97,7 @@ public class SupportFriendScreen : View
 				if (AnalyticsManager.IsReleaseBuild)
 				{
 					AnalyticsManager.Instance.ViralitySendHearts();
-					AdsEventCenter.GetInstance().GetTracker<DNCAppsflyerAdEventTracker>().TrackSendHeart();
+					AppsFlyerUtil.TrackSendHeart();
 				}
 			}
 		}
@@ -113,7 +113,7 @@ public class SupportFriendScreen : View
 				if (AnalyticsManager.IsReleaseBuild)
 				{
 					AnalyticsManager.Instance.ViralitySendMoves();
-					AdsEventCenter.GetInstance().GetTracker<DNCAppsflyerAdEventTracker>().TrackSendMove();
+					AppsFlyerUtil.TrackSendMove();
 				}
 			}
 		}

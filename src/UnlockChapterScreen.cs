@@ -411,7 +411,7 @@ public class UnlockChapterScreen : View {
         {
             if (AnalyticsManager.IsReleaseBuild)
             {
-                AnalyticsManager.Instance.GetAnalytics().ChapterGateUnlock(DNCAnalytics.GateUnlockMethod.SearchTorch);
+                AnalyticsManager.Instance.GetAnalytics().ChapterGateUnlock(PELRODORAnalytics.GateUnlockMethod.SearchTorch);
             }
 
             if (LevelProgressionManager.Instance.ReportLevelCompleted())
@@ -470,7 +470,7 @@ public class UnlockChapterScreen : View {
 
             if (AnalyticsManager.IsReleaseBuild)
             {
-                AdsEventCenter.GetInstance().GetTracker<DNCAppsflyerAdEventTracker>().TrackRequestGate();
+                AppsFlyerUtil.TrackRequestGate();
             }
 		}
 		else {

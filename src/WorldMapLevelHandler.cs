@@ -87,7 +87,7 @@ public class WorldMapLevelHandler : MonoBehaviour, IWorldMapElement
 		if(AnalyticsManager.IsReleaseBuild)
 		{
 			// DNC first map screen intro
-			AnalyticsManager.Instance.GetAnalytics().DNCFirstMapIntro();
+			AnalyticsManager.Instance.GetAnalytics().PELRODORFirstMapIntro();
 		}
 	}
 	

@@ -178,7 +178,7 @@ public class WorldMapTransitionHandler : MonoBehaviour
 		if(AnalyticsManager.IsReleaseBuild)
 		{
 			// DNC_win_map_2_X where X (number 1-32)
-			AnalyticsManager.Instance.GetAnalytics().DNCMapToLevel(LevelProgressionManager.Instance.GetLastUnlockedLevel());
+			AnalyticsManager.Instance.GetAnalytics().PELRODORMapToLevel(LevelProgressionManager.Instance.GetLastUnlockedLevel());
 		}
 	}
 	

@@ -395,7 +395,7 @@ namespace LandaRen
                     control.TutorialFinished();
 
                     if (AnalyticsManager.IsReleaseBuild)
-                        AnalyticsManager.Instance.GetAnalytics().UsedFreeBooster(level, 2, DNCAnalytics.FreeBoosterUsedType.TutorialTriggered);
+                        AnalyticsManager.Instance.GetAnalytics().UsedFreeBooster(level, 2, PELRODORAnalytics.FreeBoosterUsedType.TutorialTriggered);
                 }
             }
 
@@ -526,7 +526,7 @@ namespace LandaRen
                 int currentGameLevel = LevelProgressionManager.Instance.GetCurrentLevel();
 
                 AnalyticsManager.Instance.GetAnalytics().InGameTutorial(currentGameLevel, isSkipped);
-                AnalyticsManager.Instance.GetAnalytics().DNCLevelTutorial(); // End of LevelTutorial
+                AnalyticsManager.Instance.GetAnalytics().PELRODORLevelTutorial(); // End of LevelTutorial
             }
 
             if (CheckIfTutorialLevel(level))
