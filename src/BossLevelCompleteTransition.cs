@@ -52,7 +52,7 @@ public class BossLevelCompleteTransition : ITransition {
 		// When the share panel is shown, the state is left at NONE; only the
 		// ON_BOSS_COMPLETE_POPUP_SHOWN event moves it to MOVE, so without that event the character
 		// never walks.
-		if(DNCStaticGameVariables.GetGameCompleteBossLevel() && !CYROTO.IsLoggedIn)
+		if(DNCStaticGameVariables.GetGameCompleteBossLevel() && !PPLSDK.IsLoggedIn)
 		{
 			ViewHandler.Instance.Show ("ShareBossCompletePanel");
 		}

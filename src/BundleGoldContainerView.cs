@@ -27,12 +27,12 @@ public class BundleGoldContainerView : MonoBehaviour
         string displayed = string.Empty;
         try
         {
-            var tVirtualCurrencyPacks = CYROTO.GoldStore.GetVirtualCurrencyPacks();
+            var tVirtualCurrencyPacks = PPLSDK.GoldStore.GetVirtualCurrencyPacks();
             VirtualCurrencyPack gold = tVirtualCurrencyPacks.FirstOrDefault(product => product.CurrencyAmount == price);
 
             string productId = ((PurchaseWithMarket)gold.PurchaseType).MarketItem.ProductId;
 
-            var item = CYROTO.GoldStore.GetMarketItemForProductId(productId);
+            var item = PPLSDK.GoldStore.GetMarketItemForProductId(productId);
 
             if (item != null)
             {
@@ -85,7 +85,7 @@ public class BundleGoldContainerView : MonoBehaviour
                 AnalyticsManager.Instance.MonetezationSelectGold(goldAmount);
                 // Unlike the price lookup, this is not guarded; no matching pack makes gold null
                 // and the call throws.
-                VirtualCurrencyPack gold = CYROTO.GoldStore.GetVirtualCurrencyPacks()
+                VirtualCurrencyPack gold = PPLSDK.GoldStore.GetVirtualCurrencyPacks()
                     .Find(product => product.CurrencyAmount == goldAmount);
 
                 firstTimeBuyerScreen.PromoBundle.BuyItem(gold.ItemId, OnPurchaseCallback, OnVerifyCallback);

@@ -154,14 +154,14 @@ public class GoldContainerView : MonoBehaviour {
         string displayed = string.Empty;
         try
         {
-            var tVirtualCurrencyPacks = CYROTO.GoldStore.GetVirtualCurrencyPacks();
+            var tVirtualCurrencyPacks = PPLSDK.GoldStore.GetVirtualCurrencyPacks();
             // No pack with this amount leaves gold null; the catch below then uses the fallback
             // price.
             VirtualCurrencyPack gold = tVirtualCurrencyPacks.FirstOrDefault(product => product.CurrencyAmount == price);
 
             string productId = ((PurchaseWithMarket)gold.PurchaseType).MarketItem.ProductId;
 
-            var item = CYROTO.GoldStore.GetMarketItemForProductId(productId);
+            var item = PPLSDK.GoldStore.GetMarketItemForProductId(productId);
 
             if(item != null)
             {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PPLSDK;
 
 /// <summary>
 /// Shop screen for permanent upgrades and in-game boosters. While a pre-level booster tutorial

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PPLSDK;
 
 /// <summary>
 /// Timed starter-pack offer. It is valid for the 24 passed to PromoBundle, priced 0.99, and handles

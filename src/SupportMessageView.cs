@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using IDler;
-using PPLSDK;
 using System;
 
 /// <summary>
@@ -104,14 +103,14 @@ public class SupportMessageView : MonoBehaviour
 		// whenever the callback runs, not necessarily before this method returns.
 		if (isProfileUrlEmpty) 
 		{
-			SocialHelper.GetProfilePictureBySocialId(messageData.socialId, (Texture texture) => 
+			PPLSDK.SocialHelper.GetProfilePictureBySocialId(messageData.socialId, (Texture texture) => 
 			{
 				senderProfileImage.mainTexture = texture;
 
 			});
 		} else 
 		{
-			SocialHelper.GetProfilePictureByUrl(messageData.imageUrl, (Texture texture) =>
+			PPLSDK.SocialHelper.GetProfilePictureByUrl(messageData.imageUrl, (Texture texture) =>
 			{
 				senderProfileImage.mainTexture = texture;
 			});

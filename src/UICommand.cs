@@ -260,7 +260,7 @@ public class ObjectiveUICommand : UICommand
     }
 
 	private bool IsFriendIdleExist(){
-		return CYROTO.IsLoggedIn && FriendProgressHandler.GetInstance().Controller.GetIdleFriendList().Count(m=>m.IdleDays>0)>0;
+		return PPLSDK.IsLoggedIn && FriendProgressHandler.GetInstance().Controller.GetIdleFriendList().Count(m=>m.IdleDays>0)>0;
 	}
 
 	private bool IsShowSupportFriends(){
@@ -287,7 +287,7 @@ public class ObjectiveUICommand : UICommand
 
     private bool IsFBConnectLevel()
 	{
-		if(CYROTO.IsLoggedIn)
+		if(PPLSDK.IsLoggedIn)
 		{
 			return false;
 		}
