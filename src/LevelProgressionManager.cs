@@ -279,7 +279,7 @@ public class LevelProgressionManager
 
 	public bool HasAchievedThreeStar(int roundScoreEarned)
 	{
-		GravityScoreReqData scoreReqData = GamePlayManager.Instance.ScoreReqData;
+		GravityCore.GravityScoreReqData scoreReqData = GamePlayManager.Instance.ScoreReqData;
 		bool isThreeStar = roundScoreEarned >= scoreReqData.threeStar;
 		bool isRewardAvailable = ProfileDataSystem.Instance.IsRewardAvailable("threeStars", currentLevel);
 

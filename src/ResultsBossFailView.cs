@@ -12,6 +12,6 @@ public class ResultsBossFailView : AResultsFailView
 
 		failedIcons[0].gameObject.SetActive(true);
 		// Boss goals always show the fixed king sprite in the first slot; neededData is not read.
-		SMASH.UI.UISpriteUtils.SetIconBasedOnWidth(failedIcons[0], "king", 96);
+		UISpriteUtils.SetIconBasedOnWidth(failedIcons[0], "king", 96);
     }
 }

@@ -47,27 +47,27 @@ public class ResultsCollectCubeFailView : AResultsFailView
 				
 				
 				
-				SMASH.UI.UISpriteUtils.SetIconBasedOnWidth(failedIcons[arrayCount], "ICON_FireDragon", 96);
+				UISpriteUtils.SetIconBasedOnWidth(failedIcons[arrayCount], "ICON_FireDragon", 96);
 				arrayCount++;
 			}
 			else if(tempData.Name.ToLower().Contains("water") && remainingCubeGoal > 0){
 				failedIcons[arrayCount].gameObject.SetActive(true);
 				
-				SMASH.UI.UISpriteUtils.SetIconBasedOnWidth(failedIcons[arrayCount], "ICON_WaterDragon", 96);
+				UISpriteUtils.SetIconBasedOnWidth(failedIcons[arrayCount], "ICON_WaterDragon", 96);
 				arrayCount++;
 				
 			}
 			else if(tempData.Name.ToLower().Contains("lightning") && remainingCubeGoal > 0){
 				failedIcons[arrayCount].gameObject.SetActive(true);
 				
-				SMASH.UI.UISpriteUtils.SetIconBasedOnWidth(failedIcons[arrayCount], "ICON_LightningDragon", 96);
+				UISpriteUtils.SetIconBasedOnWidth(failedIcons[arrayCount], "ICON_LightningDragon", 96);
 				arrayCount++;
 				
 			}
 			else if(tempData.Name.ToLower().Contains("ghost") && remainingCubeGoal > 0){
 				failedIcons[arrayCount].gameObject.SetActive(true);
 				
-				SMASH.UI.UISpriteUtils.SetIconBasedOnWidth(failedIcons[arrayCount], "ICON_GhostDragon", 96);
+				UISpriteUtils.SetIconBasedOnWidth(failedIcons[arrayCount], "ICON_GhostDragon", 96);
 				arrayCount++;
 				
 			}
@@ -75,7 +75,7 @@ public class ResultsCollectCubeFailView : AResultsFailView
 				failedIcons[arrayCount].gameObject.SetActive(true);
 				
 				
-				SMASH.UI.UISpriteUtils.SetIconBasedOnWidth(failedIcons[arrayCount], "ICON_FairyDragon", 96);
+				UISpriteUtils.SetIconBasedOnWidth(failedIcons[arrayCount], "ICON_FairyDragon", 96);
 				arrayCount++;
 				
 			}
@@ -83,7 +83,7 @@ public class ResultsCollectCubeFailView : AResultsFailView
 				failedIcons[arrayCount].gameObject.SetActive(true);
 				
 				
-				SMASH.UI.UISpriteUtils.SetIconBasedOnWidth(failedIcons[arrayCount], "ICON_AirDragon", 96);
+				UISpriteUtils.SetIconBasedOnWidth(failedIcons[arrayCount], "ICON_AirDragon", 96);
 				arrayCount++;
 			}
 		}

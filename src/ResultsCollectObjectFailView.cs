@@ -40,7 +40,7 @@ public class ResultsCollectObjectFailView : AResultsFailView
             {
                 failedIcons[arrayCount].gameObject.SetActive(true);
 
-                SMASH.UI.UISpriteUtils.SetIconBasedOnWidth(failedIcons[arrayCount], objectIconSprite, 96);
+                UISpriteUtils.SetIconBasedOnWidth(failedIcons[arrayCount], objectIconSprite, 96);
                 arrayCount++;
             }
         }

@@ -43,7 +43,7 @@ public class ResultsDestroyFailView : AResultsFailView
 
                 failedIcons[arrayCount].gameObject.SetActive(true);
 
-                SMASH.UI.UISpriteUtils.SetIconBasedOnWidth(failedIcons[arrayCount], objectIconSprite, 96);
+                UISpriteUtils.SetIconBasedOnWidth(failedIcons[arrayCount], objectIconSprite, 96);
                 arrayCount++;
             }
 

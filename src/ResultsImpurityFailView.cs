@@ -16,7 +16,7 @@ public class ResultsImpurityFailView : AResultsFailView
 
         Debug.LogWarning("Icon: " + blockerIconSprite);
         UpdateClearText(blockerIconSprite);
-        SMASH.UI.UISpriteUtils.SetIconBasedOnWidth(failedIcons[0], blockerIconSprite, 96);
+        UISpriteUtils.SetIconBasedOnWidth(failedIcons[0], blockerIconSprite, 96);
 	}
 
 	#endregion

@@ -13,7 +13,7 @@ public class ResultsRemoveDiseaseFailView : AResultsFailView
 		failedIcons[0].gameObject.SetActive(true);
 		
         // Disease goals always show the fixed "contagious" sprite; neededData is not read.
-        SMASH.UI.UISpriteUtils.SetIconBasedOnWidth(failedIcons[0], "contagious", 96);
+        UISpriteUtils.SetIconBasedOnWidth(failedIcons[0], "contagious", 96);
 	}
 
 	#endregion

@@ -13,7 +13,7 @@ public class ResultsScoreFailView : AResultsFailView
 
 		failedIcons[0].gameObject.SetActive(true);
         // Score goals always show the star sprite; neededData is not read.
-        SMASH.UI.UISpriteUtils.SetIconBasedOnWidth(failedIcons[0], "icon_star", 96);
+        UISpriteUtils.SetIconBasedOnWidth(failedIcons[0], "icon_star", 96);
 	}
 
     #endregion

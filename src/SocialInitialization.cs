@@ -80,7 +80,7 @@ public class SocialInitialization : MonoBehaviour
     public void InitializePPLSDK()
     {
         isTimerStart = true;
-        GoldStore.StoreAssets = StoreAssetsData.GetInstance();
+        GoldStore.StoreAssets = new DCStoreAssets();
         // Everything in the callback runs after init, whatever the success value: player data,
         // caches, progression, then the main menu event.
         PPLSDK.Init("DragonCubes", "YOUR_APP_SECRET", DevelopmentFlags.GetVersionNumber(), success =>

@@ -13,7 +13,7 @@ public class UIStarRating : MonoBehaviour
 	[SerializeField] private Animation goldAnim;
 	[SerializeField] private float addScoreInterval = 0.5f;
 	[SerializeField] private float ScoreIncrementDuration = 2.0f;
-	public des.obravo.GravityCore.GravityScoreReqData scoreReq;
+	public GravityCore.GravityScoreReqData scoreReq;
 	private bool firstTimeFlag = false;
 
 	private int level;

@@ -653,8 +653,8 @@ namespace LandaRen
             // The tutorial camera stays on while a post-tutorial object is still waiting.
             if (postTutorialObject == null)
                 tutorialCamera.gameObject.SetActive(false);
-            EventBroadcaster.Instance.PostEvent(LandaRen.EventNames.INGAME_TRIGGER_ALLOWHINTS);
-            EventBroadcaster.Instance.PostEvent(LandaRen.EventNames.INGAME_TRIGGER_ALLOWBOMB_IDLE);
+            EventBroadcaster.Instance.PostEvent(EventNames.INGAME_TRIGGER_ALLOWHINTS);
+            EventBroadcaster.Instance.PostEvent(EventNames.INGAME_TRIGGER_ALLOWBOMB_IDLE);
             GamePlayManager.Instance.GetTileHandler().HideTouchedHints();
             GameInput.AllowTouch = false;
             SetState(TutorialState.INACTIVE);
