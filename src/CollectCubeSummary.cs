@@ -27,7 +27,7 @@ public class CollectCubeSummary : IObjectiveSummary
 		Dictionary<string, object> specificObjectiveData = 
 				(Dictionary<string, object>)neededData.GetObjectExtra("OBJECTIVE_SUMMARY_DATA_KEY");
 		Dictionary<TileType,TileCounter> counterList = 
-			(Dictionary<TileType,TileCounter>)specificObjectiveData[GameConstants.OBJECTIVE_COUNTING_TILE_KEY];
+			(Dictionary<TileType,TileCounter>)specificObjectiveData[GravityObjective.OBJECTIVE_COUNTING_TILE_KEY];
 		messageLabel.FormatAppend ("COLLECT_REQUIRED_CUBES_STRING", "\n");
 		ShowCollectCubeView (counterList);
 	}

@@ -28,7 +28,7 @@ public class CollectObjectSummary : IObjectiveSummary
 			(Dictionary<string, object>)neededData.GetObjectExtra("OBJECTIVE_SUMMARY_DATA_KEY");
 		
 		Dictionary<CollectibleType,CollectibleCounter> counterList = 
-			(Dictionary<CollectibleType,CollectibleCounter>)specificObjectiveData[GameConstants.OBJECTIVE_COUNTING_COLLECTIBLE_KEY];
+			(Dictionary<CollectibleType,CollectibleCounter>)specificObjectiveData[GravityObjective.OBJECTIVE_COUNTING_COLLECTIBLE_KEY];
 
 		messageLabel.FormatAppend ("COLLECT_OBJECTS_STRING", "\n");
 

@@ -83,7 +83,7 @@ public class ColorBombTrigger : GravityBombTrigger {
 			// If element can be touchable add to list
 			if( element != null ) {
 				GOList.Add(element);
-				if( element.ElementType == ElementType.TILE ) {
+				if( element.ElementType == GravityElementType.CUBE ) {
 					GravityTile gTile = collider.gameObject.GetComponent<GravityTile>();
 
 					if( gTile != null && gTile.IsAttachedToObstacle() && realExplosion ) {

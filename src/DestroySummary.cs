@@ -28,7 +28,7 @@ public class DestroySummary : IObjectiveSummary
 			(Dictionary<string, object>)neededData.GetObjectExtra("OBJECTIVE_SUMMARY_DATA_KEY");
 		
 		Dictionary<BlockerType,ObstacleCounter> counterList = 
-			(Dictionary<BlockerType,ObstacleCounter>)specificObjectiveData[GameConstants.OBJECTIVE_COUNTING_BLOCKER_KEY];
+			(Dictionary<BlockerType,ObstacleCounter>)specificObjectiveData[GravityObjective.OBJECTIVE_COUNTING_BLOCKER_KEY];
 
 		int spriteCounter = 0, diamondCounter=0;
 		// Only the first diamond key seen is shown; a second one is skipped. For example, wood and

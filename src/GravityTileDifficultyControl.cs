@@ -614,7 +614,7 @@ public static class GravityTileDifficultyControl
 					shuffleableElements.Add(candidateElements[i]);
 			}
 			else if (
-				candidateElements[i].ElementType == GravityElementType.NORMAL ||
+				candidateElements[i].ElementType == GravityElementType.CUBE ||
 				candidateElements[i].ElementType == GravityElementType.BOMB ||
 				candidateElements[i].ElementType == GravityElementType.COLLECTIBLE)
 			{

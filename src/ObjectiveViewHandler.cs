@@ -168,7 +168,7 @@ public class ObjectiveViewHandler : MonoBehaviour
 
 		// The objective type is stored boxed as an int and must be unboxed as int before the enum
 		// cast.
-		ObjectiveType objectiveType = (ObjectiveType)((int)tmpObjective[GameConstants.OBJECTIVE_TYPE_KEY]);
+		ObjectiveType objectiveType = (ObjectiveType)((int)tmpObjective[GravityObjective.OBJECTIVE_TYPE_KEY]);
 
 		Parameters setupParams = new Parameters();
 		setupParams.PutObjectExtra(OBJECTIVE_DATA_KEY,tmpObjective);
@@ -237,13 +237,13 @@ public class BossViewImplementor : IObjectiveImplementor
 	public void UpdateView(Parameters neededData)
 	{
 		Dictionary<string,object> tmpObjective = (Dictionary<string,object>)neededData.GetObjectExtra(ObjectiveViewHandler.OBJECTIVE_DATA_KEY);
-		ObjectiveType objectiveType = (ObjectiveType)((int)tmpObjective[GameConstants.OBJECTIVE_TYPE_KEY]);
+		ObjectiveType objectiveType = (ObjectiveType)((int)tmpObjective[GravityObjective.OBJECTIVE_TYPE_KEY]);
 
 		// While the tutorial flag is set, updates are dropped and the bar keeps its last value.
 		if(!tutorialIgnoreBossHit)
 		{ 
-			int currentLimit = (int)tmpObjective[GameConstants.OBJECTIVE_CURRENT_LIMIT_KEY];
-			int maxLimit = (int)tmpObjective[GameConstants.OBJECTIVE_MAX_LIMIT_KEY];
+			int currentLimit = (int)tmpObjective[GravityObjective.OBJECTIVE_CURRENT_LIMIT_KEY];
+			int maxLimit = (int)tmpObjective[GravityObjective.OBJECTIVE_MAX_LIMIT_KEY];
 			// The number of bosses left. For example, a max of 3 with 1 current gives 2.
 			int bossCount = maxLimit - currentLimit;
 			string bossSpriteName = "king";
@@ -315,10 +315,10 @@ public class ClearImpuritiesImplementor : IObjectiveImplementor
 	public void UpdateView(Parameters neededData)
 	{
 		Dictionary<string,object> tmpObjective = (Dictionary<string,object>)neededData.GetObjectExtra(ObjectiveViewHandler.OBJECTIVE_DATA_KEY);
-		ObjectiveType objectiveType = (ObjectiveType)((int)tmpObjective[GameConstants.OBJECTIVE_TYPE_KEY]);
+		ObjectiveType objectiveType = (ObjectiveType)((int)tmpObjective[GravityObjective.OBJECTIVE_TYPE_KEY]);
 		bool isInOutOfMoves = neededData.GetBoolExtra(ObjectiveViewHandler.IS_IN_OUT_OF_MOVES_KEY,false);
-		int currentLimit = (int)tmpObjective[GameConstants.OBJECTIVE_CURRENT_LIMIT_KEY];
-		int maxLimit = (int)tmpObjective[GameConstants.OBJECTIVE_MAX_LIMIT_KEY];
+		int currentLimit = (int)tmpObjective[GravityObjective.OBJECTIVE_CURRENT_LIMIT_KEY];
+		int maxLimit = (int)tmpObjective[GravityObjective.OBJECTIVE_MAX_LIMIT_KEY];
 		// For example, a max of 10 with 4 current gives 6 left. The value is clamped at 0 when
 		// current goes past the max.
 		int bossCount = maxLimit - currentLimit;
@@ -413,9 +413,9 @@ public class CollectCubesImplementor : IObjectiveImplementor
 	public void UpdateView(Parameters neededData)
 	{
 		Dictionary<string,object> tmpObjective = (Dictionary<string,object>)neededData.GetObjectExtra(ObjectiveViewHandler.OBJECTIVE_DATA_KEY);
-		ObjectiveType objectiveType = (ObjectiveType)((int)tmpObjective[GameConstants.OBJECTIVE_TYPE_KEY]);
+		ObjectiveType objectiveType = (ObjectiveType)((int)tmpObjective[GravityObjective.OBJECTIVE_TYPE_KEY]);
 
-		Dictionary<TileType,TileCounter> tileCounterDict = (Dictionary<TileType,TileCounter>)tmpObjective[GameConstants.OBJECTIVE_COUNTING_TILE_KEY];
+		Dictionary<TileType,TileCounter> tileCounterDict = (Dictionary<TileType,TileCounter>)tmpObjective[GravityObjective.OBJECTIVE_COUNTING_TILE_KEY];
 		bool isInOutOfMoves = neededData.GetBoolExtra(ObjectiveViewHandler.IS_IN_OUT_OF_MOVES_KEY,false);
 		
 
@@ -560,8 +560,8 @@ public class CollectObjectImplementor : IObjectiveImplementor
 	public void UpdateView(Parameters neededData)
 	{
 		Dictionary<string,object> tmpObjective = (Dictionary<string,object>)neededData.GetObjectExtra(ObjectiveViewHandler.OBJECTIVE_DATA_KEY);
-		ObjectiveType objectiveType = (ObjectiveType)((int)tmpObjective[GameConstants.OBJECTIVE_TYPE_KEY]);
-		Dictionary<CollectibleType,CollectibleCounter> collectibleCounterDict = (Dictionary<CollectibleType,CollectibleCounter>)tmpObjective[GameConstants.OBJECTIVE_COUNTING_COLLECTIBLE_KEY];
+		ObjectiveType objectiveType = (ObjectiveType)((int)tmpObjective[GravityObjective.OBJECTIVE_TYPE_KEY]);
+		Dictionary<CollectibleType,CollectibleCounter> collectibleCounterDict = (Dictionary<CollectibleType,CollectibleCounter>)tmpObjective[GravityObjective.OBJECTIVE_COUNTING_COLLECTIBLE_KEY];
 
 		int collectCubeIdx = 0;
 		// A null counter dictionary marks every sub view complete and returns.
@@ -666,8 +666,8 @@ public class DestroyObsImplementor : IObjectiveImplementor
 	public void UpdateView(Parameters neededData)
 	{
 		Dictionary<string,object> tmpObjective = (Dictionary<string,object>)neededData.GetObjectExtra(ObjectiveViewHandler.OBJECTIVE_DATA_KEY);
-		ObjectiveType objectiveType = (ObjectiveType)((int)tmpObjective[GameConstants.OBJECTIVE_TYPE_KEY]);
-		Dictionary<BlockerType,ObstacleCounter> obstacleCounterDict = (Dictionary<BlockerType,ObstacleCounter>)tmpObjective[GameConstants.OBJECTIVE_COUNTING_BLOCKER_KEY];
+		ObjectiveType objectiveType = (ObjectiveType)((int)tmpObjective[GravityObjective.OBJECTIVE_TYPE_KEY]);
+		Dictionary<BlockerType,ObstacleCounter> obstacleCounterDict = (Dictionary<BlockerType,ObstacleCounter>)tmpObjective[GravityObjective.OBJECTIVE_COUNTING_BLOCKER_KEY];
 		bool isInOutOfMoves = neededData.GetBoolExtra(ObjectiveViewHandler.IS_IN_OUT_OF_MOVES_KEY,false);
 		int collectCubeIdx = 0;
 

@@ -233,7 +233,7 @@ public class QuestUIContainer : MonoBehaviour
 		
 		// Target and one-time side quests are closed by claiming the reward, while repeatable side
 		// quests restart from zero.
-		if(assignedBaseQuest.GetQuestType() == BaseQuest.QuestType.TARGET_QUEST)
+		if(assignedBaseQuest.GetQuestType() == BaseQuest.QuestType.MAIN_QUEST)
 		{
 			assignedBaseQuest.GetReward().MarkAsClaimed();
 		}

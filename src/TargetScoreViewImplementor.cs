@@ -31,7 +31,7 @@ public class TargetScoreViewImplementor : IObjectiveImplementor {
 		int currentLimit = (int)data["OBJECTIVE_CURRENT_LIMIT_KEY"];
 		int limit = (int)data["OBJECTIVE_MAX_LIMIT_KEY"];
 
-		if (objType == ObjectiveType.REACH_TARGET_SCORE) {
+		if (objType == ObjectiveType.TARGET_SCORE) {
 			// Remaining amount is max minus current; for example max 5000 and current 3200 shows
 			// 1800, clamped to zero.
 			int currentScore = limit - currentLimit;

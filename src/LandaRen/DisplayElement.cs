@@ -421,7 +421,7 @@ namespace LandaRen
                 // Hammer targets come from the blocker handler. Other boosters use the tagged
                 // tutorial object with the same objectTutorialTag.
                 BoosterConstants.MainGameBoosterType type = (BoosterConstants.MainGameBoosterType)tutorialParams.GetIntExtra("type", 0);
-                if(type == BoosterConstants.MainGameBoosterType.HAMMER)
+                if(type == BoosterConstants.MainGameBoosterType.AXE)
                 {
                     target = GamePlayManager.Instance.GetBlockerHandler().GetTutorialBlocker(objectTutorialTag);
                 }
@@ -465,7 +465,7 @@ namespace LandaRen
                 // The tutorial ends on a hammer-destroyed blocker only after at least two booster
                 // clicks, since objectTutorialTag starts at 1 and has then reached 3 or more.
                 // Otherwise the hand goes back to the booster button.
-                if (type == BoosterConstants.MainGameBoosterType.HAMMER && objectTutorialTag >= 3)
+                if (type == BoosterConstants.MainGameBoosterType.AXE && objectTutorialTag >= 3)
                 {
                     ended = true;
                     HideHandObject();
@@ -529,7 +529,7 @@ namespace LandaRen
                 if (TutorialHandler.Instance.IsTutorialBoosterActive())
                 {                 
                     bool ended = false;
-                    BoosterConstants.MainGameBoosterType type = (BoosterConstants.MainGameBoosterType)tutorialParams.GetIntExtra("type", (int)BoosterConstants.MainGameBoosterType.AREA);
+                    BoosterConstants.MainGameBoosterType type = (BoosterConstants.MainGameBoosterType)tutorialParams.GetIntExtra("type", (int)BoosterConstants.MainGameBoosterType.WHIRLWIND);
                     int maxTags = 3;
                     // The same rule as the level 13 hammer case: the tutorial ends once
                     // objectTutorialTag reaches 3.

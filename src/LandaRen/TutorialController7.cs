@@ -89,7 +89,7 @@ namespace LandaRen
 		{
 			GameObject target = null;
 			
-			if (boosterType == BoosterConstants.MainGameBoosterType.HAMMER)
+			if (boosterType == BoosterConstants.MainGameBoosterType.AXE)
 			{
 				// Hammer targets come from the blocker handler by tag; other boosters use tagged
 				// tutorial objects.

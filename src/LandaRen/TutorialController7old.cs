@@ -76,7 +76,7 @@ namespace LandaRen
 		void AssignHandOnObject(BoosterConstants.MainGameBoosterType boosterType)
 		{
 			GameObject tutorialObject = null;
-			if (boosterType == BoosterConstants.MainGameBoosterType.ADD_MOVES){
+			if (boosterType == BoosterConstants.MainGameBoosterType.AXE){
 				tutorialObject = GamePlayManager.Instance.GetBlockerHandler().GetTutorialBlocker(objectTutorialTag);
 			} else {
 				tutorialObject = TutorialUtils.GetTutorialTagObject(objectTutorialTag);

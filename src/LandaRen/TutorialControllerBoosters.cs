@@ -66,7 +66,7 @@ namespace LandaRen
 		{
 			GameObject tutorialObject = null;
 			Debug.Log("AssignHandOnObject objectTutorialTag " + objectTutorialTag);
-			if (boosterType == BoosterConstants.MainGameBoosterType.ADD_MOVES){
+			if (boosterType == BoosterConstants.MainGameBoosterType.AXE){
 				tutorialObject = GamePlayManager.Instance.GetBlockerHandler().GetTutorialBlocker(objectTutorialTag);
 			} else {
 

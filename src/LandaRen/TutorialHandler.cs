@@ -552,7 +552,7 @@ namespace LandaRen
             if (displayElement.IsExpectingEvent(TutorialEvent.BOMB_CREATED_COLOR))
                 return (int)BombType.COLOR_BOMB;
             if (displayElement.IsExpectingEvent(TutorialEvent.BOMB_CREATED_DOUBLEAREA))
-                return (int)BombType.DOUBLE_BOMB;
+                return (int)BombType.DOUBLE_AREA_BOMB;
 
             return -1;
         }
