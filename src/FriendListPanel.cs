@@ -222,7 +222,7 @@ public class FriendListPanel : MonoBehaviour {
 					string title = "Play with me!";        
 					string message = "Check this out, its a cool new Game!";
 
-					PPLSDK.SocialHelper.Invite(title,null,null,message);
+					PPLSDK.SocialHelper.Invite(message,null,null,title);
 				}
 				else
 				{

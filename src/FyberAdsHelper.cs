@@ -81,7 +81,7 @@ public class FyberAdsHelper : MonoBehaviour
 
 	private static void DisplayErrorDialog()
 	{
-		GenericDialog dialog = DialogBuilder.CreateDialog("VIDEO_AD_REWARD_ERROR_STRING");
+		GenericDialog dialog = DialogBuilder.CreateDialog("VIDEO_AD_REWARD_ERROR_STRING", DialogBuilder.DialogType.GENERIC_DIALOG);
 		dialog.SetNeutralAction();
 	}
 

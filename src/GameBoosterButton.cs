@@ -478,7 +478,7 @@ public class GameBoosterButton : MonoBehaviour
                 // depends on that.
                 SpecialHintPanel hintPanel = (SpecialHintPanel)ViewHandler.Instance.GetActiveView();
                 hintPanel.UpdateInfo(GetComponent<UISprite>().spriteName, lockedUntilLevel);
-                hintPanel.SetShowingTime(2.5f);
+                hintPanel.SetShowingTime(2.5f, null);
             } else {
                 //update the image and count
                 GravityBoosterTracker tracker = GravityBoosterHandler.Instance.GetTracker(BoosterType);

@@ -231,7 +231,7 @@ public class LevelSelectHudScreen : View {
 		UpdateHeartRefillTime();
 
 		if (Input.GetKeyDown(KeyCode.Space)){
-			ProfileDataSystem.Instance.DeductHeart();
+			ProfileDataSystem.Instance.DeductHeart(1);
 		} else if (Input.GetKeyDown(KeyCode.B)){
 			ProfileDataSystem.Instance.AddHeart();
 		} else if (Input.GetKeyDown(KeyCode.LeftControl)){

@@ -52,10 +52,10 @@ public class LocalNotificationHandler : MonoBehaviour
 		// value, including null, empty or the stuck-level key, is only logged.
 		switch(extraData)
 		{
-		case StarterPackBundle.SPBConstants.STARTER_PACKAGE_BUNDLE_KEY_STRING:
-		case FurtherDiscountBundle.FDBConstants.FIRST_TIME_BUYER_BUNDLE_KEY_STRING:
-		case BuyHeartBundle.BHBConstants.MAX_HEART_BUNDLE_KEY_STRING:
-		case ReduceCooldownBundle.RCBConstants.REDUCE_COOLDOWN_BUNDLE_KEY_STRING:
+		case BundleConstants.STARTER_PACKAGE_KEY_STRING:
+		case BundleConstants.FIRST_TIME_BUYER_BUNDLE_KEY_STRING:
+		case BundleConstants.MAX_HEART_BUNDLE_KEY_STRING:
+		case BundleConstants.REDUCE_COOLDOWN_BUNDLE_KEY_STRING:
 			Bundle.IsBundleFromNotification = true;
 			break;
 		default:

@@ -312,6 +312,6 @@ public class MailScreen : View
     {
         string title = "Play with me!";
         string message = "Check this out, its a cool new Game!";
-        PPLSDK.SocialHelper.Invite(title, default(Texture2D), null, message);
+        PPLSDK.SocialHelper.Invite(message, null, null, title);
     }
 }

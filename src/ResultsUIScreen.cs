@@ -265,7 +265,7 @@ public class ResultsUIScreen : View
 			}
 
             // success particle effect on the screen
-            ParticleHandler.Instance.PlayParticle("ConfettiParticle");
+            ParticleHandler.Instance.PlayParticle("ConfettiParticle", null, true, 0f);
         }
         else
         {

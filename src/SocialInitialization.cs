@@ -96,7 +96,7 @@ public class SocialInitialization : MonoBehaviour
 
 			LevelProgressionUpdater.RefreshProgressionState();
 
-            LevelDataHolder.Initialize();
+            LevelDataHolder.Initialize(1, LevelDataHolder.MAX_LEVEL_NUM);
 
             EventBroadcaster.Instance.PostEvent(EventNames.ON_SHOW_MAIN_MENU);
         });       
