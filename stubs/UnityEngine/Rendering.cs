@@ -1,0 +1,193 @@
+// Stands in for the Unity engine: cameras (real screen/world conversion), renderers, materials, shaders, render
+// textures. Nothing is drawn; state is kept.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+	public class Camera : Behaviour
+	{
+		public bool orthographic;
+		public float orthographicSize = 5, fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
+		public int cullingMask = -1;
+		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
+		public Rect rect = new Rect(0, 0, 1, 1);
+		public RenderTexture targetTexture;
+		[NonSerialized] float asp = -1;
+
+		public static Camera main => Live().FirstOrDefault(c => c.CompareTag("MainCamera"));
+		public static Camera current { get; internal set; }
+		public static Camera[] allCameras => Live().OrderBy(c => c.depth).ToArray();
+		public static int allCamerasCount => allCameras.Length;
+		static IEnumerable<Camera> Live() => Engine.Find(typeof(Camera), false).Cast<Camera>().Where(c => c.enabled);
+
+		public float aspect { get => asp > 0 ? asp : (float)pixelWidth / Math.Max(1, pixelHeight); set => asp = value; }
+		public void ResetAspect() => asp = -1;
+		public Rect pixelRect
+		{
+			get { float w = targetTexture?.width ?? Screen.width, h = targetTexture?.height ?? Screen.height; return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h); }
+			set { float w = Screen.width, h = Screen.height; rect = new Rect(value.x / w, value.y / h, value.width / w, value.height / h); }
+		}
+		public int pixelWidth => (int)pixelRect.width;
+		public int pixelHeight => (int)pixelRect.height;
+		public void Render() { }
+
+		float HalfHeight(float z) => orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+		public Vector3 ViewportToWorldPoint(Vector3 v)
+		{
+			float hh = HalfHeight(v.z);
+			var local = new Vector3((v.x * 2 - 1) * hh * aspect, (v.y * 2 - 1) * hh, v.z);
+			return transform.position + transform.rotation * local;
+		}
+		public Vector3 WorldToViewportPoint(Vector3 p)
+		{
+			var l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+			float hh = HalfHeight(l.z);
+			if (hh == 0) hh = 1e-6f;
+			return new Vector3(l.x / (hh * aspect) * 0.5f + 0.5f, l.y / hh * 0.5f + 0.5f, l.z);
+		}
+		public Vector3 ScreenToViewportPoint(Vector3 s) { var r = pixelRect; return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z); }
+		public Vector3 ViewportToScreenPoint(Vector3 v) { var r = pixelRect; return new Vector3(v.x * r.width + r.x, v.y * r.height + r.y, v.z); }
+		public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
+		public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
+		public Ray ScreenPointToRay(Vector3 s)
+		{
+			var v = ScreenToViewportPoint(s);
+			if (orthographic) return new Ray(ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane)), transform.forward);
+			return new Ray(transform.position, ViewportToWorldPoint(new Vector3(v.x, v.y, 1)) - transform.position);
+		}
+		public Ray ViewportPointToRay(Vector3 v) => ScreenPointToRay(ViewportToScreenPoint(v));
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public int sortingOrder;
+		public string sortingLayerName = "Default";
+		public int sortingLayerID;
+		public Material[] sharedMaterials = new Material[0];
+		public bool castShadows, receiveShadows;
+		public bool isVisible => enabled && gameObject.activeInHierarchy;
+		public Material sharedMaterial
+		{
+			get => sharedMaterials.Length > 0 ? sharedMaterials[0] : null;
+			set { if (sharedMaterials.Length == 0) sharedMaterials = new Material[1]; sharedMaterials[0] = value; }
+		}
+		[NonSerialized] bool own;
+		// As in Unity, reading .material gives this renderer its own copy of the shared material.
+		public Material material
+		{
+			get
+			{
+				if (!own && sharedMaterial != null) { var m = new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" }; sharedMaterial = m; own = true; }
+				else if (sharedMaterial == null) { sharedMaterial = new Material((Shader)null) { name = "Default-Material (Instance)" }; own = true; }
+				return sharedMaterial;
+			}
+			set { sharedMaterial = value; own = false; }
+		}
+		public Material[] materials { get { _ = material; return sharedMaterials; } set => sharedMaterials = value; }
+		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+	}
+
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite;
+		public Color color = Color.white;
+		public bool flipX, flipY;
+		public override Bounds bounds
+		{
+			get
+			{
+				if (sprite == null) return new Bounds(transform.position, Vector3.zero);
+				var b = sprite.bounds;
+				var m = transform.localToWorldMatrix;
+				var r = new Bounds(m.MultiplyPoint3x4(b.min), Vector3.zero);
+				for (int i = 1; i < 8; i++) r.Encapsulate(m.MultiplyPoint3x4(new Vector3((i & 1) != 0 ? b.max.x : b.min.x, (i & 2) != 0 ? b.max.y : b.min.y, (i & 4) != 0 ? b.max.z : b.min.z)));
+				return r;
+			}
+		}
+	}
+
+	public class MeshRenderer : Renderer { }
+	public class ParticleSystemRenderer : Renderer { }
+	public class LineRenderer : Renderer { }
+
+	public class MeshFilter : Component
+	{
+		public Mesh sharedMesh;
+		public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
+	}
+
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAlignment { Left, Center, Right }
+
+	public class TextMesh : Component
+	{
+		public string text = "";
+		public Color color = Color.white;
+		public int fontSize;
+		public float characterSize = 1;
+		public TextAnchor anchor;
+		public TextAlignment alignment;
+	}
+
+	public class Shader : Object
+	{
+		public bool isSupported => true;
+		public int renderQueue => 2000;
+		public static Shader Find(string name) => new Shader { name = name };
+		public static int PropertyToID(string name) => name.GetHashCode();
+	}
+
+	public class Material : Object
+	{
+		public Shader shader;
+		public int renderQueue = -1;
+		[NonSerialized] Dictionary<string, object> props = new Dictionary<string, object>();
+		public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
+		public Material(Material source) { shader = source.shader; renderQueue = source.renderQueue; props = new Dictionary<string, object>(source.props); name = source.name; }
+		internal override Object CloneAsset() => new Material(this);
+		T Get<T>(string n, T d) => props.TryGetValue(n, out var v) && v is T t ? t : d;
+		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+		public bool HasProperty(string n) => props.ContainsKey(n);
+		public void SetFloat(string n, float v) => props[n] = v;
+		public float GetFloat(string n) => Get(n, 0f);
+		public void SetInt(string n, int v) => props[n] = (float)v;
+		public int GetInt(string n) => (int)Get(n, 0f);
+		public void SetColor(string n, Color v) => props[n] = v;
+		public Color GetColor(string n) => Get(n, Color.white);
+		public void SetVector(string n, Vector4 v) => props[n] = v;
+		public Vector4 GetVector(string n) => Get(n, Vector4.zero);
+		public void SetTexture(string n, Texture v) => props[n] = v;
+		public Texture GetTexture(string n) => Get<Texture>(n, null);
+	}
+
+	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7, RGB565 = 4, ARGB4444 = 5 }
+
+	public class RenderTexture : Texture
+	{
+		public int depth;
+		public RenderTextureFormat format;
+		[NonSerialized] bool created;
+		public static RenderTexture active { get; set; }
+		public RenderTexture(int width, int height, int depth, RenderTextureFormat format = RenderTextureFormat.Default) { this.width = width; this.height = height; this.depth = depth; this.format = format; }
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default) => new RenderTexture(width, height, depthBuffer, format);
+		public static void ReleaseTemporary(RenderTexture temp) { if (temp != null) temp.created = false; }
+		public bool Create() => created = true;
+		public void Release() => created = false;
+		public bool IsCreated() => created;
+		public void DiscardContents() { }
+	}
+
+	public static class Graphics
+	{
+		public static void Blit(Texture source, RenderTexture dest) { }
+		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { }
+		public static void Blit(Texture source, Material mat, int pass = -1) { }
+	}
+}
