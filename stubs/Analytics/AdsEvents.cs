@@ -5,7 +5,7 @@ using System.Linq;
 
 public class AdsEventCenter
 {
-	private static AdsEventCenter instance;
+	internal static AdsEventCenter instance;
 	private readonly List<AdsEventTracker> trackers = new List<AdsEventTracker>();
 
 	public static AdsEventCenter GetInstance() { return instance ?? (instance = new AdsEventCenter()); }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class AnalyticsCenter
 {
-	private static AnalyticsCenter instance;
+	internal static AnalyticsCenter instance;
 	private readonly List<AnalyticsBridge> bridges = new List<AnalyticsBridge>();
 
 	public static AnalyticsCenter getInstance() { return instance ?? (instance = new AnalyticsCenter()); }

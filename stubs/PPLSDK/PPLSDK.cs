@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class PPLSDK
 {
-	private static GoldStore goldStore;
+	internal static GoldStore goldStore;
 
 	public static bool IsLoggedIn { get { return false; } }
 	public static bool IsLoggedInWithValidSession { get { return false; } }

@@ -7,7 +7,7 @@ using UnityEngine;
 internal class SdkRunner : MonoBehaviour
 {
 	private static SdkRunner instance;
-	private static readonly Queue<Action> queue = new Queue<Action>();
+	internal static readonly Queue<Action> queue = new Queue<Action>();
 
 	internal static void Later(Action action)
 	{

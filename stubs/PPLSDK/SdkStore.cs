@@ -3,16 +3,48 @@
 // Application.persistentDataPath, written on every change.
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using UnityEngine;
 
 internal class SdkStore
 {
+	private static readonly List<SdkStore> all = new List<SdkStore>();
 	private readonly string name;
 	private Dictionary<string, string> values;
 	private string loadedFrom;
 
-	internal SdkStore(string name) { this.name = name; }
+	internal SdkStore(string name)
+	{
+		this.name = name;
+		all.Add(this);
+	}
+
+	// EngineHost.Reset stands for a fresh start of the app: what the SDKs hold in memory is dropped
+	// (their storage files stay).
+#pragma warning disable CA2255
+	[ModuleInitializer]
+	internal static void HookReset() { EngineHost.OnReset += ResetMemory; }
+#pragma warning restore CA2255
+
+	private static void ResetMemory()
+	{
+		all.ForEach(s => s.values = null);
+		SdkRunner.queue.Clear();
+		PPLSDK.goldStore = null;
+		PPLSDKConfig.inst.HeartSlot = 5;
+		PPLSDKConfig.inst.HeartCooldown = 1800;
+		GoldStore.StoreAssets = null;
+		GoldStore.TestMarketAnswer = PurchaseStatus.CANCELED;
+		LevelDataManager.levelDataPack = new List<LevelData>();
+		LevelDataManager.adventureData = new AdventureData();
+		LevelDataManager.ComingSoonNodeId = 0;
+		FriendProgressHandler.instance = null;
+		AnalyticsCenter.instance = null;
+		AdsEventCenter.instance = null;
+		EtceteraAndroid.scheduledNotifications.Clear();
+		EtceteraAndroid.nextId = 1;
+	}
 
 	private string FilePath { get { return Path.Combine(Application.persistentDataPath ?? string.Empty, name + ".json"); } }
 

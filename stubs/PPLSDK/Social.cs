@@ -61,7 +61,7 @@ public class FriendProgressController
 
 public class FriendProgressHandler
 {
-	private static FriendProgressHandler instance;
+	internal static FriendProgressHandler instance;
 
 	public FriendProgressController Controller { get; private set; }
 

@@ -18,7 +18,7 @@ public static class EtceteraAndroid
 	}
 
 	public static readonly List<Notification> scheduledNotifications = new List<Notification>();
-	private static int nextId = 1;
+	internal static int nextId = 1;
 
 	public static int scheduleNotification(long secondsFromNow, string title, string subtitle, string tickerText, string extraData, int requestCode = -1)
 	{
