@@ -44,9 +44,4 @@ public class AppsFlyerAdsEventTracker : AdsEventTracker
 	public override void Purchase(string transactionId, string productId, double price) { AppsFlyer.trackEvent("Purchase", productId + "," + price); }
 
 	public void FacebookLogin() { AppsFlyer.trackEvent("FacebookLogin", string.Empty); }
-	public void TrackSendHeart() { AppsFlyer.trackEvent("SendHeart", string.Empty); }
-	public void TrackSendMove() { AppsFlyer.trackEvent("SendMove", string.Empty); }
-	public void TrackSendGate() { AppsFlyer.trackEvent("SendGate", string.Empty); }
-	public void TrackRequestGate() { AppsFlyer.trackEvent("RequestGate", string.Empty); }
-	public void TrackRequestHeart() { AppsFlyer.trackEvent("RequestHeart", string.Empty); }
 }
