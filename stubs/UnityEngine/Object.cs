@@ -73,9 +73,10 @@ namespace UnityEngine
 					if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, kv.Value, map);
 				root.name = src.name + "(Clone)";
 				var t = root.transform;
-				t.localPosition = pos ?? src.transform.localPosition;
-				t.localRotation = rot ?? src.transform.localRotation;
+				t.localPosition = pos ?? src.transform.position;
+				t.localRotation = rot ?? src.transform.rotation;
 				t.localScale = src.transform.localScale;
+				Engine.Refresh(root);
 			}
 			finally { Engine.EndDefer(); }
 			return map[original];
@@ -118,7 +119,7 @@ namespace UnityEngine
 				for (var t = type; t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
 					foreach (var f in t.GetFields(F))
 					{
-						if (f.IsInitOnly || f.IsLiteral || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
+						if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 						if (!EngineType(t) && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 						if (!Serializable(f.FieldType, EngineType(t))) continue;
 						l.Add(f);
@@ -134,7 +135,7 @@ namespace UnityEngine
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0], engine);
 			if (EngineType(t) && t.IsValueType) return true;
 			if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t.IsGenericType || t == typeof(object)) return false;
-			return (t.Attributes & TypeAttributes.Serializable) != 0 || (engine && EngineType(t));
+			return t.IsDefined(typeof(SerializableAttribute), false) || (engine && EngineType(t));
 		}
 
 		internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth = 0)
