@@ -14,6 +14,8 @@ namespace LandaRen
     {
         private const string TUTORIAL_DIRECTORY = "Prefabs/Tutorials/";
         private const string TUTORIAL_COMPLETED = "tutorialCompleted_";
+        public enum GameEvents { BLOCKER_DESTROYED_WITHOUT_BOOSTER = (int)TutorialEvent.OBS_BLOCKER_DESTROYED, IMPURITY_DESTROYED_WITHOUT_BOOSTER = 11, DAMAGE_ROTTEN_MEAT = (int)TutorialEvent.ROTTENMEAT_DESTROYED }
+        public enum TutorialEventKeys { USE_BOOSTER = (int)TutorialEvent.BOOSTER_CLICKED }
 
         [SerializeField]
         public Camera tutorialCamera;

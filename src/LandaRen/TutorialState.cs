@@ -1,0 +1,13 @@
+namespace LandaRen
+{
+	/// <summary>
+	/// States of TutorialHandler.
+	/// </summary>
+	public enum TutorialState
+	{
+		INACTIVE,
+		INTRO_DISPLAY,
+		AWAIT_INPUT,
+		HIDING
+	}
+}
