@@ -1,0 +1,5 @@
+/// <summary>
+/// Marks a dialog with positive and negative buttons.
+/// </summary>
+public interface IChoiceDialog {
+}

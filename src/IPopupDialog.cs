@@ -1,0 +1,5 @@
+/// <summary>
+/// Marks a dialog with one neutral button.
+/// </summary>
+public interface IPopupDialog {
+}

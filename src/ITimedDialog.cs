@@ -1,0 +1,5 @@
+/// <summary>
+/// Marks a dialog that closes itself after a time.
+/// </summary>
+public interface ITimedDialog {
+}

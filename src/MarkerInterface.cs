@@ -1,0 +1,5 @@
+/// <summary>
+/// Marks a board marker (MarkerCircle).
+/// </summary>
+public interface MarkerInterface {
+}
