@@ -1,0 +1,7 @@
+/// <summary>
+/// Topics of DebugEx messages.
+/// </summary>
+public enum Channel
+{
+	InternetChecker
+}

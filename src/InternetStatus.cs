@@ -1,0 +1,10 @@
+/// <summary>
+/// Result of a connectivity check.
+/// </summary>
+public enum InternetStatus
+{
+	Checking,
+	Connected,
+	BadInternet,
+	NoConnectivity
+}
