@@ -151,11 +151,12 @@ public class ViewHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The scene's view of that name, shown or not; null when the scene has none.
+	/// The shown view of that name (on top or under others), or null when it is not shown.
 	/// </summary>
 	public View FindActiveView(string viewName)
 	{
-		return Find(viewName);
+		shown.RemoveAll(v => v == null);
+		return shown.Find(v => v.name == viewName);
 	}
 
 	/// <summary>
@@ -172,7 +173,7 @@ public class ViewHandler : MonoBehaviour
 	/// </summary>
 	public bool IsViewExisting(string viewName)
 	{
-		return shown.Exists(v => v != null && v.name == viewName);
+		return FindActiveView(viewName) != null;
 	}
 
 	public void HideCurrentView()
