@@ -199,7 +199,7 @@ public class GravityEffectsHandler : MonoBehaviour {
 	}
 	
 	//creates explosions according to the index. Highly dependent on list
-	public void CreateBombExplosion(Vector3 position, BombType btype, bool isHorizontal, List<Vector3> targets = null) {
+	public void CreateBombExplosion(Vector3 position, BombType btype, bool isHorizontal = false, List<Vector3> targets = null) {
 		// Index into referenceBombEffects is the BombType enum value, so the inspector array order
 		// must match the enum order; DOUBLE_AREA_BOMB reuses slot 0 and a vertical LINE_BOMB uses
 		// slot 3.
