@@ -19,18 +19,16 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
 		internal static int templateDepth, deferDepth;
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		internal static readonly List<string> sceneOrder = new List<string>();
 		internal static string loadedLevelName = "", pendingScene;
-		internal static int loadedLevel = -1;
 		internal static readonly List<AsyncOperation> pendingOps = new List<AsyncOperation>();
 
-		internal sealed class Inv { public MonoBehaviour owner; public string method; public float time, rate; }
+		internal sealed class Inv { public MonoBehaviour owner; public string method; public float time; }
 
 		internal static void Reset()
 		{
 			foreach (var g in objects.ToArray()) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
 			objects.Clear(); templates.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pending.Clear(); doomed.Clear();
-			templateDepth = deferDepth = 0; scenes.Clear(); sceneOrder.Clear(); loadedLevelName = ""; pendingScene = null; loadedLevel = -1; pendingOps.Clear();
+			templateDepth = deferDepth = 0; scenes.Clear(); loadedLevelName = ""; pendingScene = null; pendingOps.Clear();
 		}
 
 		// ---- activation ----
@@ -277,10 +275,10 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
 			if (FindMethod(owner.GetType(), method, false) == null) { Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + method + " couldn't be called."); return; }
-			invokes.Add(new Inv { owner = owner, method = method, time = Time.time + time, rate = rate });
+			invokes.Add(new Inv { owner = owner, method = method, time = Time.time + time });
 		}
 
 		static void RunInvokes()
@@ -289,7 +287,7 @@ namespace UnityEngine
 			{
 				if (!invokes.Contains(i) || Time.time < i.time) continue;
 				if (!Object.Alive(i.owner)) { invokes.Remove(i); continue; }
-				if (i.rate > 0) i.time += i.rate; else invokes.Remove(i);
+				invokes.Remove(i);
 				Call(i.owner, i.method, null, false);
 			}
 		}
@@ -333,15 +331,12 @@ namespace UnityEngine
 			behaviours.RemoveAll(b => b.destroyed);
 			doomed.RemoveAll(d => !Object.Alive(d.Key));
 			loadedLevelName = name;
-			loadedLevel = sceneOrder.IndexOf(name);
-			Time.LevelLoaded();
 			BeginDefer();
 			try { scenes[name](); }
 			catch (Exception e) { Debug.LogException(e); }
 			finally { EndDefer(); }
 			foreach (var op in pendingOps) { op.progress = 1; op.isDone = true; }
 			pendingOps.Clear();
-			SendAll("OnLevelWasLoaded", loadedLevel);
 		}
 
 		// ---- finding ----
@@ -372,18 +367,6 @@ namespace UnityEngine
 				if (i < 0 && (!rooted || t.parent == null)) return g;
 			}
 			return null;
-		}
-
-		static readonly Dictionary<string, Type> typeNames = new Dictionary<string, Type>();
-		internal static Type TypeByName(string n)
-		{
-			if (typeNames.TryGetValue(n, out var t)) return t;
-			foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				try { t = a.GetTypes().FirstOrDefault(x => x.Name == n && typeof(Component).IsAssignableFrom(x)); } catch (ReflectionTypeLoadException) { }
-				if (t != null) break;
-			}
-			return typeNames[n] = t;
 		}
 	}
 }

@@ -47,11 +47,7 @@ namespace UnityEngine
 			return Path.Combine(Directory.GetCurrentDirectory(), "Assets");
 		}
 
-		public static void RegisterScene(string name, Action builder)
-		{
-			if (!Engine.sceneOrder.Contains(name)) Engine.sceneOrder.Add(name);
-			Engine.scenes[name] = builder;
-		}
+		public static void RegisterScene(string name, Action builder) => Engine.scenes[name] = builder;
 		public static void RegisterPrefab(string path, Func<GameObject> builder) => RegisterAsset(path, builder);
 		public static void RegisterAsset(string path, Func<Object> builder) => Resources.prefabs[path.Replace('\\', '/').Trim('/')] = builder;
 		public static GameObject Template(Func<GameObject> builder)

@@ -22,7 +22,7 @@ namespace UnityEngine
 			this.name = name;
 			tr = new Transform();
 			Attach(tr);
-			if (live) Engine.objects.Add(this);
+			if (live) Engine.objects.Add(this); else Engine.templates.Add(this);
 			foreach (var t in components) AddComponent(t);
 		}
 
@@ -37,7 +37,6 @@ namespace UnityEngine
 		public bool isStatic { get; set; }
 		public bool activeSelf => activeSelfFlag;
 		public bool activeInHierarchy => activeSelfFlag && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
-		public bool active { get => activeInHierarchy; set => SetActive(value); }
 		public void SetActive(bool value)
 		{
 			if (activeSelfFlag == value) return;
@@ -55,14 +54,12 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+				if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			Engine.Refresh(this, c);
 			return c;
 		}
-		public Component AddComponent(string className) => AddComponent(Engine.TypeByName(className));
 
 		internal static bool Is(Component c, Type t) => t.IsInstanceOfType(c) && !c.destroyed;
 		internal IEnumerable<GameObject> Tree(bool inactive)
@@ -73,16 +70,13 @@ namespace UnityEngine
 				foreach (var g in ch.gameObject.Tree(inactive)) yield return g;
 		}
 		public Component GetComponent(Type type) => comps.FirstOrDefault(c => Is(c, type));
-		public Component GetComponent(string type) { var t = Engine.TypeByName(type); return t == null ? null : GetComponent(t); }
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-		public Component[] GetComponents(Type type) => comps.Where(c => Is(c, type)).ToArray();
 		public T[] GetComponents<T>() => comps.Where(c => Is(c, typeof(T))).Cast<T>().ToArray();
 		public Component GetComponentInChildren(Type type) => Tree(false).SelectMany(g => g.comps).FirstOrDefault(c => Is(c, type));
 		public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.comps).Where(c => Is(c, type)).ToArray();
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
 		public Component GetComponentInParent(Type type)
 		{
 			for (var t = tr; t != null; t = t.parent)
@@ -90,21 +84,12 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var l = new List<T>();
-			for (var t = tr; t != null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) l.AddRange(t.gameObject.GetComponents<T>());
-			return l.ToArray();
-		}
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) =>
 			Engine.Missing(Engine.Message(new[] { this }, methodName, value), methodName, options, this);
 		public void SendMessageUpwards(string methodName) => SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string methodName, object value) => SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
 		public void SendMessageUpwards(string methodName, SendMessageOptions options) => SendMessageUpwards(methodName, null, options);
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
 		{
@@ -112,20 +97,17 @@ namespace UnityEngine
 			for (var t = tr; t != null; t = t.parent) l.Add(t.gameObject);
 			Engine.Missing(Engine.Message(l, methodName, value), methodName, options, this);
 		}
-		public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object value) => BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) =>
 			Engine.Missing(Engine.Message(Tree(false).ToList(), methodName, value), methodName, options, this);
 
-		public void SampleAnimation(AnimationClip clip, float time) => GetComponent<Animation>()?.SampleClip(clip, time);
+		public void SampleAnimation(AnimationClip clip, float time) { }
 
 		public Collider collider => GetComponent<Collider>();
 		public Collider2D collider2D => GetComponent<Collider2D>();
 		public Renderer renderer => GetComponent<Renderer>();
 		public Animation animation => GetComponent<Animation>();
 		public AudioSource audio => GetComponent<AudioSource>();
-		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 		public Rigidbody2D rigidbody2D => GetComponent<Rigidbody2D>();
 		public Camera camera => GetComponent<Camera>();
 
@@ -148,39 +130,21 @@ namespace UnityEngine
 		public Transform transform => go?.transform;
 		public string tag { get => go.tag; set => go.tag = value; }
 		public bool CompareTag(string t) => go.CompareTag(t);
-		public Component GetComponent(Type type) => go.GetComponent(type);
-		public Component GetComponent(string type) => go.GetComponent(type);
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component[] GetComponents(Type type) => go.GetComponents(type);
-		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public Component GetComponentInChildren(Type type) => go.GetComponentInChildren(type);
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => go.GetComponentsInChildren(type, includeInactive);
 		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => go.GetComponentsInChildren(includeInactive, result);
-		public Component GetComponentInParent(Type type) => go.GetComponentInParent(type);
 		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
 		public void SendMessage(string methodName) => go.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
 		public void SendMessageUpwards(string methodName) => go.SendMessageUpwards(methodName);
-		public void SendMessageUpwards(string methodName, object value) => go.SendMessageUpwards(methodName, value);
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) => go.SendMessageUpwards(methodName, options);
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => go.SendMessageUpwards(methodName, value, options);
-		public void BroadcastMessage(string methodName) => go.BroadcastMessage(methodName);
-		public void BroadcastMessage(string methodName, object value) => go.BroadcastMessage(methodName, value);
 		public void BroadcastMessage(string methodName, SendMessageOptions options) => go.BroadcastMessage(methodName, options);
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) => go.BroadcastMessage(methodName, value, options);
 
 		public Collider collider => go.collider;
 		public Collider2D collider2D => go.collider2D;
 		public Renderer renderer => go.renderer;
 		public Animation animation => go.animation;
-		public AudioSource audio => go.audio;
-		public ParticleSystem particleSystem => go.particleSystem;
 		public Rigidbody2D rigidbody2D => go.rigidbody2D;
 		public Camera camera => go.camera;
 	}
@@ -200,8 +164,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool started;
-		public bool useGUILayout { get; set; } = true;
-		public static void print(object message) => Debug.Log(message);
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -212,18 +174,12 @@ namespace UnityEngine
 			var r = m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null) as IEnumerator;
 			return r == null ? null : Engine.StartCoroutine(this, r, methodName);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.routine == routine);
 		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
 		public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.method == methodName);
 		public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
 
-		public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-		public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
-		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-		public bool IsInvoking() => Engine.invokes.Any(i => i.owner == this);
-		public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == this && i.method == methodName);
+		public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
 	}
 
 	public class ScriptableObject : Object
@@ -237,11 +193,5 @@ namespace UnityEngine
 		}
 		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
 		internal ScriptableObject CloneSO() { var n = (ScriptableObject)Activator.CreateInstance(GetType(), true); Cloner.CopyFields(this, n, null); return n; }
-	}
-
-	public class UnityException : Exception
-	{
-		public UnityException() { }
-		public UnityException(string message) : base(message) { }
 	}
 }

@@ -9,7 +9,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum ForceMode2D { Force, Impulse }
-	public enum ForceMode { Force, Acceleration, Impulse = 1, VelocityChange = 2 }
 
 	public struct RaycastHit2D
 	{
@@ -19,13 +18,11 @@ namespace UnityEngine
 		public float distance { get; internal set; }
 		public float fraction { get; internal set; }
 		public Transform transform => collider != null ? collider.transform : null;
-		public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
 	}
 
 	public static class Physics2D
 	{
-		public const int DefaultRaycastLayers = ~4, AllLayers = -1, IgnoreRaycastLayer = 4;
+		public const int DefaultRaycastLayers = ~4, AllLayers = -1;
 		public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
 		public static bool raycastsHitTriggers { get; set; } = true;
 		static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
@@ -37,21 +34,12 @@ namespace UnityEngine
 
 		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => OverlapPointAll(point, layerMask).FirstOrDefault();
 		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) => All(layerMask).Where(c => c.Shape().Contains(point)).ToArray();
-		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
 		{
 			var s = new Shape { circle = true, c = point, r = radius };
 			return All(layerMask).Where(c => c.Shape().Overlaps(s)).ToArray();
 		}
-		public static Collider2D OverlapArea(Vector2 a, Vector2 b, int layerMask = DefaultRaycastLayers) => OverlapAreaAll(a, b, layerMask).FirstOrDefault();
-		public static Collider2D[] OverlapAreaAll(Vector2 a, Vector2 b, int layerMask = DefaultRaycastLayers)
-		{
-			Vector2 mn = new Vector2(Math.Min(a.x, b.x), Math.Min(a.y, b.y)), mx = new Vector2(Math.Max(a.x, b.x), Math.Max(a.y, b.y));
-			var s = new Shape { pts = new[] { mn, new Vector2(mx.x, mn.y), mx, new Vector2(mn.x, mx.y) }, closed = true };
-			return All(layerMask).Where(c => c.Shape().Overlaps(s)).ToArray();
-		}
 
-		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers) => LinecastAll(start, end, layerMask).FirstOrDefault();
 		public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers) => Cast(start, end, layerMask);
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => RaycastAll(origin, direction, distance, layerMask).FirstOrDefault();
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
@@ -179,79 +167,46 @@ namespace UnityEngine
 		public bool isTrigger;
 		public Rigidbody2D attachedRigidbody { get { for (var t = transform; t != null; t = t.parent) { var r = t.GetComponent<Rigidbody2D>(); if (r != null) return r; } return null; } }
 		internal virtual Shape Shape() => new Shape { circle = true, c = transform.position, r = 0 };
-		public Bounds bounds
-		{
-			get
-			{
-				var s = Shape();
-				if (s.circle) return new Bounds(s.c, new Vector3(s.r * 2, s.r * 2, 0));
-				var b = new Bounds(s.pts[0], Vector3.zero);
-				foreach (var p in s.pts) b.Encapsulate(p);
-				return b;
-			}
-		}
-		public bool OverlapPoint(Vector2 point) => Shape().Contains(point);
-		internal Shape Poly(IEnumerable<Vector2> local, bool closed) => new Shape { pts = local.Select(p => (Vector2)transform.TransformPoint(p)).ToArray(), closed = closed };
+		internal Shape Poly(IEnumerable<Vector2> local, bool closed) { var m = transform.localToWorldMatrix; return new Shape { pts = local.Select(p => (Vector2)m.MultiplyPoint3x4(p)).ToArray(), closed = closed }; }
 	}
 
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size = Vector2.one;
-		public Vector2 offset;
-		public Vector2 center { get => offset; set => offset = value; }
+		public Vector2 center;
 		internal override Shape Shape()
 		{
 			Vector2 h = size * 0.5f;
-			return Poly(new[] { offset - h, offset + new Vector2(h.x, -h.y), offset + h, offset + new Vector2(-h.x, h.y) }, true);
+			return Poly(new[] { center - h, center + new Vector2(h.x, -h.y), center + h, center + new Vector2(-h.x, h.y) }, true);
 		}
 	}
 
 	public class CircleCollider2D : Collider2D
 	{
 		public float radius = 0.5f;
-		public Vector2 offset;
-		public Vector2 center { get => offset; set => offset = value; }
+		public Vector2 center;
 		internal override Shape Shape()
 		{
 			var s = transform.lossyScale;
-			return new Shape { circle = true, c = transform.TransformPoint(offset), r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)) };
+			return new Shape { circle = true, c = transform.TransformPoint(center), r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)) };
 		}
 	}
 
 	public class PolygonCollider2D : Collider2D
 	{
 		public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
-		public Vector2 offset;
-		public int pathCount => 1;
-		public Vector2[] GetPath(int index) => points;
-		public void SetPath(int index, Vector2[] path) => points = path;
-		internal override Shape Shape() => Poly(points.Select(p => p + offset), true);
+		internal override Shape Shape() => Poly(points, true);
 	}
-
-	public class EdgeCollider2D : Collider2D
-	{
-		public Vector2[] points = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
-		public Vector2 offset;
-		internal override Shape Shape() => Poly(points.Select(p => p + offset), false);
-	}
-
-	public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
 
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float angularVelocity, mass = 1, drag, angularDrag = 0.05f, gravityScale = 1, inertia;
-		public bool isKinematic, fixedAngle, simulated = true;
-		public RigidbodyInterpolation2D interpolation;
+		public float angularVelocity, mass = 1, gravityScale = 1;
+		public bool isKinematic;
 		[NonSerialized] bool sleeping;
 		public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-		public float rotation { get => transform.eulerAngles.z; set => transform.eulerAngles = new Vector3(0, 0, value); }
-		public void MovePosition(Vector2 p) => position = p;
-		public void MoveRotation(float angle) => rotation = angle;
 		public void Sleep() => sleeping = true;
 		public void WakeUp() => sleeping = false;
-		public bool IsSleeping() => sleeping;
-		public bool IsAwake() => !sleeping;
 		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
 		{
 			if (isKinematic || mass <= 0) return;
@@ -259,7 +214,6 @@ namespace UnityEngine
 			velocity += force / mass * (mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime);
 		}
 		public void AddRelativeForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) => AddForce(transform.TransformDirection(force), mode);
-		public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force) { if (!isKinematic && mass > 0) angularVelocity += torque / mass * (mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime); }
 	}
 
 	public class Joint2D : Behaviour
@@ -274,83 +228,42 @@ namespace UnityEngine
 	public class DistanceJoint2D : AnchoredJoint2D
 	{
 		public float distance = 1;
-		public bool maxDistanceOnly;
 	}
-	public class HingeJoint2D : AnchoredJoint2D
-	{
-		public bool useMotor, useLimits;
-	}
-	public class SpringJoint2D : AnchoredJoint2D
-	{
-		public float distance = 1, dampingRatio, frequency;
-	}
+	public class HingeJoint2D : AnchoredJoint2D { }
 
 	public struct ContactPoint2D
 	{
 		public Vector2 point { get; internal set; }
-		public Vector2 normal { get; internal set; }
-		public Collider2D collider { get; internal set; }
-		public Collider2D otherCollider { get; internal set; }
 	}
 
 	public class Collision2D
 	{
 		public ContactPoint2D[] contacts { get; internal set; } = new ContactPoint2D[0];
 		public Collider2D collider { get; internal set; }
-		public Rigidbody2D rigidbody => collider?.attachedRigidbody;
 		public GameObject gameObject => collider?.gameObject;
 		public Transform transform => collider?.transform;
-		public Vector2 relativeVelocity { get; internal set; }
 	}
 
 	// ---- 3D physics: nothing is ever hit ----
-	public struct Ray
-	{
-		public Vector3 origin, direction;
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float d) => origin + direction * d;
-	}
-
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
 		public Transform transform => collider?.transform;
-		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
-		public float distance { get; internal set; }
 	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~4, AllLayers = -1;
 		public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
-		public static RaycastHit[] RaycastAll(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => new RaycastHit[0];
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => new RaycastHit[0];
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { hit = default; return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => false;
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = ~4) => new RaycastHit[0];
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
-		public Bounds bounds => new Bounds(transform.position, Vector3.zero);
 	}
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 size = Vector3.one, center;
-	}
-
-	public class SphereCollider : Collider
-	{
-		public float radius = 0.5f;
-		public Vector3 center;
-	}
-
-	public class Rigidbody : Component
-	{
-		public Vector3 velocity;
-		public bool isKinematic, useGravity = true;
+		public Vector3 size = Vector3.one;
 	}
 }

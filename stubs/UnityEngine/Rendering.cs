@@ -6,27 +6,20 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public class Camera : Behaviour
 	{
 		public bool orthographic;
-		public float orthographicSize = 5, fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
-		public int cullingMask = -1;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
+		public float orthographicSize = 5, fieldOfView = 60, depth;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public RenderTexture targetTexture;
 		[NonSerialized] float asp = -1;
 
 		public static Camera main => Live().FirstOrDefault(c => c.CompareTag("MainCamera"));
-		public static Camera current { get; internal set; }
 		public static Camera[] allCameras => Live().OrderBy(c => c.depth).ToArray();
-		public static int allCamerasCount => allCameras.Length;
 		static IEnumerable<Camera> Live() => Engine.Find(typeof(Camera), false).Cast<Camera>().Where(c => c.enabled);
 
 		public float aspect { get => asp > 0 ? asp : (float)pixelWidth / Math.Max(1, pixelHeight); set => asp = value; }
-		public void ResetAspect() => asp = -1;
 		public Rect pixelRect
 		{
 			get { float w = targetTexture?.width ?? Screen.width, h = targetTexture?.height ?? Screen.height; return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h); }
@@ -54,13 +47,6 @@ namespace UnityEngine
 		public Vector3 ViewportToScreenPoint(Vector3 v) { var r = pixelRect; return new Vector3(v.x * r.width + r.x, v.y * r.height + r.y, v.z); }
 		public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
 		public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
-		public Ray ScreenPointToRay(Vector3 s)
-		{
-			var v = ScreenToViewportPoint(s);
-			if (orthographic) return new Ray(ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane)), transform.forward);
-			return new Ray(transform.position, ViewportToWorldPoint(new Vector3(v.x, v.y, 1)) - transform.position);
-		}
-		public Ray ViewportPointToRay(Vector3 v) => ScreenPointToRay(ViewportToScreenPoint(v));
 	}
 
 	public class Renderer : Component
@@ -68,10 +54,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
-		public int sortingLayerID;
 		public Material[] sharedMaterials = new Material[0];
-		public bool castShadows, receiveShadows;
-		public bool isVisible => enabled && gameObject.activeInHierarchy;
 		public Material sharedMaterial
 		{
 			get => sharedMaterials.Length > 0 ? sharedMaterials[0] : null;
@@ -89,7 +72,6 @@ namespace UnityEngine
 			}
 			set { sharedMaterial = value; own = false; }
 		}
-		public Material[] materials { get { _ = material; return sharedMaterials; } set => sharedMaterials = value; }
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 	}
 
@@ -97,7 +79,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 		public override Bounds bounds
 		{
 			get
@@ -114,33 +95,15 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 	public class ParticleSystemRenderer : Renderer { }
-	public class LineRenderer : Renderer { }
-
-	public class MeshFilter : Component
-	{
-		public Mesh sharedMesh;
-		public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
-	}
-
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextAlignment { Left, Center, Right }
 
 	public class TextMesh : Component
 	{
 		public string text = "";
-		public Color color = Color.white;
-		public int fontSize;
-		public float characterSize = 1;
-		public TextAnchor anchor;
-		public TextAlignment alignment;
 	}
 
 	public class Shader : Object
 	{
 		public bool isSupported => true;
-		public int renderQueue => 2000;
-		public static Shader Find(string name) => new Shader { name = name };
-		public static int PropertyToID(string name) => name.GetHashCode();
 	}
 
 	public class Material : Object
@@ -153,21 +116,12 @@ namespace UnityEngine
 		internal override Object CloneAsset() => new Material(this);
 		T Get<T>(string n, T d) => props.TryGetValue(n, out var v) && v is T t ? t : d;
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-		public bool HasProperty(string n) => props.ContainsKey(n);
-		public void SetFloat(string n, float v) => props[n] = v;
-		public float GetFloat(string n) => Get(n, 0f);
-		public void SetInt(string n, int v) => props[n] = (float)v;
-		public int GetInt(string n) => (int)Get(n, 0f);
 		public void SetColor(string n, Color v) => props[n] = v;
 		public Color GetColor(string n) => Get(n, Color.white);
 		public void SetVector(string n, Vector4 v) => props[n] = v;
-		public Vector4 GetVector(string n) => Get(n, Vector4.zero);
-		public void SetTexture(string n, Texture v) => props[n] = v;
-		public Texture GetTexture(string n) => Get<Texture>(n, null);
 	}
 
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7, RGB565 = 4, ARGB4444 = 5 }
+	public enum RenderTextureFormat { Default = 7 }
 
 	public class RenderTexture : Texture
 	{
@@ -178,8 +132,6 @@ namespace UnityEngine
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format = RenderTextureFormat.Default) { this.width = width; this.height = height; this.depth = depth; this.format = format; }
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default) => new RenderTexture(width, height, depthBuffer, format);
 		public static void ReleaseTemporary(RenderTexture temp) { if (temp != null) temp.created = false; }
-		public bool Create() => created = true;
-		public void Release() => created = false;
 		public bool IsCreated() => created;
 		public void DiscardContents() { }
 	}
@@ -188,6 +140,5 @@ namespace UnityEngine
 	{
 		public static void Blit(Texture source, RenderTexture dest) { }
 		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { }
-		public static void Blit(Texture source, Material mat, int pass = -1) { }
 	}
 }

@@ -111,12 +111,9 @@ namespace UnityEngine
 		}
 
 		public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
 		public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { asset = Load(path, type), isDone = true, progress = 1 };
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true, progress = 1 };
-		public static void UnloadAsset(Object asset) { }
 		public static Object[] FindObjectsOfTypeAll(Type type) => Engine.Find(type, true).Concat(cache.Values.Where(o => o && type.IsInstanceOfType(o) && !(o is GameObject))).Distinct().ToArray();
-		public static T[] FindObjectsOfTypeAll<T>() where T : Object => FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray();
 	}
 
 	public class TextAsset : Object
@@ -124,21 +121,17 @@ namespace UnityEngine
 		readonly byte[] data;
 		internal TextAsset(byte[] data) { this.data = data; }
 		public string text => new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF');
-		public byte[] bytes => data;
 		public override string ToString() => text;
 	}
 
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
+	public enum FilterMode { Bilinear = 1 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode { get; set; }
-		public int anisoLevel { get; set; }
 	}
 
 	public class Texture2D : Texture
@@ -147,11 +140,7 @@ namespace UnityEngine
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; }
 		public void ReadPixels(Rect source, int destX, int destY) { }
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public bool LoadImage(byte[] data) => data != null && data.Length > 0;
-		public byte[] EncodeToPNG() => new byte[0];
 	}
 
 	public sealed class Sprite : Object
@@ -166,9 +155,5 @@ namespace UnityEngine
 			new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
 	}
 
-	public sealed class Mesh : Object
-	{
-		public Vector3[] vertices { get; set; } = new Vector3[0];
-		public Bounds bounds { get; set; }
-	}
+	public sealed class Mesh : Object { }
 }

@@ -10,18 +10,14 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal const float Step = 1f / 30f;
-		static float scale = 1, levelStart;
+		static float scale = 1;
 		public static float timeScale { get => scale; set => scale = Math.Max(0, value); }
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float smoothDeltaTime => deltaTime;
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad => time - levelStart;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime => time;
-		public static float maximumDeltaTime { get; set; } = 1f / 3f;
 		public static int frameCount { get; private set; }
 		internal static void Advance()
 		{
@@ -29,11 +25,10 @@ namespace UnityEngine
 			unscaledDeltaTime = Step; deltaTime = Step * scale;
 			time += deltaTime; unscaledTime += Step; realtimeSinceStartup += Step;
 		}
-		internal static void LevelLoaded() => levelStart = time;
-		internal static void Reset() { scale = 1; levelStart = time = unscaledTime = realtimeSinceStartup = deltaTime = unscaledDeltaTime = 0; frameCount = 0; fixedDeltaTime = 0.02f; }
+		internal static void Reset() { scale = 1; time = unscaledTime = realtimeSinceStartup = deltaTime = unscaledDeltaTime = 0; frameCount = 0; fixedDeltaTime = 0.02f; }
 	}
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Error, Warning = 2, Log, Exception }
 
 	public static class Debug
 	{
@@ -41,17 +36,10 @@ namespace UnityEngine
 		public static void Log(object message) => EngineHost.Log(LogType.Log, message?.ToString() ?? "Null");
 		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => EngineHost.Log(LogType.Warning, message?.ToString() ?? "Null");
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => EngineHost.Log(LogType.Error, message?.ToString() ?? "Null");
-		public static void LogError(object message, Object context) => LogError(message);
 		public static void LogException(Exception e) => EngineHost.Log(LogType.Exception, e.ToString());
-		public static void LogException(Exception e, Object context) => LogException(e);
-		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-		public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
-		public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0, bool depthTest = true) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0, bool depthTest = true) { }
-		public static void Break() { }
 	}
 
 	public enum KeyCode
@@ -70,17 +58,16 @@ namespace UnityEngine
 	{
 		internal static Vector3 pointer;
 		internal static bool held, wasHeld, down, up;
-		internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>(), nextDown = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), nextDown = new HashSet<KeyCode>();
 		internal static void BeginFrame()
 		{
 			down = held && !wasHeld; up = !held && wasHeld; wasHeld = held;
-			keysUp.Clear(); keysUp.UnionWith(keysHeld.Except(nextDown));
 			keysHeld.Clear(); keysHeld.UnionWith(nextDown);
 			keysDown.Clear(); keysDown.UnionWith(nextDown);
 			nextDown.Clear();
 		}
 		internal static void EndFrame() { }
-		internal static void Reset() { pointer = default; held = wasHeld = down = up = false; keysHeld.Clear(); keysDown.Clear(); keysUp.Clear(); nextDown.Clear(); }
+		internal static void Reset() { pointer = default; held = wasHeld = down = up = false; keysHeld.Clear(); keysDown.Clear(); nextDown.Clear(); }
 
 		public static Vector3 mousePosition => pointer;
 		public static bool multiTouchEnabled { get; set; } = true;
@@ -89,49 +76,24 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int b) => b == 0 && up;
 		public static bool GetKey(KeyCode k) => keysHeld.Contains(k) || k == KeyCode.Mouse0 && held;
 		public static bool GetKeyDown(KeyCode k) => keysDown.Contains(k) || k == KeyCode.Mouse0 && down;
-		public static bool GetKeyUp(KeyCode k) => keysUp.Contains(k) || k == KeyCode.Mouse0 && up;
-		public static bool GetKey(string name) => GetKey(Key(name));
-		public static bool GetKeyDown(string name) => GetKeyDown(Key(name));
-		public static bool GetKeyUp(string name) => GetKeyUp(Key(name));
-		public static bool anyKey => keysHeld.Count > 0 || held;
-		public static bool anyKeyDown => keysDown.Count > 0 || down;
-		public static int touchCount => 0;
-		static KeyCode Key(string n)
-		{
-			n = n.Replace(" ", "").ToLowerInvariant().Replace("ctrl", "control");
-			if (n.Length == 1 && char.IsDigit(n[0])) n = "alpha" + n;
-			foreach (KeyCode k in Enum.GetValues(typeof(KeyCode))) if (k.ToString().ToLowerInvariant() == n || k.ToString().ToLowerInvariant() == n + "arrow") return k;
-			throw new ArgumentException("Input Key named: " + n + " is unknown");
-		}
 	}
 
 	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 
 	public static class Screen
 	{
 		public static int width => EngineHost.ScreenWidth;
 		public static int height => EngineHost.ScreenHeight;
-		public static float dpi => 320;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		public static bool fullScreen { get; set; } = true;
 	}
 
 	public static class SystemInfo
 	{
 		public static string deviceUniqueIdentifier => "a1b2c3d4e5f60718293a4b5c6d7e8f90";
-		public static string deviceModel => "Stand-in Device";
-		public static string deviceName => "stand-in";
 		public static string operatingSystem => "Android OS 4.4.2 / API-19";
 		public static int systemMemorySize => 2048;
-		public static int graphicsMemorySize => 512;
-		public static int processorCount => 4;
-		public static bool supportsRenderTextures => true;
-		public static bool supportsImageEffects => true;
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
@@ -139,31 +101,18 @@ namespace UnityEngine
 		public static string dataPath => EngineHost.AssetsFolder;
 		public static string streamingAssetsPath => Path.Combine(EngineHost.AssetsFolder, "StreamingAssets");
 		public static string persistentDataPath => EngineHost.DataFolder;
-		public static string temporaryCachePath => Path.Combine(EngineHost.DataFolder, "Cache");
-		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static bool isEditor => false;
-		public static bool isMobilePlatform => true;
-		public static bool isPlaying => true;
-		public static bool isLoadingLevel => Engine.pendingScene != null;
-		public static string version => "1.0";
-		public static string bundleIdentifier => "com.standin.game";
-		public static int targetFrameRate { get; set; } = 30;
-		public static bool runInBackground { get; set; }
 		public static NetworkReachability internetReachability => EngineHost.InternetReachability;
 		public static string loadedLevelName => Engine.loadedLevelName;
-		public static int loadedLevel => Engine.loadedLevel;
-		public static int levelCount => Engine.sceneOrder.Count;
 		public static void LoadLevel(string name) => Engine.RequestLoad(name, null);
-		public static void LoadLevel(int index) => LoadLevel(index >= 0 && index < Engine.sceneOrder.Count ? Engine.sceneOrder[index] : "#" + index);
 		public static AsyncOperation LoadLevelAsync(string name) { var op = new AsyncOperation(); Engine.RequestLoad(name, op); return op; }
-		public static AsyncOperation LoadLevelAsync(int index) => LoadLevelAsync(index >= 0 && index < Engine.sceneOrder.Count ? Engine.sceneOrder[index] : "#" + index);
 		public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
 		public static void Quit() { EngineHost.QuitRequested = true; Debug.Log("Application.Quit"); }
 	}
 
 	public static class PlayerPrefs
 	{
-		class Store { public Dictionary<string, int> i = new Dictionary<string, int>(); public Dictionary<string, float> f = new Dictionary<string, float>(); public Dictionary<string, string> s = new Dictionary<string, string>(); }
+		class Store { public Dictionary<string, int> i = new Dictionary<string, int>(); public Dictionary<string, string> s = new Dictionary<string, string>(); }
 		static Store data;
 		static string FilePath => Path.Combine(EngineHost.DataFolder, "PlayerPrefs.json");
 		static Store D
@@ -178,13 +127,11 @@ namespace UnityEngine
 		internal static void Reset() => data = null;
 		static void Set<T>(Dictionary<string, T> d, string k, T v) { DeleteKey(k); d[k] = v; Save(); }
 		public static int GetInt(string key, int defaultValue = 0) => D.i.TryGetValue(key, out var v) ? v : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0) => D.f.TryGetValue(key, out var v) ? v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => D.s.TryGetValue(key, out var v) ? v : defaultValue;
 		public static void SetInt(string key, int value) => Set(D.i, key, value);
-		public static void SetFloat(string key, float value) => Set(D.f, key, value);
 		public static void SetString(string key, string value) => Set(D.s, key, value);
-		public static bool HasKey(string key) => D.i.ContainsKey(key) || D.f.ContainsKey(key) || D.s.ContainsKey(key);
-		public static void DeleteKey(string key) { D.i.Remove(key); D.f.Remove(key); D.s.Remove(key); Save(); }
+		public static bool HasKey(string key) => D.i.ContainsKey(key) || D.s.ContainsKey(key);
+		public static void DeleteKey(string key) { D.i.Remove(key); D.s.Remove(key); Save(); }
 		public static void DeleteAll() { data = new Store(); Save(); }
 		public static void Save()
 		{
@@ -193,7 +140,6 @@ namespace UnityEngine
 		}
 	}
 
-	[Serializable]
 	public struct LayerMask
 	{
 		internal static readonly string[] names = new string[32];
@@ -202,27 +148,17 @@ namespace UnityEngine
 			string[] n = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "UICameraEffects", "WorldMap", "CloudLevel", "HidingLayer", "GridSystemLayer" };
 			Array.Copy(n, names, n.Length);
 		}
-		int mask;
-		public int value { get => mask; set => mask = value; }
-		public static implicit operator int(LayerMask m) => m.mask;
-		public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
 		public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
-		public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-		public static int GetMask(params string[] layerNames) { int m = 0; foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
 	}
 
 	public static class Profiler
 	{
 		public static int GetRuntimeMemorySize(Object o) => 0;
-		public static void BeginSample(string name) { }
-		public static void EndSample() { }
 	}
 
 	public static class Gizmos
 	{
 		public static Color color { get; set; }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 }

@@ -4,42 +4,30 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
-		readonly int frame = Time.frameCount;
-		Task<byte[]> task;
-		byte[] data;
-		string err;
 		static readonly HttpClient http = new HttpClient();
+		readonly int frame = Time.frameCount;
+		Task task;
+		string err;
 
-		public WWW(string url) : this(url, (byte[])null) { }
-		public WWW(string url, byte[] postData)
+		public WWW(string url)
 		{
-			this.url = url;
 			if (url.StartsWith("file://"))
 			{
 				string path = Uri.UnescapeDataString(url.Substring(7));
-				if (File.Exists(path)) data = File.ReadAllBytes(path); else err = "Couldn't open file " + path;
+				if (!File.Exists(path)) err = "Couldn't open file " + path;
 				return;
 			}
 			string b = EngineHost.LoopbackBaseUrl;
-			if (b != null && Uri.TryCreate(url, UriKind.Absolute, out var u) && u.IsLoopback && url.StartsWith(b))
-				task = postData == null ? http.GetByteArrayAsync(u) : Post(u, postData);
+			if (b != null && Uri.TryCreate(url, UriKind.Absolute, out var u) && u.IsLoopback && url.StartsWith(b)) task = http.GetByteArrayAsync(u);
 			else err = "no network";
 		}
-		static async Task<byte[]> Post(Uri u, byte[] body)
-		{
-			var r = await http.PostAsync(u, new ByteArrayContent(body));
-			r.EnsureSuccessStatusCode();
-			return await r.Content.ReadAsByteArrayAsync();
-		}
 
-		public string url { get; }
 		public bool isDone
 		{
 			get
@@ -47,15 +35,11 @@ namespace UnityEngine
 				if (Time.frameCount <= frame) return false;
 				if (task == null) return true;
 				if (!task.IsCompleted) return false;
-				if (task.IsCompletedSuccessfully) data = task.Result; else err = task.Exception?.GetBaseException().Message ?? "cancelled";
+				if (!task.IsCompletedSuccessfully) err = task.Exception?.GetBaseException().Message ?? "cancelled";
 				task = null;
 				return true;
 			}
 		}
-		public float progress => isDone ? 1 : 0;
 		public string error => isDone ? err : null;
-		public byte[] bytes => isDone && data != null ? data : new byte[0];
-		public string text => Encoding.UTF8.GetString(bytes);
-		public void Dispose() { }
 	}
 }
