@@ -166,6 +166,7 @@ namespace UnityEngine
 			if (ps.Length == 1)
 			{
 				var pt = ps[0].ParameterType;
+				if (!hasArg) { Debug.LogError("Failed to call function " + name + " of class " + target.GetType().Name + ": it requires 1 parameter."); return true; }
 				if (arg == null) arg = pt.IsValueType ? Activator.CreateInstance(pt) : null;
 				else if (!pt.IsInstanceOfType(arg)) { Debug.LogError("Failed to call function " + name + " of class " + target.GetType().Name + ": wrong argument type"); return true; }
 				args = new[] { arg };
@@ -185,7 +186,7 @@ namespace UnityEngine
 			foreach (var g in gos.ToList())
 				if (!g.destroyed && g.activeInHierarchy)
 					foreach (var c in g.comps.ToArray())
-						if (c is MonoBehaviour m && !m.destroyed && Call(m, name, arg, true)) found = true;
+						if (c is MonoBehaviour m && !m.destroyed && Call(m, name, arg, arg != null)) found = true;
 			return found;
 		}
 
