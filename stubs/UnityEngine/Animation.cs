@@ -48,7 +48,7 @@ namespace UnityEngine
 			t += dt * speed;
 			foreach (var e in clip.evts.ToArray())
 				if (Passed(e.time, from, t, len)) Fire(e, go);
-			if (!Loops && t >= len)
+			if (!Loops && (speed >= 0 ? t >= len : t <= 0))
 			{
 				if (Wrap == WrapMode.ClampForever) t = len;
 				else { enabled = false; t = 0; }
@@ -56,7 +56,7 @@ namespace UnityEngine
 		}
 		bool Passed(float et, float from, float to, float len)
 		{
-			if (!Loops || len <= 0) return et > from && et <= to || from == 0 && et == 0 && to > 0;
+			if (!Loops || len <= 0 || to < from) return et != from && (et - from) * (et - to) <= 0 || from == 0 && et == 0 && to > 0;
 			for (float k = (float)Math.Floor(from / len) * len; k <= to; k += len)
 				if (k + et > from && k + et <= to || from == 0 && k == 0 && et == 0) return true;
 			return false;

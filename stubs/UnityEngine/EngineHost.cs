@@ -9,10 +9,17 @@
 //   the builder inside a loading scope: objects it creates are live, but Awake/OnEnable wait until the builder
 //   returns, so the builder can set the serialized fields of the components it adds first. Start runs before
 //   each behaviour's first Update. Build(action) gives the same scope outside a scene load.
-// Prefabs: RegisterPrefab(path, builder) (RegisterAsset for other assets, e.g. a ScriptableObject). On the first Resources.Load of that path the builder runs in a
+// Prefabs: RegisterPrefab(path, builder) (RegisterAsset(path, builder) for other assets, e.g. a ScriptableObject
+//   made with ScriptableObject.CreateInstance). On the first Resources.Load of that path the builder runs in a
 //   template scope: every GameObject created there is a template (not live: no Awake/Update, not found by Find).
 //   The builder returns the root; Instantiate makes live copies. Template(builder) makes such an object without
-//   a path (for prefab references that a scene holds in a field).
+//   a path (for prefab references that a scene holds in a field). An animation event a clip carries is put back
+//   with AnimationClip.AddEvent. A Sprite sheet is a Resources/<path>.sprites file (see Resources.cs).
+// Engine rules worth knowing: Awake/OnEnable run when a live object becomes active (at once, or when the loading
+//   scope ends); messages go to the most-derived method of that name, whatever its access; Destroy acts at the end
+//   of the frame, DestroyImmediate at once, and a destroyed object (or a component made with `new`) == null;
+//   SendMessage reaches active objects only; 2D triggers need a trigger collider and a non-kinematic Rigidbody2D
+//   in the pair; collisions are not simulated; exceptions in messages and coroutines are logged, not thrown.
 // Running: LoadFirstScene(name) loads at once; Frame() runs one frame of 1/30 s (input, Start, FixedUpdate,
 //   trigger checks, Update, Invoke, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, destroys, scene
 //   loads); Run(seconds) runs frames for that long.
