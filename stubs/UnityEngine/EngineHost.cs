@@ -13,7 +13,8 @@
 //   made with ScriptableObject.CreateInstance). On the first Resources.Load of that path the builder runs in a
 //   template scope: every GameObject created there is a template (not live: no Awake/Update, not found by Find).
 //   The builder returns the root; Instantiate makes live copies. Template(builder) makes such an object without
-//   a path (for prefab references that a scene holds in a field). An animation event a clip carries is put back
+//   a path (for prefab references that a scene holds in a field). RegisterPrefabs(folder, builder) serves every
+//   path directly in that folder: the builder gets the file name and returns null for a name it doesn't know. An animation event a clip carries is put back
 //   with AnimationClip.AddEvent. A Sprite sheet is a Resources/<path>.sprites file (see Resources.cs).
 // Engine rules worth knowing: Awake/OnEnable run when a live object becomes active (at once, or when the loading
 //   scope ends); messages go to the most-derived method of that name, whatever its access; Destroy acts at the end
@@ -57,6 +58,7 @@ namespace UnityEngine
 		public static void RegisterScene(string name, Action builder) => Engine.scenes[name] = builder;
 		public static void RegisterPrefab(string path, Func<GameObject> builder) => RegisterAsset(path, builder);
 		public static void RegisterAsset(string path, Func<Object> builder) => Resources.prefabs[path.Replace('\\', '/').Trim('/')] = builder;
+		public static void RegisterPrefabs(string folder, Func<string, GameObject> builder) => Resources.folders[folder.Replace('\\', '/').Trim('/')] = builder;
 		public static GameObject Template(Func<GameObject> builder)
 		{
 			Engine.templateDepth++;

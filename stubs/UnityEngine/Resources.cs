@@ -15,9 +15,10 @@ namespace UnityEngine
 	public static class Resources
 	{
 		internal static readonly Dictionary<string, Func<Object>> prefabs = new Dictionary<string, Func<Object>>();
+		internal static readonly Dictionary<string, Func<string, GameObject>> folders = new Dictionary<string, Func<string, GameObject>>();
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 		static readonly string[] images = { ".png", ".jpg", ".jpeg", ".psd", ".tga" }, sounds = { ".wav", ".mp3", ".ogg" };
-		internal static void Reset() { prefabs.Clear(); cache.Clear(); }
+		internal static void Reset() { prefabs.Clear(); folders.Clear(); cache.Clear(); }
 		static string Root => Path.Combine(EngineHost.AssetsFolder, "Resources");
 		static string Norm(string p) => p.Replace('\\', '/').Trim('/');
 
@@ -36,7 +37,13 @@ namespace UnityEngine
 
 		static Object Asset(string path, Type type)
 		{
-			if (!prefabs.TryGetValue(path, out var b)) return null;
+			if (!prefabs.TryGetValue(path, out var b))
+			{
+				int i = path.LastIndexOf('/');
+				if (!folders.TryGetValue(i < 0 ? "" : path.Substring(0, i), out var fb)) return null;
+				string n = path.Substring(i + 1);
+				prefabs[path] = b = () => fb(n);
+			}
 			string key = path + "|";
 			if (!cache.TryGetValue(key, out var o) || !o)
 			{
