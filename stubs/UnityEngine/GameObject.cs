@@ -36,7 +36,7 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public bool isStatic { get; set; }
 		public bool activeSelf => activeSelfFlag;
-		public bool activeInHierarchy => activeSelfFlag && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
+		public bool activeInHierarchy => activeSelfFlag && (tr.parent is null || tr.parent.gameObject.activeInHierarchy);
 		public void SetActive(bool value)
 		{
 			if (activeSelfFlag == value) return;
@@ -49,6 +49,7 @@ namespace UnityEngine
 		{
 			c.go = this;
 			comps.Add(c);
+			if (live && c is Collider2D c2) Physics2D.colliders.Add(c2);
 		}
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type type)
@@ -69,7 +70,7 @@ namespace UnityEngine
 			foreach (var ch in tr.children.ToArray())
 				foreach (var g in ch.gameObject.Tree(inactive)) yield return g;
 		}
-		public Component GetComponent(Type type) => comps.FirstOrDefault(c => Is(c, type));
+		public Component GetComponent(Type type) { foreach (var c in comps) if (Is(c, type)) return c; return null; }
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public T[] GetComponents<T>() => comps.Where(c => Is(c, typeof(T))).Cast<T>().ToArray();
 		public Component GetComponentInChildren(Type type) => Tree(false).SelectMany(g => g.comps).FirstOrDefault(c => Is(c, type));

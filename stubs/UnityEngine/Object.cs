@@ -24,7 +24,7 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Object x ? this == x : o == null && !Alive(this);
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 		// A component made with `new` instead of AddComponent has no object behind it and compares equal to null, as in Unity.
-		internal static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed && !(o is Component c && c.go == null);
+		internal static bool Alive(Object o) => !(o is null) && !o.destroyed && !(o is Component c && c.go is null);
 		public static bool operator ==(Object a, Object b) { bool x = Alive(a), y = Alive(b); return x && y ? ReferenceEquals(a, b) : x == y; }
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => Alive(o);

@@ -26,17 +26,23 @@ namespace UnityEngine
 		public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
 		public static bool raycastsHitTriggers { get; set; } = true;
 		static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
-		internal static void Reset() { gravity = new Vector2(0, -9.81f); raycastsHitTriggers = true; touching.Clear(); }
+		internal static void Reset() { gravity = new Vector2(0, -9.81f); raycastsHitTriggers = true; touching.Clear(); colliders.Clear(); }
 
-		static List<Collider2D> All(int mask, bool triggers = false) =>
-			Engine.objects.Where(g => !g.destroyed && (mask & (1 << g.layer)) != 0 && g.activeInHierarchy)
-				.SelectMany(g => g.comps).OfType<Collider2D>().Where(c => !c.destroyed && c.enabled && (triggers || raycastsHitTriggers || !c.isTrigger)).ToList();
+		internal static readonly List<Collider2D> colliders = new List<Collider2D>();
+		static List<Collider2D> All(int mask, bool triggers = false)
+		{
+			colliders.RemoveAll(c => c.destroyed);
+			var l = new List<Collider2D>();
+			foreach (var c in colliders)
+				if (c.en && (mask & (1 << c.go.layer)) != 0 && c.go.activeInHierarchy && (triggers || raycastsHitTriggers || !c.isTrigger)) l.Add(c);
+			return l;
+		}
 
 		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => OverlapPointAll(point, layerMask).FirstOrDefault();
 		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) => All(layerMask).Where(c => c.Shape().Contains(point)).ToArray();
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
 		{
-			var s = new Shape { circle = true, c = point, r = radius };
+			var s = Shape.Circle(point, radius);
 			return All(layerMask).Where(c => c.Shape().Overlaps(s)).ToArray();
 		}
 
@@ -65,13 +71,16 @@ namespace UnityEngine
 		{
 			var all = All(AllLayers, true);
 			var now = new HashSet<(Collider2D, Collider2D)>();
-			var shapes = all.ToDictionary(c => c, c => c.Shape());
-			foreach (var t in all.Where(c => c.isTrigger))
+			var shapes = new Dictionary<Collider2D, Shape>();
+			var dyn = new Dictionary<Collider2D, bool>();
+			Shape S(Collider2D c) => shapes.TryGetValue(c, out var r) ? r : shapes[c] = c.Shape();
+			bool D(Collider2D c) => dyn.TryGetValue(c, out var r) ? r : dyn[c] = Dynamic(c);
+			foreach (var t in all.Where(c => c.isTrigger).ToList())
 				foreach (var o in all)
 				{
-					if (o == t || o.isTrigger && o.GetInstanceID() < t.GetInstanceID()) continue;
-					if (!Dynamic(t) && !Dynamic(o)) continue;
-					if (shapes[t].Overlaps(shapes[o])) now.Add(Key(t, o));
+					if (ReferenceEquals(o, t) || o.isTrigger && o.GetInstanceID() < t.GetInstanceID()) continue;
+					if (!D(t) && !D(o)) continue;
+					if (S(t).Overlaps(S(o))) now.Add(Key(t, o));
 				}
 			foreach (var p in now) Tell(p, touching.Contains(p) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
 			foreach (var p in touching.Where(p => !now.Contains(p)).ToList())
@@ -96,13 +105,20 @@ namespace UnityEngine
 		}
 	}
 
-	// A collider's world shape: a circle, a closed polygon or an open polyline.
+	// A collider's world shape: a circle or a polygon, with its bounding box.
 	struct Shape
 	{
-		public bool circle, closed;
-		public Vector2 c;
+		public bool circle;
+		public Vector2 c, mn, mx;
 		public float r;
 		public Vector2[] pts;
+		public static Shape Circle(Vector2 c, float r) => new Shape { circle = true, c = c, r = r, mn = c - new Vector2(r, r), mx = c + new Vector2(r, r) };
+		public static Shape Polygon(Vector2[] pts)
+		{
+			var s = new Shape { pts = pts, mn = pts[0], mx = pts[0] };
+			foreach (var p in pts) { s.mn = new Vector2(Math.Min(s.mn.x, p.x), Math.Min(s.mn.y, p.y)); s.mx = new Vector2(Math.Max(s.mx.x, p.x), Math.Max(s.mx.y, p.y)); }
+			return s;
+		}
 
 		static float SegDist(Vector2 p, Vector2 a, Vector2 b)
 		{
@@ -114,12 +130,12 @@ namespace UnityEngine
 		{
 			if (pts == null) yield break;
 			for (int i = 0; i + 1 < pts.Length; i++) yield return (pts[i], pts[i + 1]);
-			if (closed && pts.Length > 2) yield return (pts[pts.Length - 1], pts[0]);
+			if (pts.Length > 2) yield return (pts[pts.Length - 1], pts[0]);
 		}
 		public bool Contains(Vector2 p)
 		{
+			if (p.x < mn.x || p.y < mn.y || p.x > mx.x || p.y > mx.y) return false;
 			if (circle) return (p - c).sqrMagnitude <= r * r;
-			if (!closed) return false;
 			bool inside = false;
 			for (int i = 0, j = pts.Length - 1; i < pts.Length; j = i++)
 				if ((pts[i].y > p.y) != (pts[j].y > p.y) && p.x < (pts[j].x - pts[i].x) * (p.y - pts[i].y) / (pts[j].y - pts[i].y) + pts[i].x) inside = !inside;
@@ -127,6 +143,7 @@ namespace UnityEngine
 		}
 		public bool Overlaps(Shape o)
 		{
+			if (mx.x < o.mn.x || mx.y < o.mn.y || mn.x > o.mx.x || mn.y > o.mx.y) return false;
 			if (circle && o.circle) return (c - o.c).magnitude <= r + o.r;
 			if (o.circle) return o.Overlaps(this);
 			if (circle) { var cc = c; var rr = r; return o.Contains(c) || o.Edges().Any(e => SegDist(cc, e.Item1, e.Item2) <= rr); }
@@ -165,9 +182,9 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger;
-		public Rigidbody2D attachedRigidbody { get { for (var t = transform; t != null; t = t.parent) { var r = t.GetComponent<Rigidbody2D>(); if (r != null) return r; } return null; } }
-		internal virtual Shape Shape() => new Shape { circle = true, c = transform.position, r = 0 };
-		internal Shape Poly(IEnumerable<Vector2> local, bool closed) { var m = transform.localToWorldMatrix; return new Shape { pts = local.Select(p => (Vector2)m.MultiplyPoint3x4(p)).ToArray(), closed = closed }; }
+		public Rigidbody2D attachedRigidbody { get { for (var t = transform; !(t is null); t = t.parent) { var r = t.GetComponent<Rigidbody2D>(); if (!(r is null)) return r; } return null; } }
+		internal virtual Shape Shape() => UnityEngine.Shape.Circle(transform.position, 0);
+		internal Shape Poly(Vector2[] local) { var t = transform; var w = new Vector2[local.Length]; for (int i = 0; i < w.Length; i++) w[i] = t.TransformPoint(local[i]); return UnityEngine.Shape.Polygon(w); }
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -177,7 +194,7 @@ namespace UnityEngine
 		internal override Shape Shape()
 		{
 			Vector2 h = size * 0.5f;
-			return Poly(new[] { center - h, center + new Vector2(h.x, -h.y), center + h, center + new Vector2(-h.x, h.y) }, true);
+			return Poly(new[] { center - h, center + new Vector2(h.x, -h.y), center + h, center + new Vector2(-h.x, h.y) });
 		}
 	}
 
@@ -188,14 +205,14 @@ namespace UnityEngine
 		internal override Shape Shape()
 		{
 			var s = transform.lossyScale;
-			return new Shape { circle = true, c = transform.TransformPoint(center), r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)) };
+			return UnityEngine.Shape.Circle(transform.TransformPoint(center), radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)));
 		}
 	}
 
 	public class PolygonCollider2D : Collider2D
 	{
 		public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
-		internal override Shape Shape() => Poly(points, true);
+		internal override Shape Shape() => Poly(points);
 	}
 
 	public class Rigidbody2D : Component

@@ -15,7 +15,8 @@ namespace UnityEngine
 		public RenderTexture targetTexture;
 		[NonSerialized] float asp = -1;
 
-		public static Camera main => Live().FirstOrDefault(c => c.CompareTag("MainCamera"));
+		static Camera mainCam;
+		public static Camera main => mainCam != null && mainCam.isActiveAndEnabled && mainCam.CompareTag("MainCamera") ? mainCam : mainCam = Live().FirstOrDefault(c => c.CompareTag("MainCamera"));
 		public static Camera[] allCameras => Live().OrderBy(c => c.depth).ToArray();
 		static IEnumerable<Camera> Live() => Engine.Find(typeof(Camera), false).Cast<Camera>().Where(c => c.enabled);
 

@@ -17,20 +17,25 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 		public Vector3 position
 		{
-			get => par == null ? lp : par.TransformPoint(lp);
-			set => lp = par == null ? value : par.InverseTransformPoint(value);
+			get => par is null ? lp : par.TransformPoint(lp);
+			set => lp = par is null ? value : par.InverseTransformPoint(value);
 		}
 		public Quaternion rotation
 		{
-			get => par == null ? lr : par.rotation * lr;
-			set => lr = par == null ? value : Quaternion.Inverse(par.rotation) * value;
+			get => par is null ? lr : par.rotation * lr;
+			set => lr = par is null ? value : Quaternion.Inverse(par.rotation) * value;
 		}
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 lossyScale => par == null ? ls : Vector3.Scale(par.lossyScale, ls);
-		public Matrix4x4 localToWorldMatrix => par == null ? Matrix4x4.TRS(lp, lr, ls) : par.localToWorldMatrix * Matrix4x4.TRS(lp, lr, ls);
+		public Vector3 lossyScale => par is null ? ls : Vector3.Scale(par.lossyScale, ls);
+		public Matrix4x4 localToWorldMatrix => par is null ? Matrix4x4.TRS(lp, lr, ls) : par.localToWorldMatrix * Matrix4x4.TRS(lp, lr, ls);
 		public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
-		public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
-		public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
+		public Vector3 TransformPoint(Vector3 p) { p = lr * new Vector3(ls.x * p.x, ls.y * p.y, ls.z * p.z) + lp; return par is null ? p : par.TransformPoint(p); }
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			if (!(par is null)) p = par.InverseTransformPoint(p);
+			p = Quaternion.Inverse(lr) * (p - lp);
+			return new Vector3(D(p.x, ls.x), D(p.y, ls.y), D(p.z, ls.z));
+		}
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
 		public Transform parent { get => par; set => SetParent(value, true); }
