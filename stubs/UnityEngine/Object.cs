@@ -9,7 +9,7 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine
 {
 	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { DontSave = 52 }
 
 	public class Object
 	{
@@ -23,7 +23,8 @@ namespace UnityEngine
 		public override int GetHashCode() => id;
 		public override bool Equals(object o) => o is Object x ? this == x : o == null && !Alive(this);
 		public override string ToString() => name + " (" + GetType().FullName + ")";
-		internal static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
+		// A component made with `new` instead of AddComponent has no object behind it and compares equal to null, as in Unity.
+		internal static bool Alive(Object o) => !(o is null) && !o.destroyed && !(o is Component c && c.go is null);
 		public static bool operator ==(Object a, Object b) { bool x = Alive(a), y = Alive(b); return x && y ? ReferenceEquals(a, b) : x == y; }
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => Alive(o);
@@ -42,7 +43,6 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 		public static Object[] FindObjectsOfType(Type type) => Engine.Find(type, false).ToArray();
-		public static T[] FindObjectsOfType<T>() where T : Object => Engine.Find(typeof(T), false).Cast<T>().ToArray();
 		internal virtual Object CloneAsset() { var o = (Object)MemberwiseClone(); o.id = ++nextId; o.destroyed = false; return o; }
 	}
 
