@@ -149,6 +149,7 @@ namespace UnityEngine
 			Array.Copy(n, names, n.Length);
 		}
 		public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
+		public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] ?? "" : "";
 	}
 
 	public static class Profiler
