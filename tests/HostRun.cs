@@ -1,0 +1,48 @@
+// Runs the host (Player.dll) as a subprocess from the real start, with a fresh empty data folder, a command
+// script on stdin; returns its output. Job tests go through it.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class HostRun
+{
+	// seed may put files (e.g. PlayerPrefs.json) into the data folder before the start.
+	public static string Run(string script, Action<string> seed = null, bool debug = false)
+	{
+		var data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(data);
+		try
+		{
+			seed?.Invoke(data);
+			var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
+			{
+				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+			};
+			psi.Environment["GAME_DATA"] = data;
+			psi.Environment["GAME_DEBUG"] = debug ? "1" : "0";
+			using var p = Process.Start(psi);
+			var err = p.StandardError.ReadToEndAsync();
+			var output = p.StandardOutput.ReadToEndAsync();
+			p.StandardInput.Write(script.Replace("\r", ""));
+			p.StandardInput.Close();
+			if (!p.WaitForExit(120000)) { p.Kill(true); throw new TimeoutException("host still running:\n" + output.Result); }
+			return output.Result + err.Result;
+		}
+		finally { Directory.Delete(data, true); }
+	}
+
+	// The output of the index-th command line equal to cmd (last one by default), up to the next command.
+	public static string After(string output, string cmd, int index = -1)
+	{
+		var parts = ("\n" + output).Split("\n> ");
+		var hits = parts.Where(p => p.StartsWith(cmd + "\n") || p == cmd).ToList();
+		Assert.True(hits.Count > 0, "no command " + cmd + " in:\n" + output);
+		return hits[index < 0 ? hits.Count + index : index];
+	}
+
+	public static void PlayerPrefs(string data, string json) => File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), json);
+}
