@@ -75,7 +75,7 @@ public static class Build
 	{
 		for (; t != null && t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
 			foreach (var f in t.GetFields(Inst))
-				if (!f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
+				if (!f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
 					yield return f;
 	}
 

@@ -58,9 +58,7 @@ public class LevelDataHolder {
 
 
 
-			// The summary is read with i - 1 here, but GetLevelData below passes the level number
-			// unchanged, so the two lookups use different offsets for the same level.
-			GravitySimpleLevelData simpleLevelData = levelSummary.GetLevelData(i - 1);
+			GravitySimpleLevelData simpleLevelData = levelSummary.GetLevelData(i);
 
 			if (simpleLevelData != null)
 			{

@@ -21,6 +21,7 @@ static class BootScenes
 		var ch = Build.Go<ChapterHandler>("ChapterHandler");
 		Build.Set(ch, "objectPool", Build.Go("ObjectPool", ch.transform).transform);
 		Build.Go<SocialInitialization>("SocialInitialization");
+		Build.Wire(Build.Go<AnalyticsManager>("AnalyticsManager"));
 	}
 
 	// The loading curtain: a UI panel (faded in and out by LoadingManager) holding the loader and the
@@ -54,7 +55,7 @@ static class BootScenes
 		Build.Clip(ext, "settingBtns", 0.5f);
 		Build.Button(ext.transform, menu, "OnFacebookLikeButtonClicked", "LikeButton");
 		Build.Button(ext.transform, menu, "OnFeedbackButtonClicked", "FeedbackButton");
-		Build.Set(menu, "extendedSettings", ext, "sfxToggleButton", Toggle(ext.transform, "SoundToggle"), "bgmToggleButton", Toggle(ext.transform, "MusicToggle"),
+		Build.Set(menu, "extendedSettings", ext, "sfxToggleButton", Toggle(ext.transform, "Sound"), "bgmToggleButton", Toggle(ext.transform, "Music"),
 			"connectButton", Build.Button(panel.transform, menu, "OnConnectToFbButtonClicked", "ConnectButton"),
 			"logoutButton", Build.Button(panel.transform, menu, "OnDisconnectToFacebookClicked", "LogoutButton"),
 			"uiScaling", Build.Add<UIScaling>(panel), "settingsAnimation", ext.GetComponent<Animation>());
@@ -63,11 +64,11 @@ static class BootScenes
 		Overlay(ctx);
 	}
 
-	// A two-button toggle: the on and off buttons both flip it.
+	// A two-button toggle (<name>Toggle): the buttons <name>On and <name>Off both flip it.
 	static NewToggleButton Toggle(Transform parent, string name)
 	{
-		var t = Build.Go<NewToggleButton>(name, parent);
-		return Build.Set(t, "onButton", Build.Button(t.transform, t, "OnToggleClicked", "On"), "offButton", Build.Button(t.transform, t, "OnToggleClicked", "Off"));
+		var t = Build.Go<NewToggleButton>(name + "Toggle", parent);
+		return Build.Set(t, "onButton", Build.Button(t.transform, t, "OnToggleClicked", name + "On"), "offButton", Build.Button(t.transform, t, "OnToggleClicked", name + "Off"));
 	}
 
 	// The dialogs every UI scene has: GenericDialogPanel and ConnectionLostPanel.
