@@ -163,6 +163,15 @@ public static class Build
 		return root.transform;
 	}
 
+	// The scene's main camera (tagged MainCamera, orthographic): what drag/press/move points go through.
+	public static Camera MainCamera(SceneContext ctx, string name, float size, Transform parent = null)
+	{
+		var cam = Go<Camera>(name, parent, "orthographic", true, "orthographicSize", size);
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 0, -10);
+		return ctx.Camera = cam;
+	}
+
 	// A panel under the views: an inactive (unless active) object with UIPanel and the view component T, wired.
 	public static T Panel<T>(SceneContext ctx, string name, bool active = false, params object[] fields) where T : Component
 	{

@@ -22,7 +22,9 @@ public static class Program
 			line = line.Trim();
 			if (line.Length == 0 || line.StartsWith("#")) continue;
 			Console.WriteLine("> " + line);
-			if (!Host.Run(line)) return 0;
+			try { if (!Host.Run(line)) return 0; }
+			catch (Exception e) { Console.WriteLine("Exception: " + e); }
+			if (EngineHost.QuitRequested) break;
 		}
 		Host.Quit();
 		return 0;
