@@ -25,6 +25,7 @@ static class LevelWorldMapScene
 		Briefing(ctx);
 		var soon = Build.Panel<ComingSoonScreen>(ctx, "ComingSoonPanel");
 		Build.Label(soon.transform, "Message", "New levels are coming soon!");
+		Build.Button(soon.transform, soon, "OnNeutralButtonClicked", "OkButton");
 		foreach (var kv in new[] { ("HeartStorePanel", typeof(HeartStoreScreen)), ("GetMoreGoldPanel", typeof(GetMoreGoldScreen)), ("ShoppingPanel", typeof(ShopScreen)),
 			("MailPanel", typeof(MailScreen)), ("HelpPanel", typeof(HelpScreen)), ("LanguagesPanel", typeof(LanguagesScreen)), ("DailyQuestPanel", typeof(QuestsScreen)),
 			("ConnectFbPanel", typeof(ConnectFbScreen)), ("FbLogoutPanel", typeof(FBLogoutScreen)), ("1stTimeBuyerOfferPanel", typeof(FirstTimeBuyerScreen)),
