@@ -1,0 +1,73 @@
+// Gameplay prefabs: the cube colours (TileData), the scene's reference tile, bombs and collectible, and the
+// blockers, impurities and collectibles the level data names. Blank art named after what it shows.
+// World units: a cube is 0.8 across; two cubes link within 1.2 (connect radius 0.6 each).
+using UnityEngine;
+using static Build;
+
+static class GameplayPrefabs
+{
+	public static readonly string[] Colours = { "fire", "water", "air", "lightning", "fairy", "ghost" };
+	public static readonly string[] BombNames = { "area", "line", "color", "cross", "doublearea" };
+
+	[Prefab("Prefabs/TileDataPrefabs")]
+	static GameObject TileColour(string name)
+	{
+		string colour = name.StartsWith("tiledata_") ? name.Substring(9) : null;
+		if (System.Array.IndexOf(Colours, colour) < 0) return null;
+		var g = Go(name);
+		Add<SpriteRenderer>(g, "sprite", Resources.Load<Sprite>("cube_" + colour));
+		GameScene.Art(g, "outline", "outline_" + colour);
+		Add<TileData>(g, "tilename", name, "connectRadius", 0.6f, "colliderRadius", 0.4f, "bombSprite", Resources.Load<Sprite>("bomb_" + colour));
+		return g;
+	}
+
+	[Prefab("Prefabs/GravityElementsWorld/ref_cube_hex")]
+	static GameObject RefCube() => Tile(Go("ref_cube_hex"));
+
+	[Prefab("Prefabs/GravityVFX/scorestar")]
+	static GameObject ScoreStar() => Go("scorestar");
+
+	// A cube: body, round collider, "sprite" and "outline" children.
+	public static GameObject Tile(GameObject g)
+	{
+		Element(g);
+		GameScene.Art(g, "sprite", "cube");
+		GameScene.Art(g, "outline", "outline").gameObject.SetActive(false);
+		g.AddComponent<SpriteGroup>();
+		Add<GravityTile>(g);
+		return g;
+	}
+
+	public static GameObject Bomb(GameObject g, BombType type)
+	{
+		Element(g);
+		var tile = GameScene.Art(g, "sprite", "bomb_tile");
+		var bomb = GameScene.Art(g, "bomb", "bomb_" + BombNames[(int)type]);
+		Add<GravityBomb>(g, "tileSprite", tile, "bombSprite", bomb, "bombType", type, "blastRadius", 1.5f,
+			"lineBlastDistance", 16f, "lineBlastWidth", 0.6f, "bombStrength", 1f);
+		switch (type)
+		{
+			case BombType.AREA_BOMB: g.AddComponent<AreaBombTrigger>(); break;
+			case BombType.LINE_BOMB: g.AddComponent<LineBombTrigger>(); break;
+			case BombType.COLOR_BOMB: g.AddComponent<ColorBombTrigger>(); break;
+			case BombType.CROSS_BOMB: g.AddComponent<CrossBombTrigger>(); break;
+			default: g.AddComponent<DoubleAreaBombTrigger>(); Add<GravityBombTimeTrigger>(g, "delayTrigger", 1f); break;
+		}
+		return g;
+	}
+
+	public static GameObject Collectible(GameObject g)
+	{
+		Element(g);
+		GameScene.Art(g, "sprite", "collectible_meat");
+		Add<GravityCollectible>(g, "icon", "meat", "gravityParticle", "");
+		return g;
+	}
+
+	static void Element(GameObject g, float radius = 0.4f)
+	{
+		g.tag = "GravityElement";
+		g.AddComponent<Rigidbody2D>();
+		Add<CircleCollider2D>(g, "radius", radius);
+	}
+}
