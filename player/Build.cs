@@ -75,7 +75,7 @@ public static class Build
 	{
 		for (; t != null && t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
 			foreach (var f in t.GetFields(Inst))
-				if (!f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
+				if (!f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
 					yield return f;
 	}
 
@@ -161,6 +161,15 @@ public static class Build
 		ctx.UICamera = cam;
 		if (views) { Add<ViewHandler>(root); ctx.Views = root.transform; }
 		return root.transform;
+	}
+
+	// The scene's main camera (tagged MainCamera, orthographic): what drag/press/move points go through.
+	public static Camera MainCamera(SceneContext ctx, string name, float size, Transform parent = null)
+	{
+		var cam = Go<Camera>(name, parent, "orthographic", true, "orthographicSize", size);
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 0, -10);
+		return ctx.Camera = cam;
 	}
 
 	// A panel under the views: an inactive (unless active) object with UIPanel and the view component T, wired.
