@@ -17,8 +17,22 @@ static class GameplayPrefabs
 		var g = Go(name);
 		Add<SpriteRenderer>(g, "sprite", Resources.Load<Sprite>("cube_" + colour));
 		GameScene.Art(g, "outline", "outline_" + colour);
-		Add<TileData>(g, "tilename", name, "connectRadius", 0.6f, "colliderRadius", 0.4f, "bombSprite", Resources.Load<Sprite>("bomb_" + colour));
+		var anim = CubeAnimation(g, "cube_" + colour);
+		Add<TileData>(g, "tilename", name, "connectRadius", 0.6f, "colliderRadius", 0.4f, "bombSprite", Resources.Load<Sprite>("bomb_" + colour),
+			"tileAnimation", anim, "mainAnimationObject", anim.transform.Find("animation/main").gameObject);
 		return g;
+	}
+
+	// The animated cube drawn in place of the tile's sprite: animation/main/body01 with clips named as played.
+	static GravityTileAnimation CubeAnimation(GameObject data, string art)
+	{
+		var g = Go("cubeAnimation", data.transform);
+		var body = Go("animation", g.transform);
+		var clips = new[] { "idle", "hint", "touchhint", "idlesquash", "idleflip" };
+		foreach (var c in clips) Clip(body, c, 1f);
+		GameScene.Art(Go("main", body.transform), "body01", art);
+		return Add<GravityTileAnimation>(g, "animationNames", clips, "animationBody", body.GetComponent<Animation>(),
+			"animationWings", new Animation[0], "tuckedWing", Go("wing_tucked", g.transform), "extendWing", Go("wing_extended", g.transform));
 	}
 
 	[Prefab("Prefabs/GravityElementsWorld/ref_cube_hex")]

@@ -65,7 +65,13 @@ static class GameScene
 		var effects = Go("EffectsHandler", fx.transform);
 		Add<GravityAnimationFX>(Go("levelcomplete", effects.transform, false));
 		Go("dragon_to_ui_effects", effects.transform, false);
-		Add<GravityEffectsHandler>(effects);
+		var dragon = Go("refDragonMover", effects.transform, false);
+		Add<DragonHudEffect>(dragon, "moveTweener", dragon.AddComponent<GravityTweenMover>(), "speed", 10f);
+		var mover = Go("refObstacleMover", effects.transform, false);
+		Add<ObstacleHudEffect>(mover, "moveTweener", mover.AddComponent<GravityTweenMover>(), "rotationTweener", mover.AddComponent<GravityTweenRotation>(), "speed", 10f);
+		Wire(Add<GravityEffectsHandler>(effects, "refDragonMover", dragon, "refObstacleMover", mover));
+		foreach (Transform t in effects.transform) if (t.name.StartsWith("ref")) t.gameObject.SetActive(false);
+		foreach (var text in effects.GetComponentsInChildren<GravitySpriteText>(true)) Set(text, "characters", Digits, "characterSprites", Digits.Select(d => Resources.Load<Sprite>("text_" + d)).ToArray());
 
 		Add<GamePlayManager>(gm, "levelCreator", creator, "markerHandler", markerHandler, "tileHandler", tileHandler,
 			"bombHandler", bombHandler, "blockerHandler", blockerHandler, "impurityHandler", impurityHandler,
@@ -88,6 +94,8 @@ static class GameScene
 		Go<LandaRen.TutorialHandler>("TutorialHandler", null, "tutorialLevels", new int[0]);
 		GameUI.Build(ctx);
 	}
+
+	static readonly string[] Digits = "0123456789+-XABCDEFGHIJKLMNOPQRSTUVWYZ!".Select(c => c.ToString()).ToArray();
 
 	static GameObject Timer(GameObject g)
 	{
