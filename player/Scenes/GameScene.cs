@@ -63,7 +63,15 @@ static class GameScene
 		var fx = Go("Effects", gm.transform);
 		Go<Camera>("CameraGoalEffects", fx.transform, "orthographic", true, "orthographicSize", 5.12f);
 		var effects = Go("EffectsHandler", fx.transform);
-		Add<GravityAnimationFX>(Go("levelcomplete", effects.transform, false));
+		foreach (var name in new[] { "levelcomplete", "bonus_texteffect", "few_moves_texteffects", "shuffle_texteffect" })
+		{
+			var text = Go(name, effects.transform);
+			Add<SpriteRenderer>(text, "sprite", Resources.Load<Sprite>(name));
+			var clip = Clip(text, name, 1.5f, 1.5f, "AnimationFinished");
+			text.GetComponent<Animation>().clip = clip;
+			Add<GravityAnimationFX>(text);
+			text.SetActive(false);
+		}
 		Go("dragon_to_ui_effects", effects.transform, false);
 		var dragon = Go("refDragonMover", effects.transform, false);
 		Add<DragonHudEffect>(dragon, "moveTweener", dragon.AddComponent<GravityTweenMover>(), "speed", 10f);
@@ -86,7 +94,11 @@ static class GameScene
 		var metrics = Go("GamePlayMetrics");
 		metrics.AddComponent<GamePlayData>();
 		metrics.AddComponent<GamePlayMetrics>();
-		var balance = Go<Balancing.BalanceManager>("BalanceManager", null, "balanceMetrics", Go<Balancing.BalanceMetricsHandler>("BalanceMetricsHandler"));
+		var metricsHandler = Go<Balancing.BalanceMetricsHandler>("BalanceMetricsHandler");
+		Set(metricsHandler, "metricObjects", new[] { Go<Balancing.MetricsMoves>("Moves", metricsHandler.transform), Go<Balancing.MetricsLevelCompletion>("Completion", metricsHandler.transform),
+			Go<Balancing.MetricsBoosters>("Boosters", metricsHandler.transform), Go<Balancing.MetricsStars>("Stars", metricsHandler.transform), Go<Balancing.MetricsHearts>("Hearts", metricsHandler.transform),
+			Go<Balancing.MetricsTimeInactive>("Inactive", metricsHandler.transform), Go<Balancing.MetricsStreaks>("Streaks", metricsHandler.transform) }.Select(m => m.gameObject).ToArray());
+		var balance = Go<Balancing.BalanceManager>("BalanceManager", null, "balanceMetrics", metricsHandler);
 		Set(balance, "difficultyHandler", Go<Balancing.DifficultyHandler>("DifficultyHandler", balance.transform, "controlArray", new Balancing.DifficultyControl[0]));
 		Wire(balance);
 		Go<ParticleHandler>("ParticleHandler");

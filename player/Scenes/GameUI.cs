@@ -10,7 +10,24 @@ static class GameUI
 	{
 		UIRoot(ctx, true);
 		Hud(ctx);
-		Panel<ObjectiveSummaryScreen>(ctx, "ObjectiveSummaryPanel");
+		var summary = Panel<ObjectiveSummaryScreen>(ctx, "ObjectiveSummaryPanel");
+		var results = Panel<ResultsUIScreen>(ctx, "ResultsUIPanel");
+		OnClick(((UIButton)Get(results, "continueButton")).gameObject, results, "OnQuitButtonClicked");
+		OnClick(((UIButton)Get(results, "retryButton")).gameObject, results, "OnPlayAgainButtonClicked");
+		OnClick(((UIButton)Get(results, "exitLevelButton")).gameObject, results, "OnQuitButtonClicked");
+		var outOfMoves = Panel<OutOfMovesScreen>(ctx, "OutOfMovesPanel");
+		var add = ((UIEventTrigger)Get(outOfMoves, "addButton")).gameObject;
+		add.AddComponent<BoxCollider>();
+		add.GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(outOfMoves, "OnBuyButtonClicked"));
+		var hearts = Panel<HeartAnimScreen>(ctx, "HeartAnimPanel");
+		foreach (var c in new[] { "defaultHeartContainer", "maxHeartContainer" })
+			for (int i = 0; i < 5; i++)
+			{
+				var heart = Go<Animator>("Heart" + i, ((GameObject)Get(hearts, c)).transform);
+				heart.enabled = false;
+				Go<UISprite>("Full", heart.transform, "mSpriteName", "heart");
+			}
+		Panel<GetMoreGoldScreen>(ctx, "GetMoreGoldPanel");
 		BootScenes.Dialogs(ctx);
 	}
 
