@@ -95,7 +95,7 @@ static class GameScene
 		metrics.AddComponent<GamePlayData>();
 		metrics.AddComponent<GamePlayMetrics>();
 		var metricsHandler = Go<Balancing.BalanceMetricsHandler>("BalanceMetricsHandler");
-		Set(metricsHandler, "metricObjects", new[] { Go<Balancing.MetricsMoves>("Moves", metricsHandler.transform), Go<Balancing.MetricsLevelCompletion>("Completion", metricsHandler.transform),
+		Set(metricsHandler, "metricObjects", new Component[] { Go<Balancing.MetricsMoves>("Moves", metricsHandler.transform), Go<Balancing.MetricsLevelCompletion>("Completion", metricsHandler.transform),
 			Go<Balancing.MetricsBoosters>("Boosters", metricsHandler.transform), Go<Balancing.MetricsStars>("Stars", metricsHandler.transform), Go<Balancing.MetricsHearts>("Hearts", metricsHandler.transform),
 			Go<Balancing.MetricsTimeInactive>("Inactive", metricsHandler.transform), Go<Balancing.MetricsStreaks>("Streaks", metricsHandler.transform) }.Select(m => m.gameObject).ToArray());
 		var balance = Go<Balancing.BalanceManager>("BalanceManager", null, "balanceMetrics", metricsHandler);
