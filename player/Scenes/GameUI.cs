@@ -51,6 +51,7 @@ static class GameUI
 		{
 			var b = Wire(Go<GameBoosterButton>(name, boosters.transform));
 			b.gameObject.AddComponent<CountdownTimer>();
+			((UISprite)Get(b, "whiteOverlay")).gameObject.AddComponent<TweenAlpha>();
 			buttons.Add(b);
 		}
 		var screen = Add<GameHudScreen>(hud, "limitsUIobj", limits, "boostersUIobj", boosters, "objectiveViewHandler", view,
