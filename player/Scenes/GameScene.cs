@@ -56,6 +56,9 @@ static class GameScene
 		var collectibleHandler = Add<GravityCollectibleHandler>(collectibles);
 
 		var shake = Go<ShakeHandler>("ShakeHandler", gm.transform, "forceMin", new Vector2(-2, 4), "forceMax", new Vector2(2, 8));
+		var trail = Go<ShakeChargeTrail>("trail", shake.transform);
+		Set(trail, "mover", trail.gameObject.AddComponent<GravityTweenMover>());
+		Set(shake, "trail", trail);
 		var obstacleHint = Add<ObstacleHintHandler>(Timer(Go("ObstacleHintHandler", gm.transform)), "blockerHandler", blockerHandler);
 		var collectibleHint = Add<CollectibleHintHandler>(Timer(Go("CollectibleHintHandler", gm.transform)), "collectibleHandler", collectibleHandler);
 		Add<GravityElementHandler>(Timer(Go("ElementHandler", gm.transform)));
