@@ -13,6 +13,7 @@ static class GameScene
 	{
 		// The manager's Awake (CamUtils.Setup) reads the camera size before CameraScaling fits it to the screen.
 		var gm = Go("GamePlayManager");
+		gm.AddComponent<GamePlayManager>();
 		var cam = Go<Camera>("CameraMain", null, "orthographic", true, "orthographicSize", 5.12f);
 		cam.transform.position = new Vector3(0, 0, -20);
 		cam.tag = "MainCamera";
