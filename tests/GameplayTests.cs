@@ -1,0 +1,74 @@
+using System;
+using System.Linq;
+using Xunit;
+
+// J6, J7, J10, J11: playing a level, from the real start (levels other than 1 through the game's level-editor
+// test hook, PlayerPrefs useTestLevel/LevelEditorTestLevel).
+public class GameplayTests
+{
+	static string Level(int n) => "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":" + n + "},\"s\":{}}";
+
+	static int Cubes(string screen, string colour) => screen.Split('\n').Count(l => l.StartsWith("sprite body01 cube_" + colour + " "));
+
+	[Fact]
+	public void J6_ChainOfThreeSameColourClearsScoresSpendsAMoveAndRefills()
+	{
+		var o = HostRun.Run("wait 10\nscreen\ndrag -1.55 -3.11 -0.68 -3.06\ndrag -0.68 -3.06 -1.03 -2.29 -0.59 -2.16\nscreen\n" +
+			"drag -1.55 -3.11 -0.68 -3.06 0.03 -2.40\nscreen\nwait 1\nscreen\n");
+		var start = HostRun.After(o, "screen", 0);
+		Assert.Contains("label \"15\"", start);
+		Assert.Equal(26, start.Split('\n').Count(l => l.StartsWith("sprite body01 cube_")));
+		// A chain of 2, and water-air-water, clear nothing and spend no move.
+		var after = HostRun.After(o, "screen", 1);
+		Assert.Contains("label \"15\"", after);
+		Assert.Equal(Cubes(start, "water"), Cubes(after, "water"));
+		Assert.Contains("CubeSad", HostRun.After(o, "drag -1.55 -3.11 -0.68 -3.06"));
+		// Three waters: cleared, a move spent, refilled 0.3 s later.
+		Assert.Contains("CubeHPY", HostRun.After(o, "drag -1.55 -3.11 -0.68 -3.06 0.03 -2.40"));
+		Assert.Contains("label \"14\"", HostRun.After(o, "screen", 2));
+		var refilled = HostRun.After(o, "screen", 3);
+		Assert.Equal(26, refilled.Split('\n').Count(l => l.StartsWith("sprite body01 cube_")));
+		Assert.DoesNotContain("sprite body01 cube_water -1.55,-3.11", refilled);
+		Assert.DoesNotContain("Exception", o);
+	}
+
+	[Fact]
+	public void J7_LongChainLeavesALineBombThatExplodesWhenTapped()
+	{
+		var o = HostRun.Run("wait 10\ndrag -0.06 0.10 -0.94 0.58 -1.75 0.25 -1.22 -0.03 -0.70 -0.79 -1.55 -1.27\nwait 1\nscreen\n" +
+			"press -1.55 -1.27\nrelease\nwait 2\nscreen\n", d => HostRun.PlayerPrefs(d, Level(11)));
+		var made = HostRun.After(o, "screen", 0);
+		Assert.Contains("Created_LINE_BOMB", o);
+		Assert.Contains("sprite bomb bomb_line -1.55,-1.27", made);
+		Assert.Contains("label \"9\"", made);
+		var after = HostRun.After(o, "screen", 1);
+		Assert.Contains("Triggered_LINE_BOMB", o);
+		Assert.DoesNotContain("bomb_line", after);
+		Assert.Contains("label \"8\"", after);
+	}
+
+	[Fact]
+	public void J10_GoalsMetShowResultsSaveHighScoreAndUnlockTheNextLevel()
+	{
+		var o = HostRun.Run("wait 10\ndrag -1.85 1.25 -1.75 0.25 -0.94 0.58 -1.22 -0.03 -0.70 -0.79\nwait 10\nscreen\n");
+		Assert.Contains("EndGameHandler - Goals Achieved", o);
+		Assert.Contains("Unlocking next level of LVL1", o);
+		var results = HostRun.After(o, "screen");
+		Assert.Contains("panel UI Root/ResultsUIPanel\n  label \"60\"", results);
+		Assert.Contains("button continueButton", results);
+	}
+
+	[Fact]
+	public void J11_OutOfTimeOffersMoreThenDecliningFailsTheLevel()
+	{
+		var o = HostRun.Run("wait 32\nscreen\nclick closeButton\nwait 8\nscreen\n", d => HostRun.PlayerPrefs(d, Level(4)));
+		var offer = HostRun.After(o, "screen", 0);
+		Assert.Contains("panel UI Root/OutOfMovesPanel", offer);
+		Assert.Contains("button closeButton", offer);
+		Assert.Contains("OUTRO_OUT_OF_MOVES_STRING", o);
+		Assert.Contains("102_LevelFailed [LevelNumber, 004]", o);
+		var failed = HostRun.After(o, "screen");
+		Assert.Contains("panel UI Root/ResultsUIPanel", failed);
+		Assert.Contains("button retryButton", failed);
+	}
+}
