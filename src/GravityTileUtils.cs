@@ -2147,7 +2147,7 @@ public static class GravityTileUtils
 
 	/// <summary>
 	/// When a scroll area exists, tiles on the far side of the last divider are removed, based on
-	/// 3D Physics.gravity rather than Physics2D. The list is changed in place.
+	/// the 2D gravity like the rest of the board. The list is changed in place.
 	/// </summary>
 	public static void FilterAreaTiles(ref List<GravityTile> freeTiles)
 
@@ -2159,7 +2159,7 @@ public static class GravityTileUtils
 
 			Vector3 ypos = GravityInGame.GamePlayVariables.lastDividerPosition;
 
-			if(UnityEngine.Physics.gravity.y < 0)
+			if(Physics2D.gravity.y < 0)
 
 			{
 

@@ -24,7 +24,7 @@ namespace GravityBombs {
         private int callCounter = 0;
 
         public BombHandlerStateType GetStateType() {
-            return BombHandlerStateType.PRE_GAME;
+            return BombHandlerStateType.END;
         }
 
         public void Start( GravityBombHandler bHandler ) {

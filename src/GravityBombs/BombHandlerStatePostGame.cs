@@ -7,7 +7,7 @@ namespace GravityBombs {
     public class BombHandlerStatePostGame : BombHandlerState {
 
         public BombHandlerStateType GetStateType() {
-            return BombHandlerStateType.PRE_GAME;
+            return BombHandlerStateType.POST_GAME;
         }
 
         public void Start( GravityBombHandler bHandler ) {
