@@ -38,6 +38,29 @@ static class GameplayPrefabs
 	[Prefab("Prefabs/GravityElementsWorld/ref_cube_hex")]
 	static GameObject RefCube() => Tile(Go("ref_cube_hex"));
 
+	// Blockers by prefab name: type, hit points (one sprite per hit point left) and score key.
+	[Prefab("Prefabs/Obstacle/ObstructionElements")]
+	static GameObject Blocker(string name)
+	{
+		var kinds = new System.Collections.Generic.Dictionary<string, (BlockerType, int, string)>
+		{
+			{ "obs_box_wood", (BlockerType.WOOD_BOX, 2, "standardBlockerScore") }, { "obs_box_stone", (BlockerType.STONE_BOX, 3, "heavyBlockerScore") },
+			{ "obs_box_ice", (BlockerType.IMPURITY_CAGE, 1, "standardCageScore") }, { "obs_impurity_contagious", (BlockerType.IMPURITY_CONTAGIOUS, 1, "standardCageScore") },
+		};
+		if (!kinds.TryGetValue(name, out var k)) return null;
+		var g = Go(name);
+		g.tag = "GravityElement";
+		Add<Rigidbody2D>(g, "isKinematic", true);
+		Add<BoxCollider2D>(g, "size", new Vector2(0.9f, 0.9f));
+		var sprite = GameScene.Art(g, "blocker", name + "_1");
+		GameScene.Art(g, "cubesprite", "cube").gameObject.SetActive(false);
+		var sprites = new Sprite[k.Item2];
+		for (int i = 0; i < sprites.Length; i++) sprites[i] = Resources.Load<Sprite>(name + "_" + (i + 1));
+		Add<GravityBlocker>(g, "type", k.Item1, "hitPoints", k.Item2, "maxHitPoints", k.Item2, "spriteList", sprites, "scoreID", k.Item3,
+			"hudIcon", name, "tileName", "", "gravityParticle", "");
+		return g;
+	}
+
 	[Prefab("Prefabs/GravityVFX/scorestar")]
 	static GameObject ScoreStar() => Go("scorestar");
 

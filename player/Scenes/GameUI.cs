@@ -49,7 +49,10 @@ static class GameUI
 		var buttons = new List<GameBoosterButton>();
 		foreach (var name in new[] { "AxeBooster", "WhirlwindBooster", "LimestoneBooster", "MagicdustBooster" })
 		{
-			var b = Wire(Go<GameBoosterButton>(name, boosters.transform));
+			var b = Go<GameBoosterButton>(name, boosters.transform);
+			b.gameObject.AddComponent<BoxCollider>();
+			b.gameObject.AddComponent<UIButton>();
+			Wire(b);
 			b.gameObject.AddComponent<CountdownTimer>();
 			((UISprite)Get(b, "whiteOverlay")).gameObject.AddComponent<TweenAlpha>();
 			buttons.Add(b);
