@@ -48,6 +48,21 @@ public class GameplayTests
 	}
 
 	[Fact]
+	public void J8_ChainBesideABlockerHitsItAndABrokenBlockerCountsForItsObjective()
+	{
+		var o = HostRun.Run("wait 10\nscreen\ndrag -1.55 -3.11 -0.68 -3.06 0.03 -2.40 0.65 -2.07 0.55 -1.39\nwait 2\nscreen\n", d => HostRun.PlayerPrefs(d, Level(15)));
+		var start = HostRun.After(o, "screen", 0);
+		Assert.Contains("sprite blocker obs_box_wood_2 -1.20,-1.20", start);
+		Assert.Contains("sprite blocker obs_box_wood_1 1.20,-1.20", start);
+		var after = HostRun.After(o, "screen", 1);
+		// The box beside the chain had one hit point left: it breaks; the far one is untouched.
+		Assert.DoesNotContain("1.20,-1.20\n", after.Replace("-1.20,-1.20\n", ""));
+		Assert.Contains("sprite blocker obs_box_wood_2 -1.20,-1.20", after);
+		Assert.Contains("cubes_collected", HostRun.After(o, "wait 2"));
+		Assert.DoesNotContain("Goals Achieved", o);
+	}
+
+	[Fact]
 	public void J10_GoalsMetShowResultsSaveHighScoreAndUnlockTheNextLevel()
 	{
 		var o = HostRun.Run("wait 10\ndrag -1.85 1.25 -1.75 0.25 -0.94 0.58 -1.22 -0.03 -0.70 -0.79\nwait 10\nscreen\n");
