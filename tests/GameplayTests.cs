@@ -85,5 +85,12 @@ public class GameplayTests
 		var failed = HostRun.After(o, "screen");
 		Assert.Contains("panel UI Root/ResultsUIPanel", failed);
 		Assert.Contains("button retryButton", failed);
+
+		// Buying with no gold (a new player has none) opens the gold store over the offer; no time is added.
+		o = HostRun.Run("wait 32\nclick addButton\nwait 2\nscreen\n", d => HostRun.PlayerPrefs(d, Level(4)));
+		var store = HostRun.After(o, "screen");
+		Assert.Contains("panel UI Root/OutOfMovesPanel", store);
+		Assert.Contains("panel UI Root/GetMoreGoldPanel", store);
+		Assert.DoesNotContain("Exception", o);
 	}
 }
