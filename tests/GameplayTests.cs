@@ -60,6 +60,14 @@ public class GameplayTests
 		Assert.Contains("sprite blocker obs_box_wood_2 -1.20,-1.20", after);
 		Assert.Contains("cubes_collected", HostRun.After(o, "wait 2"));
 		Assert.DoesNotContain("Goals Achieved", o);
+
+		// Level 16: chaining the water cube held in an ice cage frees it and counts 1 of 2 impurities.
+		o = HostRun.Run("wait 10\ndrag -1.39 -0.91 -2.39 -1.08 -1.60 -1.60 -1.87 -2.27\nwait 2\nscreen\n", d => HostRun.PlayerPrefs(d, Level(16)));
+		Assert.Contains("destroy_impurity_sfx", o);
+		after = HostRun.After(o, "screen");
+		Assert.DoesNotContain("obs_box_ice_1 -1.60,-1.60", after);
+		Assert.Contains("sprite blocker obs_box_ice_1 1.60,0.60", after);
+		Assert.Contains("panel UI Root/GameHUDPanel\n  label \"1\"", after);
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 // Gameplay prefabs: the cube colours (TileData), the scene's reference tile, bombs and collectible, and the
 // blockers, impurities and collectibles the level data names. Blank art named after what it shows.
 // World units: a cube is 0.8 across; two cubes link within 1.2 (connect radius 0.6 each).
+using System.Linq;
 using UnityEngine;
 using static Build;
 
@@ -58,6 +59,17 @@ static class GameplayPrefabs
 		for (int i = 0; i < sprites.Length; i++) sprites[i] = Resources.Load<Sprite>(name + "_" + (i + 1));
 		Add<GravityBlocker>(g, "type", k.Item1, "hitPoints", k.Item2, "maxHitPoints", k.Item2, "spriteList", sprites, "scoreID", k.Item3,
 			"hudIcon", name, "tileName", "", "gravityParticle", "");
+		return g;
+	}
+
+	// An impurity: a patch (trigger) that cubes cleared over it wear down, one sprite per hit point left.
+	[Prefab("Prefabs/GravityElementsWorld/impurity_goo")]
+	static GameObject Impurity()
+	{
+		var g = Go("impurity_goo");
+		Add<BoxCollider2D>(g, "size", new Vector2(1.6f, 1.6f), "isTrigger", true);
+		GameScene.Art(g, "impurity", "impurity_goo_1");
+		Add<GravityImpurity>(g, "sprites", new[] { 1, 2, 3 }.Select(i => Resources.Load<Sprite>("impurity_goo_" + i)).ToList());
 		return g;
 	}
 
