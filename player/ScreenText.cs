@@ -43,6 +43,8 @@ public static class ScreenText
 			if (l != null && l.isVisible && l.text.Length > 0) lines.Add("  label " + Q(l.text));
 			var b = g.GetComponent<UIButton>();
 			if (b != null && b.isActiveAndEnabled && b.isEnabled) lines.Add("  button " + g.name);
+			var sp = g.GetComponent<UISprite>();
+			if (sp != null && sp.isVisible && !string.IsNullOrEmpty(sp.spriteName)) lines.Add("  sprite " + g.name + " " + sp.spriteName);
 			var t = g.GetComponent<UIToggle>();
 			if (t != null && t.isActiveAndEnabled) lines.Add("  toggle " + g.name + (t.value ? " on" : " off"));
 		}

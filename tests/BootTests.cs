@@ -27,7 +27,7 @@ public class BootTests
 		var o = HostRun.Run("wait 2.2\nscreen\nwait 4\nscreen\n");
 		var during = HostRun.After(o, "screen", 0);
 		Assert.Contains("screen MainMenuScene", during);
-		Assert.Contains("panel LoadingManager/Scaling/MiniLoader\n  label \"", during);
+		Assert.Contains("panel LoadingManager/Scaling/MiniLoader\n  sprite Spinner loader\n  label \"", during);
 		var after = HostRun.After(o, "screen");
 		Assert.Contains("screen GameScene", after);
 		Assert.DoesNotContain("MiniLoader", after);

@@ -67,7 +67,7 @@ public class GameplayTests
 		after = HostRun.After(o, "screen");
 		Assert.DoesNotContain("obs_box_ice_1 -1.60,-1.60", after);
 		Assert.Contains("sprite blocker obs_box_ice_1 1.60,0.60", after);
-		Assert.Contains("panel UI Root/GameHUDPanel\n  label \"1\"", after);
+		Assert.Contains("panel UI Root/GameHUDPanel\n  sprite cubeIcon obs_box_ice\n  label \"1\"", after);
 	}
 
 	[Fact]

@@ -10,11 +10,12 @@ using Xunit;
 
 public static class HostRun
 {
-	// seed may put files (e.g. PlayerPrefs.json) into the data folder before the start.
-	public static string Run(string script, Action<string> seed = null, bool debug = false)
+	// seed may put files (e.g. PlayerPrefs.json) into the data folder before the start, read looks at it after
+	// the run. A data folder given by the caller (NewData) is kept, so a second run is a restart.
+	public static string Run(string script, Action<string> seed = null, bool debug = false, Action<string> read = null, string data = null)
 	{
-		var data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
+		bool own = data == null;
+		data ??= NewData();
 		try
 		{
 			seed?.Invoke(data);
@@ -30,9 +31,10 @@ public static class HostRun
 			p.StandardInput.Write(script.Replace("\r", ""));
 			p.StandardInput.Close();
 			if (!p.WaitForExit(120000)) { p.Kill(true); throw new TimeoutException("host still running:\n" + output.Result); }
+			read?.Invoke(data);
 			return output.Result + err.Result;
 		}
-		finally { Directory.Delete(data, true); }
+		finally { if (own) Directory.Delete(data, true); }
 	}
 
 	// The output of the index-th command line equal to cmd (last one by default), up to the next command.
@@ -43,6 +45,8 @@ public static class HostRun
 		Assert.True(hits.Count > 0, "no command " + cmd + " in:\n" + output);
 		return hits[index < 0 ? hits.Count + index : index];
 	}
+
+	public static string NewData() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"))).FullName;
 
 	public static void PlayerPrefs(string data, string json) => File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), json);
 }

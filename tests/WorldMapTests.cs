@@ -72,7 +72,7 @@ public class WorldMapTests
 	public void LocksAndStarsFollowTheSavedProgress()
 	{
 		string stars = null;
-		var o = RunKeepingData(ToMap + "screen\n", Player(6, (1, 600), (2, 1400), (3, 2400), (4, 100), (5, 0)), d => stars = File.ReadAllText(Path.Combine(d, "DataCenter", "DNCLevelStarData.json")));
+		var o = HostRun.Run(ToMap + "screen\n", Player(6, (1, 600), (2, 1400), (3, 2400), (4, 100), (5, 0)), read: d => stars = File.ReadAllText(Path.Combine(d, "DataCenter", "DNCLevelStarData.json")));
 		var map = HostRun.After(o, "screen");
 		foreach (var n in Enumerable.Range(1, 6)) Assert.Contains("  button 1_" + n + "\n", map);
 		foreach (var n in new[] { 7, 19, 20 }) Assert.DoesNotContain("button 1_" + n + "\n", map);
@@ -91,26 +91,5 @@ public class WorldMapTests
 			Assert.Contains("panel UI Root/" + panel, screen);
 			Assert.Equal(1, screen.Split("panel UI Root/").Length - 2);
 		}
-	}
-
-	// As HostRun.Run, reading the data folder before it goes.
-	static string RunKeepingData(string script, Action<string> seed, Action<string> read)
-	{
-		var data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
-		try
-		{
-			seed(data);
-			var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
-			psi.Environment["GAME_DATA"] = data;
-			using var p = Process.Start(psi);
-			p.StandardInput.Write(script);
-			p.StandardInput.Close();
-			var output = p.StandardOutput.ReadToEnd();
-			p.WaitForExit();
-			read(data);
-			return output;
-		}
-		finally { Directory.Delete(data, true); }
 	}
 }
