@@ -72,7 +72,7 @@ public class WorldMapTests
 	public void LocksAndStarsFollowTheSavedProgress()
 	{
 		string stars = null;
-		var o = HostRun.Run(ToMap + "screen\n", Player(6, (1, 600), (2, 1400), (3, 2400), (4, 100), (5, 0)), read: d => stars = File.ReadAllText(Path.Combine(d, "DataCenter", "DNCLevelStarData.json")));
+		var o = HostRun.Run(ToMap + "screen\n", Player(6, (1, 60), (2, 1400), (3, 2400), (4, 100), (5, 0)), read: d => stars = File.ReadAllText(Path.Combine(d, "DataCenter", "DNCLevelStarData.json")));
 		var map = HostRun.After(o, "screen");
 		foreach (var n in Enumerable.Range(1, 6)) Assert.Contains("  button 1_" + n + "\n", map);
 		foreach (var n in new[] { 7, 19, 20 }) Assert.DoesNotContain("button 1_" + n + "\n", map);
