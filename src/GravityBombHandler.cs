@@ -981,7 +981,7 @@ public class GravityBombHandler : MonoBehaviour
 		bool state = true;
 		if(LandaRen.TutorialHandler.Instance.IsTutorialBoosterActive()){
 			int tagFocusedBooster = LandaRen.TutorialHandler.Instance.tagFocusedBooster;
-			if(bomb.tutorialTag != bomb.tutorialTag || !bomb.isTutorialObject){
+			if(bomb.tutorialTag != tagFocusedBooster || !bomb.isTutorialObject){
 				state = false;
 			}else if(!LandaRen.TutorialHandler.Instance.RequiresBombExplosion(bomb.GravityBombType)){
 				state = false;

@@ -205,7 +205,7 @@ public class QuestUIContainer : MonoBehaviour
 		if(TutorialPrelevel.Instance.IsNoTutorialOrIsAssignedTutorial(TutorialPrelevel.TutorialPreLevelType.QUEST_REDEEM_BUTTON))
 		{
 			TutorialPrelevel.Instance.HideHand(TutorialPrelevel.TutorialHandTarget.QUEST_REDEEM_BUTTON);
-			TutorialPrelevel.Instance.SaveCompletedTutorial((int)TutorialPrelevel.TutorialPreLevelType.QUEST_REDEEM_BUTTON);
+			TutorialPrelevel.Instance.SaveCompletedTutorial(LandaRen.TutorialUtils.TUTORIAL_QUEST_REWARD_REDEEM);
 			TutorialPrelevel.Instance.SetTutorialType(TutorialPrelevel.TutorialPreLevelType.NONE);
 		}
 		

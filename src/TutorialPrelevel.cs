@@ -169,6 +169,7 @@ public class TutorialPrelevel : MonoBehaviour {
 		tutorialData = new Dictionary<string, int>();
 		
 		state = TutorialPreLevelState.INACTIVE;
+		Setup(transform.parent);
 	}
 	
 	/// <summary>

@@ -124,7 +124,7 @@ public class UnlockBoosterDialog : ConcretePopupDialog {
         PlayerInventory.PrelevelTutorial = true;
         Parameters param = new Parameters();
         param.PutExtra("boosterName", boosterName);
-        EventBroadcaster.Instance.PostEvent(EventNames.TUTORIAL_PRELEVELBOOSTER_UNLOCKCHECKED);
+        EventBroadcaster.Instance.PostEvent(EventNames.TUTORIAL_PRELEVELBOOSTER_UNLOCKCHECKED, param);
     }
 
     public void PurchaseTutorialBooster() {

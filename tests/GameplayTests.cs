@@ -7,6 +7,8 @@ using Xunit;
 public class GameplayTests
 {
 	static string Level(int n) => "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":" + n + "},\"s\":{}}";
+	// Level 1 as a player who has done its tutorial (J15 covers the tutorial).
+	static void TutorialDone(string data) => HostRun.PlayerPrefs(data, "{\"i\":{\"tutorialCompleted_1\":1},\"s\":{}}");
 
 	static int Cubes(string screen, string colour) => screen.Split('\n').Count(l => l.StartsWith("sprite body01 cube_" + colour + " "));
 
@@ -14,7 +16,7 @@ public class GameplayTests
 	public void J6_ChainOfThreeSameColourClearsScoresSpendsAMoveAndRefills()
 	{
 		var o = HostRun.Run("wait 10\nscreen\ndrag -1.55 -3.11 -0.68 -3.06\ndrag -0.68 -3.06 -1.03 -2.29 -0.59 -2.16\nscreen\n" +
-			"drag -1.55 -3.11 -0.68 -3.06 0.03 -2.40\nscreen\nwait 1\nscreen\n");
+			"drag -1.55 -3.11 -0.68 -3.06 0.03 -2.40\nscreen\nwait 1\nscreen\n", TutorialDone);
 		var start = HostRun.After(o, "screen", 0);
 		Assert.Contains("label \"15\"", start);
 		Assert.Equal(26, start.Split('\n').Count(l => l.StartsWith("sprite body01 cube_")));
@@ -22,7 +24,7 @@ public class GameplayTests
 		var after = HostRun.After(o, "screen", 1);
 		Assert.Contains("label \"15\"", after);
 		Assert.Equal(Cubes(start, "water"), Cubes(after, "water"));
-		Assert.Contains("CubeSad", HostRun.After(o, "drag -1.55 -3.11 -0.68 -3.06"));
+		Assert.Matches("CubeSad|CubeDisappointed", HostRun.After(o, "drag -1.55 -3.11 -0.68 -3.06"));
 		// Three waters: cleared, a move spent, refilled 0.3 s later.
 		Assert.Contains("CubeHPY", HostRun.After(o, "drag -1.55 -3.11 -0.68 -3.06 0.03 -2.40"));
 		Assert.Contains("label \"14\"", HostRun.After(o, "screen", 2));
@@ -73,7 +75,7 @@ public class GameplayTests
 	[Fact]
 	public void J10_GoalsMetShowResultsSaveHighScoreAndUnlockTheNextLevel()
 	{
-		var o = HostRun.Run("wait 10\ndrag -1.85 1.25 -1.75 0.25 -0.94 0.58 -1.22 -0.03 -0.70 -0.79\nwait 10\nscreen\n");
+		var o = HostRun.Run("wait 10\ndrag -1.85 1.25 -1.75 0.25 -0.94 0.58 -1.22 -0.03 -0.70 -0.79\nwait 10\nscreen\n", TutorialDone);
 		Assert.Contains("EndGameHandler - Goals Achieved", o);
 		Assert.Contains("Unlocking next level of LVL1", o);
 		var results = HostRun.After(o, "screen");

@@ -1,4 +1,4 @@
-// The world map's prefabs (Resources/Prefabs/WorldMap/..., NewWorldMap/Chapter<n>, the tutorial mascot):
+// The world map's prefabs (Resources/Prefabs/WorldMap/..., NewWorldMap/Chapter<n>):
 // the map root with its cameras and singletons, the node manager with its reference buttons and node
 // positions, boss buttons, chapters, cloud cover, the character and the boat. Map units are pixels.
 using UnityEngine;
@@ -194,13 +194,4 @@ static class WorldMapPrefabs
 
 	[Prefab("Prefabs/WorldMap/boat01")]
 	static GameObject Boat() => Build.Go<UISprite>("boat01", null, "mSpriteName", "boat01").gameObject;
-
-	// The pre-level tutorial mascot; the levels with a mascot display are listed by the tutorial prefabs' owner.
-	[Prefab("Prefabs/Tutorials/TutorialPrelevelMascot")]
-	static GameObject Mascot()
-	{
-		var m = Build.Go<TutorialPrelevelMascot>("TutorialPrelevelMascot");
-		Build.Set(m, "tutorialLevels", new int[0], "cameraObject", Build.Go("MascotCamera", m.transform, false));
-		return m.gameObject;
-	}
 }

@@ -668,7 +668,7 @@ namespace LandaRen
             GameObject timerObj = new GameObject("timer");
             timerObj.transform.parent = transform;
             CountdownTimer timer = timerObj.AddComponent<CountdownTimer>();
-            // After 5 seconds a FRUIT_CONNECTED tutorial event is posted, standing in for the
+            // After 5 seconds a DELAY_EVENT tutorial event is posted, standing in for the
             // player action.
             timer.SetupTimer(5f);
             timer.onTimerEnded = EndedDelayEvent;
@@ -678,7 +678,7 @@ namespace LandaRen
         void EndedDelayEvent()
         {
             Parameters tutorialParams = new Parameters();
-            tutorialParams.PutExtra("event", (int)TutorialEvent.FRUIT_CONNECTED);
+            tutorialParams.PutExtra("event", (int)TutorialEvent.DELAY_EVENT);
             EventBroadcaster.Instance.PostEvent(EventNames.TUTORIAL_EVENT, tutorialParams);
         }
 

@@ -2,8 +2,7 @@ namespace LandaRen
 {
 	/// <summary>
 	/// Player actions a tutorial waits for. Gameplay posts these numbers as the int "event" of
-	/// TUTORIAL_EVENT, and prefabs store them, so they keep their values. The delay timer posts
-	/// FRUIT_CONNECTED for an expected DELAY_EVENT, so the two are one value.
+	/// TUTORIAL_EVENT, and prefabs store them, so they keep their values.
 	/// </summary>
 	public enum TutorialEvent
 	{
@@ -16,7 +15,6 @@ namespace LandaRen
 		BOMB_EXPLODED_LINE = 6,
 		BOMB_EXPLODED_COLOR = 7,
 		DELAY_EVENT = 8,
-		FRUIT_CONNECTED = DELAY_EVENT,
 		BOSS_HIT = 9,
 		OBS_BLOCKER_DESTROYED = 10,
 		BOOSTER_CLICKED = 12,

@@ -1,0 +1,134 @@
+// The tutorials: the prefabs under Resources/Prefabs/Tutorials (the level displays with their expected events,
+// the pointing hands, the NGUI text panel with its skip button, the map mascot and its displays) and the scene
+// objects the tutorial code looks up (GameScene: the handler's level list, camera and crosshairs, the
+// IngameUIRoot/UIBase the text panel goes under). Blank art named after what it shows.
+using System.Linq;
+using LandaRen;
+using UnityEngine;
+using static Build;
+
+static class TutorialPrefabs
+{
+	// Levels with an in-game tutorial (a tutorialdisplay<level> below) and the map's mascot displays.
+	static readonly int[] Levels = { 1 };
+	static readonly int[] MascotLevels = { 2, 3, 9, 12, 16, 29, 10002 };
+
+	[ScenePart("GameScene")]
+	static void Game(SceneContext ctx)
+	{
+		var handler = GameObject.Find("TutorialHandler").GetComponent<TutorialHandler>();
+		var cam = Go<Camera>("TutorialCamera", handler.transform, "orthographic", true, "orthographicSize", 5.12f);
+		cam.transform.position = new Vector3(0, 0, -20);
+		cam.gameObject.SetActive(false);
+		var crosshairs = Go<CrosshairHandler>("CrosshairHandler", handler.transform);
+		var cross = Go("crosshair", crosshairs.transform, false);
+		Set(Add<Crosshair>(cross), "spriteObject", GameScene.Art(cross, "sprite", "tutorial_crosshair").gameObject);
+		Set(crosshairs, "refCrosshairObject", cross);
+		Set(handler, "tutorialLevels", Levels, "tutorialCamera", cam, "crosshairHandler", crosshairs);
+		var root = Go("IngameUIRoot");
+		root.layer = 5;
+		Go("UIBase", root.transform);
+	}
+
+	// The hand that points along the focused cubes: a mover (world positions) fading in and out, pointing or pressing.
+	[Prefab("Prefabs/Tutorials/tutorialHands")]
+	static GameObject Hands()
+	{
+		var h = Go("tutorialHands");
+		var hand = Go("hand", h.transform);
+		var pointed = GameScene.Art(hand, "pointedHand", "tutorial_hand");
+		var pressed = GameScene.Art(hand, "pressedHand", "tutorial_hand_pressed");
+		pointed.gameObject.SetActive(false);
+		pressed.gameObject.SetActive(false);
+		Add<TutorialHands>(h, "timer", h.AddComponent<CountdownTimer>(), "handMover", Add<GravityTweenMover>(hand, "worldMovement", true),
+			"handFader", Add<GravityTweenFader>(hand, "tweenSprite", pointed, "spriteGroup", new[] { pressed }, "duration", 0.2f),
+			"pointedHand", pointed.gameObject, "pressedHand", pressed.gameObject);
+		return h;
+	}
+
+	// The text panel: slides in at the bottom or top anchor with the mascot, two text movers take turns, Skip.
+	[Prefab("Prefabs/Tutorials/ngui_tutorial/TutorialPanel")]
+	static GameObject Panel()
+	{
+		var p = Go("TutorialPanel", null, false);
+		p.layer = 5;
+		Add<UIPanel>(p);
+		var mover = Go("Mover", p.transform);
+		var mascot = Go<UISprite>("Mascot", mover.transform, "mSpriteName", "tutorial_mascot");
+		Clip(mascot.gameObject, "tw_enter", 0.5f);
+		Clip(mascot.gameObject, "tw_exit", 0.5f);
+		mascot.GetComponent<Animation>().playAutomatically = false;
+		var text = Go("Text", mover.transform);
+		TutorialTextMover Line(string name)
+		{
+			var t = Go(name, text.transform, false);
+			return Add<TutorialTextMover>(t, "label", Add<UILabel>(t), "mover", Add<GravityTweenMover>(t, "duration", 0.3f),
+				"topPosition", new Vector3(0, 60, 0), "bottomPosition", new Vector3(0, -60, 0));
+		}
+		var scroller = Add<TutorialTextScroller>(text, "textMover1", Line("Text1"), "textMover2", Line("Text2"));
+		var panel = Add<TutorialPanel>(p, "mover", Add<GravityTweenMover>(mover, "duration", 0.5f), "textscaler", Add<GravityTweenScaler>(text),
+			"anchorBottom", Go<UIWidget>("AnchorBottom", p.transform), "anchorTop", Go<UIWidget>("AnchorTop", p.transform),
+			"bgWidget", Go<UISprite>("Background", mover.transform, "mSpriteName", "tutorial_panel", "mHeight", 200),
+			"mascotAnimation", mascot.GetComponent<Animation>(), "textScroller", scroller);
+		Set(panel, "skipbutton", Button(mover.transform, panel, "SkipClicked", "SkipButton"));
+		panel.transform.Find("AnchorBottom").localPosition = new Vector3(0, -380, 0);
+		panel.transform.Find("AnchorTop").localPosition = new Vector3(0, 380, 0);
+		return p;
+	}
+
+	[Prefab("Prefabs/Tutorials")]
+	static GameObject Display(string name)
+	{
+		if (name == "tutorialdisplay1") return Level1();
+		return name.StartsWith("displayprelevel") && int.TryParse(name.Substring(15), out int n) && MascotLevels.Contains(n) ? Prelevel(name) : null;
+	}
+
+	// Level 1: link the focused cubes, see the moves counter (a hand over the HUD until its clip ends), link any
+	// cubes. Three steps, the middle one ended by the HUD clip (TutorialController1).
+	static GameObject Level1()
+	{
+		var d = Go("tutorialdisplay1");
+		var hud = Go("uianim", d.transform, false);
+		GameScene.Art(hud, "hand", "tutorial_hand");
+		var clip = Clip(hud, "tutorial1_hud", 2.5f, 2.5f, "NotifyControllerAnimEnded");
+		hud.GetComponent<Animation>().clip = clip;
+		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES });
+		var controller = Add<TutorialController1>(d, "uiAnimObject", hud);
+		Add<ContentElement>(hud, "controller", controller);
+		return d;
+	}
+
+	// The map mascot: the display of a level jumps in (its clip's end shows the first line and calls the
+	// entry action), speaks through a bubble of sprite letters, and jumps out.
+	[Prefab("Prefabs/Tutorials/TutorialPrelevelMascot")]
+	static GameObject Mascot()
+	{
+		var m = Go<TutorialPrelevelMascot>("TutorialPrelevelMascot");
+		var letters = "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789 .,!?'".Select(c => c.ToString()).ToArray();
+		var reference = GameScene.Art(m.gameObject, "letter", "text_A");
+		reference.gameObject.SetActive(false);
+		Go<GravitySpriteText>("TutorialText", m.transform, "characters", letters, "referenceSprite", reference, "space", 0.02f, "fontscale", 0.25f,
+			"characterSprites", letters.Select(c => Resources.Load<Sprite>("text_" + (c == " " ? "space" : c))).ToArray());
+		return Set(m, "tutorialLevels", MascotLevels, "cameraObject", Go("MascotCamera", m.transform, false)).gameObject;
+	}
+
+	static GameObject Prelevel(string name)
+	{
+		var d = Go(name);
+		var enter = Clip(d, "mascot_enter", 1f, 1f, "AnimationEntranceFinished");
+		Clip(d, "mascot_exit", 0.5f, 0.5f, "AnimationExitFinished");
+		var anim = d.GetComponent<Animation>();
+		anim.clip = enter;
+		anim.playAutomatically = false;
+		var mascot = Go("mascot", d.transform);
+		GameScene.Art(mascot, "mascot", "tutorial_mascot");
+		foreach (var c in new[] { "mascot_idle", "mascot_out" }) Clip(mascot, c, 1f);
+		mascot.GetComponent<Animation>().playAutomatically = false;
+		var bubble = Go("bubble", d.transform);
+		var text = Go("text", bubble.transform);
+		Add<PrelevelDisplay>(d, "displayAnimation", anim, "textObject", text, "jumpOutClipname", "mascot_exit",
+			"mascot", Add<MascotElement>(mascot, "mascotAnimation", mascot.GetComponent<Animation>(), "idleClip", "mascot_idle", "exitClip", "mascot_out"),
+			"textBubble", Add<BubbleElement>(bubble, "textObject", text));
+		return d;
+	}
+}

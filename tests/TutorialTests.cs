@@ -1,0 +1,131 @@
+using System.IO;
+using System.Linq;
+using LandaRen;
+using UnityEngine;
+using Xunit;
+
+// J15 tutorials from the real start: level 1's tutorial, its skip, a map tutorial; the step rules in-process.
+public class TutorialTests
+{
+	const string Waters = "drag -1.55 -3.11 -0.68 -3.06 0.03 -2.40\n", Fires = "drag -1.85 1.25 -1.75 0.25 -0.94 0.58\n";
+
+	static string Prefs(string data) => File.ReadAllText(Path.Combine(data, "PlayerPrefs.json"));
+
+	static string Run(string script, string data) => HostRun.Run(script, data: data);
+
+	[Fact]
+	public void J15_NewPlayerIsGuidedThroughLevel1ThenPlaysOnAndMeetsTheLevel2Preview()
+	{
+		var data = HostRun.NewData();
+		try
+		{
+			var o = Run("wait 6\nscreen\n" + Fires + "screen\n" + Waters + "wait 0.5\nscreen\nwait 3\nscreen\n" + Fires +
+				"wait 4\ndrag -1.19 0.41 -1.22 -0.03 -0.70 -0.79\nwait 10\nclick continueButton\nwait 10\nscreen\n" +
+				"click 1_2\nclick LevelBriefingScreenPanel/PlayButton\nquit\n", data);
+			var intro = HostRun.After(o, "screen", 0);
+			Assert.Contains("label \"Drag across the glowing water cubes to link them.\"\n", intro);
+			Assert.Contains("button SkipButton", intro);
+			Assert.Matches("sprite (pointed|pressed)Hand tutorial_hand", intro);
+			// Only the three tagged waters are lit (drawn by their animation); the rest are dimmed.
+			Assert.Equal(3, intro.Split('\n').Count(l => l.StartsWith("sprite body01 cube_")));
+			// Untagged cubes don't combine: no move spent.
+			Assert.Contains("label \"15\"", HostRun.After(o, "screen", 1));
+			var moves = HostRun.After(o, "screen", 2);
+			Assert.Contains("label \"14\"", moves);
+			Assert.Contains("Your moves are shown up here.", moves);
+			Assert.Contains("label \"Link three or more cubes of one colour. Collect 5 fire cubes to win!\"", HostRun.After(o, "screen", 3));
+			Assert.Contains("420_Tutorial [LevelNumber, 1],[Skipped, False]", o);
+			Assert.Contains("EndGameHandler - Goals Achieved", o);
+			var map = HostRun.After(o, "screen", 4);
+			Assert.Contains("screen LevelWorldMap\npanel UI Root\n  sprite Hand tutorial_hand", map);
+			Assert.Contains("sprite mascot tutorial_mascot", map);
+			Assert.Contains("sprite L text_L", map);
+			Assert.Contains("\"tutorialCompleted_1\": 1", Prefs(data));
+			Assert.Contains("\"tutorialprelevelCompleted_2\": 1", Prefs(data));
+		}
+		finally { Directory.Delete(data, true); }
+	}
+
+	// Skip ends the tutorial at once and saves it; the board is then free; a restart doesn't show it again.
+	[Fact]
+	public void SkipEndsTheTutorialAndItIsNotShownAgain()
+	{
+		var data = HostRun.NewData();
+		try
+		{
+			var o = Run("wait 6\nclick SkipButton\nwait 4\n" + Fires + "wait 3\nscreen\nquit\n", data);
+			Assert.Contains("420_Tutorial [LevelNumber, 1],[Skipped, True]", o);
+			Assert.Contains("CubeHPY", HostRun.After(o, Fires.Trim()));
+			Assert.Contains("label \"14\"", HostRun.After(o, "screen"));
+			Assert.Contains("\"tutorialCompleted_1\": 1", Prefs(data));
+			o = Run("wait 10\nscreen\n" + Fires + "wait 1\nscreen\n", data);
+			Assert.Contains("Tutorial completed for : 1", o);
+			Assert.DoesNotContain("StartTutorial", o);
+			Assert.DoesNotContain("TutorialPanel", HostRun.After(o, "screen", 0));
+			Assert.Contains("label \"14\"", HostRun.After(o, "screen"));
+		}
+		finally { Directory.Delete(data, true); }
+	}
+
+	// The quest button tutorial at level 9: hand and mascot, the click moves it on, the mascot leaves and it is saved.
+	[Fact]
+	public void MapTutorialIsSavedUnderItsLevelAndNotShownAgain()
+	{
+		var data = HostRun.NewData();
+		try
+		{
+			HostRun.PlayerPrefs(data, "{\"i\":{\"HAS_PLAYER_PLAYED_TUTORIAL_PREFS\":1,\"HAS_APPLICATION_STARTED_PREFS\":1},\"s\":{}}");
+			var nodes = string.Join(",", Enumerable.Range(1, 9).Select(i => "\\\"" + i + "\\\":{\\\"Unlocked\\\":true,\\\"HighScore\\\":" + (i < 9 ? 5000 : 0) + "}"));
+			File.WriteAllText(Path.Combine(data, "pplsdk.json"), "{\"progress\":\"{\\\"Nodes\\\":{" + nodes + "}}\"}");
+			const string ToMap = "wait 3\nclick PlayButton\nwait 8\nscreen\n";
+			var o = Run(ToMap + "click QuestButton\nwait 1\nscreen\nwait 4\nscreen\nquit\n", data);
+			var shown = HostRun.After(o, "screen", 0);
+			Assert.Contains("panel UI Root\n  sprite Hand tutorial_hand", shown);
+			Assert.Contains("sprite Q text_Q", shown);
+			var next = HostRun.After(o, "screen", 1);
+			Assert.Contains("panel UI Root/DailyQuestPanel", next);
+			Assert.DoesNotContain("tutorial_hand", next);
+			Assert.Contains("sprite W text_W", next);
+			Assert.DoesNotContain("tutorial_mascot", HostRun.After(o, "screen", 2));
+			Assert.Contains("\"tutorialprelevelCompleted_9\": 1", Prefs(data));
+			o = Run(ToMap, data);
+			Assert.DoesNotContain("LoadMascot", o);
+			Assert.Contains("panel UI Root/LevelBriefingScreenPanel", HostRun.After(o, "screen"));
+		}
+		finally { Directory.Delete(data, true); }
+	}
+
+	// A step takes only the next expected event; a delay step ends by itself 5 s later (its timer posts DELAY_EVENT).
+	[Fact]
+	public void AStepTakesOnlyTheNextEventAndADelayStepEndsByItself()
+	{
+		EngineHost.Reset();
+		Host.RegisterAll();
+		TutorialHandler handler = null;
+		DisplayElement display = null;
+		EngineHost.Build(() =>
+		{
+			handler = new GameObject("TutorialHandler").AddComponent<TutorialHandler>();
+			display = Build.Go<DisplayElement>("tutorialdisplay7", handler.transform, "level", 7,
+				"requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.DELAY_EVENT });
+		});
+		Build.Set(handler, "displayElement", display, "tutorialAvailable", true, "level", 7, "panel", TutorialPanel.Create());
+		void Post(TutorialEvent e)
+		{
+			var p = new Parameters();
+			p.PutExtra("event", (int)e);
+			EventBroadcaster.Instance.PostEvent(EventNames.TUTORIAL_EVENT, p);
+		}
+		Post(TutorialEvent.BOMB_CREATED_AREA);
+		Post(TutorialEvent.DELAY_EVENT);
+		Assert.True(display.IsExpectingEvent(TutorialEvent.COMBINED_CUBES));
+		Assert.True(handler.AllowCubeCombination());
+		Post(TutorialEvent.COMBINED_CUBES);
+		Assert.False(handler.AllowCubeCombination());
+		EngineHost.Run(4.5f);
+		Assert.True(display.IsExpectingEvent(TutorialEvent.DELAY_EVENT));
+		EngineHost.Run(1f);
+		Assert.True(display.HasCompletedTutorials());
+		EngineHost.Reset();
+	}
+}
