@@ -93,8 +93,14 @@ public static class Host
 				EngineHost.Frame();
 				return true;
 			case "screen": ScreenText.Print(); return true;
+			case "pause":
+			case "resume":
+				EngineHost.SendApplicationPause(w[0] == "pause");
+				EngineHost.Frame();
+				Console.WriteLine("notifications: " + EtceteraAndroid.scheduledNotifications.Count + " scheduled");
+				return true;
 			case "quit": Quit(); return false;
-			default: return Say("unknown command: " + w[0] + " (wait, click, drag, press, move, release, key, screen, quit)");
+			default: return Say("unknown command: " + w[0] + " (wait, click, drag, press, move, release, key, screen, pause, resume, quit)");
 		}
 	}
 

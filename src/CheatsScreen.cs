@@ -72,8 +72,8 @@ public class CheatsScreen : View
 
 		// Sound and music toggles are read before DeleteAll and written back after, so a reset
 		// keeps the player's audio settings.
-		int soundToggle = PlayerPrefs.GetInt("SOUND_TOGGLE_KEY", 0);
-		int musicToggle = PlayerPrefs.GetInt("MUSIC_TOGGLE_KEY", 0);
+		int soundToggle = PlayerPrefs.GetInt("SOUND_TOGGLE_KEY", 1);
+		int musicToggle = PlayerPrefs.GetInt("MUSIC_TOGGLE_KEY", 1);
 
 		PlayerPrefs.DeleteAll();
 

@@ -68,16 +68,21 @@ public class DNCPlayerDataHandler
 	}
 
 	/// <summary>
-	/// Gives each module a new object from its parameterless constructor and saves each one, so the
+	/// Gives each module new default data (empty lists) and saves each one, so the
 	/// stored copies match the reset state.
 	/// </summary>
 	public void ResetPlayerData()
 	{
 		boosterDataModule.Data = new DNCBoosterData();
+		boosterDataModule.Data.GenerateDefaultData();
 		extraMovesDataModule.Data = new DNCExtraMovesData();
+		extraMovesDataModule.Data.GenerateDefaultData();
 		levelStarDataModule.Data = new DNCLevelStarData();
+		levelStarDataModule.Data.GenerateDefaultData();
 		questDataModule.Data = new DNCQuestData();
+		questDataModule.Data.GenerateDefaultData();
 		itemInventoryModule.Data = new DNCItemInventoryData();
+		itemInventoryModule.Data.GenerateDefaultData();
 
 		Save<DNCBoosterData>(boosterDataModule);
 		Save<DNCExtraMovesData>(extraMovesDataModule);

@@ -102,7 +102,7 @@ public class SoundManager : MonoBehaviour
 		if (source.isPlaying && source.clip != null && source.clip.name == bgmName) {
 			return;
 		}
-		Debug.Log("SoundManager: BGM " + bgmName);
+		Debug.Log("SoundManager: BGM " + bgmName + (bgmVolume > 0 ? "" : " (muted)"));
 		source.clip = Resources.Load<AudioClip>(SOUND_PATH + bgmName);
 		source.loop = true;
 		if (fadeIn) {
@@ -194,7 +194,7 @@ public class SoundManager : MonoBehaviour
 
 	private SoundInstanceManager Play(string sfxName, bool loop, float delay, float pitch)
 	{
-		Debug.Log("SoundManager: SFX " + sfxName + (loop ? " (loop)" : ""));
+		Debug.Log("SoundManager: SFX " + sfxName + (loop ? " (loop)" : "") + (sfxVolume > 0 ? "" : " (muted)"));
 		GameObject sound = null;
 		while (pool.Count > 0 && sound == null) {
 			sound = pool.Pop();
