@@ -82,7 +82,7 @@ public class GetMoreGoldScreen : View {
 
 		if(AnalyticsManager.IsReleaseBuild) {
 			Analytics.ScreenType callBackScreen = (Analytics.ScreenType)(Application.loadedLevelName == "LevelWorldMap" ? Analytics.ScreenType.WorldMap : Analytics.ScreenType.LevelCompleteScreen);
-			AnalyticsManager.Instance.GetAnalytics().ViewPlace(Analytics.ScreenType.GoldScreen, callBackScreen);
+			AnalyticsManager.Instance.GetAnalytics().ViewPlace(Analytics.ScreenType.GoldShopScreen, callBackScreen);
 		}
 	}
 
