@@ -23,10 +23,13 @@ public class MiscTests
 
 	static string Prefs(string d) => File.ReadAllText(Path.Combine(d, "PlayerPrefs.json"));
 
+	// Level 1 as a player who has done its tutorial (J15 covers the tutorial).
+	static void TutorialDone(string d) => HostRun.PlayerPrefs(d, "{\"i\":{\"tutorialCompleted_1\":1},\"s\":{}}");
+
 	[Fact]
 	public void J25_PauseSchedulesNotificationsAndResumeCancelsThem()
 	{
-		var o = HostRun.Run("wait 6\npause\nresume\n");
+		var o = HostRun.Run("wait 6\npause\nresume\n", TutorialDone);
 		var paused = HostRun.After(o, "pause");
 		Assert.Contains("in 3600 s: C'mon, we're just getting warmed up!", paused);
 		Assert.Contains(" s: Your Hearts are Refilled!", paused);
@@ -105,6 +108,7 @@ public class MiscTests
 		var d = HostRun.NewData();
 		try
 		{
+			TutorialDone(d);
 			HostRun.Run(Win1 + "click continueButton\nwait 8\nkey F12\nclick InGameBoosterDestroyObstacle/Add\nclick InGameBoosterDestroyObstacle/Add\n", data: d);
 			var saved = Path.Combine(d, "DataCenter");
 			Assert.Contains("\"levelId\":1,\"count\":1", File.ReadAllText(Path.Combine(saved, "DNCLevelStarData.json")));
@@ -160,7 +164,7 @@ public class MiscTests
 		Assert.Contains("AppsFlyer: app launch", o);
 		Assert.Contains("Analytics: PlayLevel [LevelNumber, 004]", o);
 		Assert.Contains("Analytics: 202_ViewGoldShop [FromScreen, LevelCompleteScreen]", HostRun.After(o, "click addButton"));
-		o = HostRun.Run(Win1);
+		o = HostRun.Run(Win1, TutorialDone);
 		Assert.Contains("Analytics: 101_LevelSuccess [LevelNumber, 001],[LevelType, Collect_Cubes_Objective],[Score, 60],[MovesUsed, 1],[MoveConstraint, 15],[StarAchieved, 1]", o);
 	}
 
