@@ -110,6 +110,7 @@ namespace Balancing
             newRating = Mathf.Clamp(newRating, LOWEST_RATING, HIGHEST_RATING);
             // Update rating
             rating = newRating;
+            BalancingDataStorage.SaveMetricData("balanceRating", rating);
         }
 
 

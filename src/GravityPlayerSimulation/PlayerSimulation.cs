@@ -83,6 +83,14 @@ namespace GravityPlayerSimulation
             states[currentState].Update();
         }
 
+        private void OnGUI()
+        {
+            if (states != null && settings.ShowInfo)
+            {
+                states[currentState].OnGui();
+            }
+        }
+
         private void OnDestroy()
         {
             EventBroadcaster.Instance.RemoveActionAtObserver(EventNames.INGAME_GAMELIMIT_REACHED, EndSimulation);

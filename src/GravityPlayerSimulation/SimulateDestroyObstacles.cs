@@ -20,7 +20,7 @@ namespace GravityPlayerSimulation
 
         public ObjectiveType GetObjective()
         {
-            return ObjectiveType.TARGET_SCORE;
+            return ObjectiveType.DESTROY_BLOCKER;
         }
 
         public int GetScore(List<GravityTouchElement> elements)

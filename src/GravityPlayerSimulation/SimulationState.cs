@@ -8,6 +8,7 @@ namespace GravityPlayerSimulation
         void Start();
         void Update();
         void End();
+        void OnGui();
         void SetDisplayString(string display);
     }
 }

@@ -71,7 +71,7 @@ namespace GravityPlayerSimulation
         
         /// <summary>
         /// Must be called before Start; Update uses the toucher and ability assigned here. BASIC
-        /// picks the simple ability, every other type the goal ability.
+        /// and DUMB pick the simple ability, every other type the goal ability.
         /// </summary>
         public void Setup(SimulationSettings newSettings, SimulationMetrics newMetrics, TouchTilesSimulation newToucher)
         {
@@ -79,7 +79,7 @@ namespace GravityPlayerSimulation
             metrics = newMetrics;
             touchSimulator = newToucher;
             
-            if (settings.SimulationType == SimulationAbilityType.BASIC)
+            if (settings.SimulationType == SimulationAbilityType.BASIC || settings.SimulationType == SimulationAbilityType.DUMB)
             {
                 ability = new SimulationAbilityDumb();
             }
