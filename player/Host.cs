@@ -110,6 +110,7 @@ public static class Host
 	static bool Click(string name)
 	{
 		var found = Find(name);
+		if (found.Count == 0 && EngineHost.Gui.Any(i => i.Kind == "Button" && i.Text == name)) { EngineHost.ClickGuiButton(name); EngineHost.Frame(); return true; }
 		if (found.Count == 0) return Say("click: no active object " + name);
 		if (found.Count > 1) Console.WriteLine("(" + found.Count + " active objects match " + name + "; clicked " + ScreenText.PathOf(found[0].transform) + ")");
 		if (!UICamera.HostClick(found[0])) return Say("click: " + name + " doesn't take clicks (its collider is off)");

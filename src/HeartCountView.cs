@@ -91,23 +91,14 @@ public class HeartCountView : MonoBehaviour
             defaultLifeSprites[i].spriteName = LIFE_EMPTY_SPRITE_NAME;
         }
 
-        uint heartAmountIncrease = (uint) ProfileDataSystem.Instance.GetHeartCount(true);
-
-        // If the stored count exceeds the default slots, the surplus is deducted from the profile.
-        // For example, 7 hearts with 5 slots deducts 2, leaving 5.
-        if (heartAmountIncrease > defaultLifeSprites.Length)
-        {
-            heartAmountIncrease = (uint)((long)heartAmountIncrease - defaultLifeSprites.Length);
-            ProfileDataSystem.Instance.DeductHeart(heartAmountIncrease);
-        }
-        
-        // The count is read again here so the loop sees the value after any deduction.
-        for (int i = 0; i < ProfileDataSystem.Instance.GetHeartCount(true); i++)
+        // Extra hearts above the slots stay in the profile; the sprites show at most a full row.
+        int shown = Mathf.Min(ProfileDataSystem.Instance.GetHeartCount(true), defaultLifeSprites.Length);
+        for (int i = 0; i < shown; i++)
         {
             defaultLifeSprites[i].spriteName = LIFE_FULL_SPRITE_NAME;
 
             // Only the last full heart plays its animation.
-            if (i == ProfileDataSystem.Instance.GetHeartCount(true) - 1)
+            if (i == shown - 1)
             {
                 defaultLifeSprites[i].GetComponent<Animation>().Play();
             }
@@ -121,13 +112,12 @@ public class HeartCountView : MonoBehaviour
             premiumLifeSprites[i].spriteName = LIFE_EMPTY_SPRITE_NAME;
         }
 
-        // There is no clamping here, so the heart count must not exceed the premium sprite count
-        // or indexing throws.
-        for (int i = 0; i < ProfileDataSystem.Instance.GetHeartCount(true); i++)
+        int shown = Mathf.Min(ProfileDataSystem.Instance.GetHeartCount(true), premiumLifeSprites.Length);
+        for (int i = 0; i < shown; i++)
         {
             premiumLifeSprites[i].spriteName = LIFE_FULL_SPRITE_NAME;
 
-            if (i == ProfileDataSystem.Instance.GetHeartCount(true) - 1)
+            if (i == shown - 1)
             {
                 premiumLifeSprites[i].GetComponent<Animation>().Play();
             }
