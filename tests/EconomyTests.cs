@@ -1,0 +1,160 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+
+// J18-J22 from the real start on the map or in a level; the rules they rest on in-process. Gold a test gives
+// goes into the SDK's wallet through its own API, as the game does when gold is earned.
+public class EconomyTests
+{
+	const string ToMap = "wait 3\nclick PlayButton\nwait 8\n";
+
+	// A player who has played the levels before `last` (saved progress), with SDK saves added as key/values
+	// (hearts, heartsSince, rewardsRedeemed) and PlayerPrefs strings; gold goes into the wallet.
+	static Action<string> Player(int last, int gold = 0, string prefs = "", params (string, string)[] sdk) => data =>
+	{
+		HostRun.PlayerPrefs(data, "{\"i\":{\"HAS_PLAYER_PLAYED_TUTORIAL_PREFS\":1,\"HAS_APPLICATION_STARTED_PREFS\":1},\"s\":{" + prefs + "}}");
+		var ids = Enumerable.Range(1, 20).Append(10001).Concat(Enumerable.Range(21, 20)).Append(10002).Concat(Enumerable.Range(41, 20)).ToList();
+		var nodes = ids.Take(ids.IndexOf(last) + 1).ToDictionary(i => i.ToString(), i => new { Unlocked = true, HighScore = i == last || i > 10000 ? 0 : 5000 });
+		var saves = sdk.ToDictionary(s => s.Item1, s => s.Item2);
+		saves["progress"] = JsonConvert.SerializeObject(new { Nodes = nodes });
+		File.WriteAllText(Path.Combine(data, "pplsdk.json"), JsonConvert.SerializeObject(saves));
+		if (gold > 0) Wallet(data, w => w.GiveGold(gold));
+	};
+
+	static void Wallet(string data, Action<GoldStore> act)
+	{
+		EngineHost.Reset();
+		EngineHost.DataFolder = data;
+		act(PPLSDK.GoldStore);
+		EngineHost.Reset();
+	}
+
+	static string Panel(string screen, string name)
+	{
+		int i = screen.IndexOf("panel UI Root/" + name + "\n");
+		Assert.True(i >= 0, "no panel " + name + " in:\n" + screen);
+		int end = screen.IndexOf("\npanel ", i + 1);
+		return screen.Substring(i, (end < 0 ? screen.Length : end) - i);
+	}
+
+	[Fact]
+	public void J18_ShopSellsForEarnedGoldAndTheGoldStoreStopsOffline()
+	{
+		string boosters = null;
+		var o = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/CloseButton\nclick ShopButton\nscreen\nclick AxeButton\nclick BuyButton\nscreen\n"
+			+ "click PlusMaxHeartButton\nclick BuyButton\nscreen\nclick ShopItemBoughtPanel/CloseButton\nscreen\nclick LongerConnectRangeButton\nwait 1\nscreen\nquit\n",
+			Player(17, 100), read: d => boosters = File.ReadAllText(Path.Combine(d, "DataCenter", "DNCBoosterData.json")));
+		var shop = Panel(HostRun.After(o, "screen", 0), "ShoppingPanel");
+		Assert.Contains("button AxeButton\n  label \"10\"\n  sprite GoldIcon icon_gold", shop);
+		Assert.Contains("button WhirlwindButton\n  label \"10\"\n  sprite LockIcon icon_lock", shop);
+		Assert.Contains("label \"90\"\n  label \"5\"", HostRun.After(o, "screen", 1));
+		Assert.Contains("{\"name\":\"InGameBoosterDestroyObstacle\",\"count\":1}", boosters);
+		var bought = HostRun.After(o, "screen", 2);
+		Assert.Contains("label \"30\"\n  label \"8\"", bought);
+		Assert.Contains("label \"You can now hold 8 hearts!\"", Panel(bought, "ShopItemBoughtPanel"));
+		Assert.Contains("button CloseButton\n  label \"Owned\"", Panel(HostRun.After(o, "screen", 3), "ShoppingPanel"));
+		Assert.Contains("label \"Please check your internet connection.\"", Panel(HostRun.After(o, "screen", 4), "GenericDialogPanel"));
+		Assert.DoesNotContain("Exception", o);
+
+		// The gold store lists the packs with their prices; buying one first checks the connection: offline.
+		o = HostRun.Run("wait 32\nclick addButton\nwait 2\nscreen\nclick GoldPack0/buyButton\nwait 1\nscreen\n", d => HostRun.PlayerPrefs(d, "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":4},\"s\":{}}"));
+		Assert.Contains("label \"60% more gold\"\n  label \"+1200\"\n  label \"$99.99\"\n  button buyButton", Panel(HostRun.After(o, "screen", 0), "GetMoreGoldPanel"));
+		Assert.Contains("label \"Please check your internet connection.\"", Panel(HostRun.After(o, "screen", 1), "GenericDialogPanel"));
+		Assert.DoesNotContain("GoldStore: purchase", o);
+	}
+
+	[Fact]
+	public void J19_BundlesShowAtTheirLevelsWithTheirCountdownAndExpire()
+	{
+		// Level 21: the first-time buyer's offer with its five gold offers and 24 hours to go; buying checks the connection.
+		var o = HostRun.Run("wait 3\nclick PlayButton\nwait 25\nscreen\nclick BuyButton0\nwait 1\nscreen\nclick neutralButton\nscreen\n", Player(21));
+		var offer = Panel(HostRun.After(o, "screen", 0), "1stTimeBuyerOfferPanel");
+		Assert.Contains("button BuyButton0\n  label \"$99.99\"", offer);
+		Assert.Matches("label \"23:59:5[0-9]\"", offer);
+		Assert.Contains("Please check your internet connection.", HostRun.After(o, "screen", 1));
+		Assert.DoesNotContain("1stTimeBuyerOfferPanel", HostRun.After(o, "screen", 2));
+		Assert.Contains("button BundleButton", HostRun.After(o, "screen", 2));
+
+		// Level 31: the starter package's tutorial leaves only the bundle button, which opens it.
+		o = HostRun.Run(ToMap + "click BundleButton\nscreen\n", Player(31));
+		Assert.Contains("Should show level 30 starter package!", o);
+		Assert.Contains("label \"Buy for only $0.99\"", Panel(HostRun.After(o, "screen"), "StarterPackagePanel"));
+
+		// Level 38 after the earlier offers: gold and max hearts; an offer started 25 hours ago has expired.
+		var redeemed = ("rewardsRedeemed", "[\"starterPackageBundle:0\",\"firstTimeGoldOffer:0\"]");
+		o = HostRun.Run(ToMap + "wait 2\nscreen\n", Player(38, 0, "", redeemed));
+		Assert.Contains("label \"Normal price $99.95\"\n  label \"$79.96\"", Panel(HostRun.After(o, "screen"), "GoldPlusMaxHeartPanel"));
+		var started = "\"MAX_HEART_BUNDLE_KEY_STRING\":\"" + DateTime.UtcNow.AddHours(-25) + "\"";
+		string prefs = null;
+		o = HostRun.Run(ToMap + "wait 2\nscreen\nclick neutralButton\nscreen\nquit\n", Player(38, 0, started, redeemed), read: d => prefs = File.ReadAllText(Path.Combine(d, "PlayerPrefs.json")));
+		Assert.Contains("label \"This offer has expired.\"", HostRun.After(o, "screen", 0));
+		Assert.Contains("label \"00:00:00\"", Panel(HostRun.After(o, "screen", 0), "GoldPlusMaxHeartPanel"));
+		Assert.DoesNotContain("GoldPlusMaxHeartPanel", HostRun.After(o, "screen", 1));
+		Assert.Contains("\"MAX_HEART_BUNDLE_KEY_STRING\": \"EXPIRED\"", prefs);
+	}
+
+	[Fact]
+	public void J20_ALostLevelCostsAHeartWhichGoldRefillsAndNoHeartsNoPlay()
+	{
+		string data = HostRun.NewData();
+		try
+		{
+			var o = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/PlayButton\nwait 36\nclick closeButton\nwait 8\nclick exitLevelButton\nwait 12\nscreen\n"
+				+ "click AddLifeButton\nscreen\nclick BuyLifeButton\nwait 1\nscreen\nquit\n", Player(4), data: data);
+			Assert.Contains("label \"0\"\n  label \"4\"\n  label \"0\"\n  label \"29:59\"", HostRun.After(o, "screen", 0));
+			var store = Panel(HostRun.After(o, "screen", 1), "HeartStorePanel");
+			Assert.Contains("button BuyLifeButton\n  label \"2\"\n  sprite Heart0 icon_Heart", store);
+			Assert.Contains("sprite Heart3 icon_Heart\n  sprite Heart4 icon_HeartEmpty", store);
+			Assert.Contains("Please check your internet connection.", HostRun.After(o, "screen", 2));
+
+			// With the gold for it the refill buys the missing heart.
+			Wallet(data, w => w.GiveGold(5));
+			o = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/CloseButton\nclick AddLifeButton\nclick BuyLifeButton\nscreen\n", data: data);
+			Assert.Contains("label \"3\"\n  label \"5\"\n  label \"0\"\n  label \"FULL\"", HostRun.After(o, "screen"));
+		}
+		finally { Directory.Delete(data, true); }
+
+		// Hearts come back one per 30 minutes up to five; with none, Play opens the out-of-hearts panel.
+		var since = ("heartsSince", DateTime.UtcNow.AddMinutes(-61).Ticks.ToString());
+		Assert.Contains("label \"0\"\n  label \"4\"", HostRun.After(HostRun.Run(ToMap + "screen\n", Player(4, 0, "", ("hearts", "2"), since)), "screen"));
+		Assert.Contains("label \"0\"\n  label \"5\"\n  label \"0\"\n  label \"FULL\"", HostRun.After(HostRun.Run(ToMap + "screen\n", Player(4, 0, "", ("hearts", "4"), since)), "screen"));
+		var none = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/PlayButton\nwait 1\nscreen\n", Player(4, 0, "", ("hearts", "0"), ("heartsSince", DateTime.UtcNow.Ticks.ToString())));
+		var panel = Panel(HostRun.After(none, "screen"), "OutofHeartsPanel");
+		Assert.Contains("button BuyLifeButton\n  label \"10\"\n  sprite Heart0 icon_HeartEmpty", panel);
+		Assert.DoesNotContain("screen GameScene", HostRun.After(none, "screen"));
+	}
+
+	[Fact]
+	public void J21_NoVideoIsEverOfferedForFreeGoldOrHearts()
+	{
+		var o = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/CloseButton\nclick AddLifeButton\nscreen\n", Player(17, 0, "", ("hearts", "4"), ("heartsSince", DateTime.UtcNow.Ticks.ToString())));
+		Assert.Contains("DNCCheck-FreeGold:True", o);
+		var screen = HostRun.After(o, "screen");
+		Assert.Contains("panel UI Root/HeartStorePanel", screen);
+		Assert.DoesNotContain("VideoAdsButton", screen);
+		Assert.DoesNotContain("WatchAdsButton", screen);
+	}
+
+	[Fact]
+	public void J22_GachaChargesFromCubesFiresAndHatchesEggsInADebugBuild()
+	{
+		const string level11 = "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":11},\"s\":{}}";
+		var o = HostRun.Run("wait 10\nkey G\nscreen\ndrag -0.06 0.10 -0.94 0.58 -1.75 0.25 -1.22 -0.03 -0.70 -0.79 -1.55 -1.27\nwait 2\nscreen\nclick FIREDRAGON\nwait 1\nscreen\n",
+			d => HostRun.PlayerPrefs(d, level11));
+		Assert.Contains("starting GachaMgrIdle", o);
+		Assert.Contains("gui TextArea \"GACHA DEBUGGING\"\ngui TextArea \"firedragon 0/5  \"\ngui TextArea \"waterdragon 0/3  \"\ngui TextArea \"airdragon NA  \"", HostRun.After(o, "screen", 0));
+		Assert.Contains("gui Button \"FIREDRAGON\"", HostRun.After(o, "screen", 1));
+		Assert.Contains("Created_AREA_BOMB", HostRun.After(o, "click FIREDRAGON"));
+		Assert.Contains("gui TextArea \"firedragon 0/5  \"", HostRun.After(o, "screen", 2));
+
+		o = HostRun.Run("wait 10\nkey E\nscreen\nclick BUY GACHA DRAGON\nkey I\nclick FIREDRAGON\nkey G\nscreen\nclick LEVEL UP for : 200\nwait 0.1\nscreen\n", d => HostRun.PlayerPrefs(d, level11), debug: true);
+		Assert.Contains("gui TextArea \"EGG INFO: \\n counter: 0\\nprice: 100\"\ngui Button \"BUY GACHA DRAGON\"", HostRun.After(o, "screen", 0));
+		Assert.Contains("Egg Counter: 1\\nfiredragon : 1\\nwaterdragon : 0", HostRun.After(o, "screen", 1));
+		Assert.Contains("gui TextArea \"(EGG) waterdragon\"", HostRun.After(o, "screen", 1));
+		Assert.Contains("capability: AREA_BOMB\"\ngui Button \"LEVEL UP for : 200\"", HostRun.After(o, "screen", 1));
+		Assert.Contains("firedragon : 2", HostRun.After(o, "screen", 2));
+	}
+}
