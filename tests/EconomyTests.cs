@@ -99,10 +99,10 @@ public class EconomyTests
 	[Fact]
 	public void J20_ALostLevelCostsAHeartWhichGoldRefillsAndNoHeartsNoPlay()
 	{
-		string data = HostRun.NewData();
+		string data = HostRun.NewData(), o;
 		try
 		{
-			var o = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/PlayButton\nwait 36\nclick closeButton\nwait 8\nclick exitLevelButton\nwait 12\nscreen\n"
+			o = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/PlayButton\nwait 36\nclick closeButton\nwait 8\nclick exitLevelButton\nwait 12\nscreen\n"
 				+ "click AddLifeButton\nscreen\nclick BuyLifeButton\nwait 1\nscreen\nquit\n", Player(4), data: data);
 			Assert.Contains("label \"0\"\n  label \"4\"\n  label \"0\"\n  label \"29:59\"", HostRun.After(o, "screen", 0));
 			var store = Panel(HostRun.After(o, "screen", 1), "HeartStorePanel");
@@ -121,6 +121,17 @@ public class EconomyTests
 		var since = ("heartsSince", DateTime.UtcNow.AddMinutes(-61).Ticks.ToString());
 		Assert.Contains("label \"0\"\n  label \"4\"", HostRun.After(HostRun.Run(ToMap + "screen\n", Player(4, 0, "", ("hearts", "2"), since)), "screen"));
 		Assert.Contains("label \"0\"\n  label \"5\"\n  label \"0\"\n  label \"FULL\"", HostRun.After(HostRun.Run(ToMap + "screen\n", Player(4, 0, "", ("hearts", "4"), since)), "screen"));
+		// Extra hearts kept above the five slots (gifts when full) stay when the hearts are shown.
+		string items = null;
+		o = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/CloseButton\nclick AddLifeButton\nscreen\nquit\n", d =>
+		{
+			Player(17, 0, "", ("hearts", "4"), ("heartsSince", DateTime.UtcNow.Ticks.ToString()))(d);
+			Directory.CreateDirectory(Path.Combine(d, "DataCenter"));
+			File.WriteAllText(Path.Combine(d, "DataCenter", "DNCItemInventoryData.json"), "{\"torchCount\":0,\"extraHeartCount\":2}");
+		}, read: d => items = File.ReadAllText(Path.Combine(d, "DataCenter", "DNCItemInventoryData.json")));
+		Assert.Contains("label \"6\"", Panel(HostRun.After(o, "screen"), "LevelSelectHUDPanel"));
+		Assert.Contains("sprite Heart4 icon_Heart\n", Panel(HostRun.After(o, "screen"), "HeartStorePanel"));
+		Assert.Contains("\"extraHeartCount\":2", items);
 		var none = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/PlayButton\nwait 1\nscreen\n", Player(4, 0, "", ("hearts", "0"), ("heartsSince", DateTime.UtcNow.Ticks.ToString())));
 		var panel = Panel(HostRun.After(none, "screen"), "OutofHeartsPanel");
 		Assert.Contains("button BuyLifeButton\n  label \"10\"\n  sprite Heart0 icon_HeartEmpty", panel);
@@ -156,5 +167,79 @@ public class EconomyTests
 		Assert.Contains("gui TextArea \"(EGG) waterdragon\"", HostRun.After(o, "screen", 1));
 		Assert.Contains("capability: AREA_BOMB\"\ngui Button \"LEVEL UP for : 200\"", HostRun.After(o, "screen", 1));
 		Assert.Contains("firedragon : 2", HostRun.After(o, "screen", 2));
+	}
+
+	// A bundle runs 24 hours from the time stored under its key; "EXPIRED" ends it, and so does a bought one.
+	[Fact]
+	public void BundleRunsTwentyFourHoursAndAnUnpaidPurchaseKeepsIt()
+	{
+		Fresh();
+		const string key = "MAX_HEART_BUNDLE_KEY_STRING";
+		PromoBundle Start(double hoursAgo)
+		{
+			PlayerPrefs.SetString(key, DateTime.UtcNow.AddHours(-hoursAgo).ToString());
+			var b = new PromoBundle();
+			b.Initialize(key, 24, "bundle_maxheart", "19.99");
+			b.UpdateTime();
+			return b;
+		}
+		Assert.False(Start(23).IsPromoBundleExpired);
+		Assert.StartsWith("00:59:", Start(23).UpdateTime());
+		Assert.True(Start(25).IsPromoBundleExpired);
+		Assert.True(Bundle.CheckIfBundleAvailable(key));
+		PlayerPrefs.SetString(key, "EXPIRED");
+		var ended = new PromoBundle();
+		ended.Initialize(key, 24);
+		Assert.False(ended.IsTimeActive);
+		Assert.False(Bundle.CheckIfBundleAvailable(key));
+		Assert.False(Bundle.CheckIfBundleAvailable("LONG_RUN_NEVER_STARTED"));
+
+		var bundle = Start(1);
+		bool paid = false;
+		bundle.BuyItem("bundle_maxheart", () => paid = true);
+		Assert.True(bundle.IsPurchasingWindowExist);
+		EngineHost.Run(0.1f);
+		Assert.False(paid);
+		Assert.False(bundle.IsPurchasingWindowExist);
+		Assert.True(Bundle.CheckIfBundleAvailable(key));
+		// Only a test makes the market answer paid: the bundle's contents are granted and the offer ends.
+		GoldStore.TestMarketAnswer = PurchaseStatus.SUCCESS;
+		bundle.BuyItem("bundle_maxheart", () => paid = true);
+		EngineHost.Run(0.1f);
+		Assert.True(paid);
+		Assert.False(Bundle.CheckIfBundleAvailable(key));
+	}
+
+	// A paid gold pack: the SDK credits it and the game records the buyer and the total bought, which ends
+	// the first-time buyer's condition at 210; unpaid, nothing changes.
+	[Fact]
+	public void GoldPackPaidRecordsTheBuyerUnpaidChangesNothing()
+	{
+		Fresh();
+		var profile = ProfileDataSystem.Instance;
+		profile.BuyItem(50);
+		EngineHost.Run(0.1f);
+		Assert.Equal(0, profile.GetGoldCount());
+		Assert.False(PersistentStorage.Exists(ProfileDataSystem.PLAYER_GOLD_BUYER_KEY));
+		GoldStore.TestMarketAnswer = PurchaseStatus.SUCCESS;
+		profile.BuyItem(50);
+		EngineHost.Run(0.1f);
+		profile.BuyItem(210);
+		EngineHost.Run(0.1f);
+		Assert.Equal(260, profile.GetGoldCount());
+		Assert.True(PersistentStorage.Exists(ProfileDataSystem.PLAYER_GOLD_BUYER_KEY));
+		Assert.False(Bundle.FirstTimeBuyerExtraConditionMet());
+		Assert.True(profile.HasEnoughGold(260));
+		Assert.False(profile.HasEnoughGold(261));
+	}
+
+	// An empty engine with a fresh data folder and the store's assets, as the game's start hands them over.
+	static void Fresh()
+	{
+		EngineHost.Reset();
+		EngineHost.DataFolder = Path.Combine(Path.GetTempPath(), "game-test-economy");
+		if (Directory.Exists(EngineHost.DataFolder)) Directory.Delete(EngineHost.DataFolder, true);
+		GoldStore.StoreAssets = new DCStoreAssets();
+		EngineHost.Build(() => new GameObject("UI Root").AddComponent<ViewHandler>());
 	}
 }
