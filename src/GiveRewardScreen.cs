@@ -81,6 +81,7 @@ public class GiveRewardScreen : View
     public override void OnShowEvent()
     {
         base.OnShowEvent();
+        isParticleCreated = false;
         WorldMapSetupHandler.SetLayerRecursively(gameObject, LayerMask.NameToLayer("UI"));
 
     }

@@ -242,4 +242,25 @@ public class EconomyTests
 		GoldStore.StoreAssets = new DCStoreAssets();
 		EngineHost.Build(() => new GameObject("UI Root").AddComponent<ViewHandler>());
 	}
+
+	// The reward panel credits gold at once, then plays its burst and closes (running its exit action);
+	// a second reward in the same scene completes too.
+	[Fact]
+	public void RewardPanelCreditsGoldAndClosesEachTime()
+	{
+		Fresh();
+		EngineHost.Build(() => Economy.Reward(new SceneContext { Views = ViewHandler.Instance.transform }));
+		int exits = 0;
+		foreach (int gold in new[] { 8, 5 })
+		{
+			ViewHandler.Instance.Show("GiveRewardPanel");
+			var panel = (GiveRewardScreen)ViewHandler.Instance.FindActiveView("GiveRewardPanel");
+			panel.SetExitAction(() => exits++);
+			panel.Setup(gold, GoldReason.QUEST_REWARD);
+			EngineHost.Run(4);
+			Assert.False(panel.gameObject.activeSelf);
+		}
+		Assert.Equal(13, PPLSDK.GoldStore.GetGoldLeft());
+		Assert.Equal(2, exits);
+	}
 }

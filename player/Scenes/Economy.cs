@@ -5,7 +5,7 @@
 using UnityEngine;
 using static Build;
 
-static class Economy
+public static class Economy
 {
 	[ScenePart("LevelWorldMap")]
 	static void Map(SceneContext ctx)
@@ -163,7 +163,7 @@ static class Economy
 	// The reward panel: its enter clip (the particles start 2.14 s in), the title, and one particle
 	// burst per kind of reward that flies to the target and grants the reward on arrival. The free-gold
 	// popup before it.
-	static void Reward(SceneContext ctx)
+	public static void Reward(SceneContext ctx)
 	{
 		var s = Fill<GiveRewardScreen>(ctx, "GiveRewardPanel");
 		var target = Go("Target", s.transform);
