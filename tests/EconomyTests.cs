@@ -263,4 +263,21 @@ public class EconomyTests
 		Assert.Equal(13, PPLSDK.GoldStore.GetGoldLeft());
 		Assert.Equal(2, exits);
 	}
+
+	// The bundle list (opened online or from a bundle's notification, neither of which happens here) shows
+	// the live bundles and opens each.
+	[Fact]
+	public void BundleListShowsTheLiveBundlesAndOpensEach()
+	{
+		Fresh();
+		EngineHost.Build(() => Economy.Bundles(new SceneContext { Views = ViewHandler.Instance.transform }));
+		PlayerPrefs.SetString("STARTER_PACKAGE_BUNDLE_KEY_STRING", DateTime.UtcNow.ToString());
+		PlayerPrefs.SetString("MAX_HEART_BUNDLE_KEY_STRING", "EXPIRED");
+		PlayerPrefs.SetString("REDUCE_COOLDOWN_BUNDLE_KEY_STRING", DateTime.UtcNow.ToString());
+		ViewHandler.Instance.Show("BundleWindowPanel");
+		var list = ViewHandler.Instance.transform.Find("BundleWindowPanel/Grid");
+		Assert.Equal(new[] { "StarterPackage", "LongRunBundle" }, list.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name));
+		Assert.True(UICamera.HostClick(list.Find("LongRunBundle").gameObject));
+		Assert.Equal("LongRunBundlePanel", ViewHandler.Instance.GetActiveView().name);
+	}
 }

@@ -125,7 +125,7 @@ public static class Economy
 
 	// The four 24-hour bundles (timer, prices, buy button), the first-time buyer's five gold offers, and
 	// the bundle list that opens each.
-	static void Bundles(SceneContext ctx)
+	public static void Bundles(SceneContext ctx)
 	{
 		var sp = Fill<StarterPackageScreen>(ctx, "StarterPackagePanel", "OnCloseButtonClick");
 		Set(sp, "timeLabel", Text(sp.transform, "Timer"), "buttonLabel", Loc(Button(sp.transform, sp, "OnPurchaseClick", "BuyButton").transform, "Label"),
