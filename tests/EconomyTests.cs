@@ -40,24 +40,40 @@ public class EconomyTests
 		return screen.Substring(i, (end < 0 ? screen.Length : end) - i);
 	}
 
+	// A new player who three-stars level 1 gets its reward.
+	const string Level1ThreeStars = "wait 10\ndrag -1.55 -3.11 -0.68 -3.06 0.03 -2.40\nwait 1\ndrag 0.48 -3.23 1.04 -3.29 1.53 -3.50 2.04 -2.48 1.20 -2.30\nwait 1\n"
+		+ "drag -1.03 -2.29 -1.18 -2.98 -1.81 -3.44\nwait 1\ndrag -1.85 1.25 -1.75 0.25 -0.94 0.58 -1.22 -0.03 -0.70 -0.79\nwait 10\nclick continueButton\nwait 15\nscreen\nquit\n";
+
 	[Fact]
-	public void J18_ShopSellsForEarnedGoldAndTheGoldStoreStopsOffline()
+	public void J18_GoldEarnedBuysInTheShopAndTheGoldStoreStopsOffline()
 	{
-		string boosters = null;
-		var o = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/CloseButton\nclick ShopButton\nscreen\nclick AxeButton\nclick BuyButton\nscreen\n"
-			+ "click PlusMaxHeartButton\nclick BuyButton\nscreen\nclick ShopItemBoughtPanel/CloseButton\nscreen\nclick LongerConnectRangeButton\nwait 1\nscreen\nquit\n",
-			Player(17, 100), read: d => boosters = File.ReadAllText(Path.Combine(d, "DataCenter", "DNCBoosterData.json")));
-		var shop = Panel(HostRun.After(o, "screen", 0), "ShoppingPanel");
-		Assert.Contains("button AxeButton\n  label \"10\"\n  sprite GoldIcon icon_gold", shop);
-		Assert.Contains("button WhirlwindButton\n  label \"10\"\n  sprite LockIcon icon_lock", shop);
-		Assert.Contains("label \"90\"\n  label \"5\"", HostRun.After(o, "screen", 1));
-		Assert.Contains("{\"name\":\"InGameBoosterDestroyObstacle\",\"count\":1}", boosters);
-		var bought = HostRun.After(o, "screen", 2);
-		Assert.Contains("label \"30\"\n  label \"8\"", bought);
-		Assert.Contains("label \"You can now hold 8 hearts!\"", Panel(bought, "ShopItemBoughtPanel"));
-		Assert.Contains("button CloseButton\n  label \"Owned\"", Panel(HostRun.After(o, "screen", 3), "ShoppingPanel"));
-		Assert.Contains("label \"Please check your internet connection.\"", Panel(HostRun.After(o, "screen", 4), "GenericDialogPanel"));
-		Assert.DoesNotContain("Exception", o);
+		string data = HostRun.NewData(), boosters = null, o;
+		try
+		{
+			o = HostRun.Run(Level1ThreeStars, data: data);
+			Assert.Contains("[Score, 170]", o);
+			Assert.Contains("label \"10\"\n  label \"5\"", Panel(HostRun.After(o, "screen"), "LevelSelectHUDPanel"));
+			// Further on (level 17), the ten gold buy an axe; the longer connect range (120) sends to the gold store.
+			Player(17)(data);
+			o = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/CloseButton\nclick ShopButton\nscreen\nclick AxeButton\nclick BuyButton\nscreen\n"
+				+ "click LongerConnectRangeButton\nwait 1\nscreen\nquit\n", data: data, read: d => boosters = File.ReadAllText(Path.Combine(d, "DataCenter", "DNCBoosterData.json")));
+			var shop = Panel(HostRun.After(o, "screen", 0), "ShoppingPanel");
+			Assert.Contains("button AxeButton\n  label \"10\"\n  sprite GoldIcon icon_gold", shop);
+			Assert.Contains("button WhirlwindButton\n  label \"10\"\n  sprite LockIcon icon_lock", shop);
+			Assert.Contains("label \"0\"\n  label \"5\"", Panel(HostRun.After(o, "screen", 1), "LevelSelectHUDPanel"));
+			Assert.Contains("{\"name\":\"InGameBoosterDestroyObstacle\",\"count\":1}", boosters);
+			Assert.Contains("label \"Please check your internet connection.\"", Panel(HostRun.After(o, "screen", 2), "GenericDialogPanel"));
+			Assert.DoesNotContain("Exception", o);
+
+			// An upgrade: the slots go to 8 and fill, the bought panel shows, the shop marks it owned.
+			Wallet(data, w => w.GiveGold(60));
+			o = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/CloseButton\nclick ShopButton\nclick PlusMaxHeartButton\nclick BuyButton\nscreen\nclick ShopItemBoughtPanel/CloseButton\nscreen\n", data: data);
+			var bought = HostRun.After(o, "screen", 0);
+			Assert.Contains("label \"0\"\n  label \"8\"", bought);
+			Assert.Contains("label \"You can now hold 8 hearts!\"", Panel(bought, "ShopItemBoughtPanel"));
+			Assert.Contains("button CloseButton\n  label \"Owned\"", Panel(HostRun.After(o, "screen", 1), "ShoppingPanel"));
+		}
+		finally { Directory.Delete(data, true); }
 
 		// The gold store lists the packs with their prices; buying one first checks the connection: offline.
 		o = HostRun.Run("wait 32\nclick addButton\nwait 2\nscreen\nclick GoldPack0/buyButton\nwait 1\nscreen\n", d => HostRun.PlayerPrefs(d, "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":4},\"s\":{}}"));

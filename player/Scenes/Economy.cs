@@ -27,7 +27,7 @@ public static class Economy
 	}
 
 	// The panel of that name under the views, its children gone (a new inactive panel if there is none),
-	// with its view T; Close adds a CloseButton calling the view's method.
+	// with its view T, and a CloseButton calling the view's method `close` when given.
 	static T Fill<T>(SceneContext ctx, string name, string close = null) where T : View
 	{
 		var t = ctx.Views.Find(name);
