@@ -1040,13 +1040,10 @@ public class GravityBlockerHandler : MonoBehaviour
 
 			if (tile != null)
 			{
-				// AddBlocker already adds the blocker to the list, and it is added again below, so
-				// the trapped blocker appears in the list twice.
+				// AddBlocker already adds the blocker to the list.
 				GravityBlocker obj = GamePlayManager.Instance.GetBlockerHandler().AddBlocker("obs_box_ice");
 				obj.transform.position = tile.transform.position;
 				obj.SetAttachedObject(tile);
-
-				AddBlockerToList(obj);
 			}
 		}
 	}

@@ -12,7 +12,7 @@ public class ImprisonCubesSkill : ISkill
     public void Execute()
     {
         // The boss's parent must handle SetTrappedTile.
-        targetTransform.parent.SendMessage("SetTrappedTile", this);
+        targetTransform.parent.SendMessage("SetTrappedTile", targetTransform.GetComponent<GravityBoss>());
     }
 
     public string GetStatement()
