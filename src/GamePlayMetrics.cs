@@ -605,6 +605,7 @@ public class GamePlayMetrics : MonoBehaviour
 		Vector3 pos = GravityInGame.GamePlayVariables.lastInteractedElementPosition;
 	    starParam.PutExtra("x", pos.x);
 	    starParam.PutExtra("y", pos.y);
+	    starParam.PutObjectExtra("rotation", Quaternion.identity);
 	    
 	    
 	    // Checked against currentScore, which is refreshed by the ON_PLAYER_SCORE_CHANGED post
@@ -613,14 +614,17 @@ public class GamePlayMetrics : MonoBehaviour
 	    if (profileMetric.IsFirstStarEarned(currentScore))
 	    {
                    EventBroadcaster.Instance.PostEvent(EventNames.SCORE_FIRST_STAR_REACHED, starParam);
+                   EventBroadcaster.Instance.PostEvent(EventNames.INGAME_STARSCORE_REACHED, starParam);
 	    }
 	    if (profileMetric.IsSecondStarEarned(currentScore))
 	    {
                    EventBroadcaster.Instance.PostEvent(EventNames.SCORE_SECOND_STAR_REACHED, starParam);
+                   EventBroadcaster.Instance.PostEvent(EventNames.INGAME_STARSCORE_REACHED, starParam);
                }
 	    if (profileMetric.IsThirdStarEarned(currentScore))
 	    {
                    EventBroadcaster.Instance.PostEvent(EventNames.SCORE_THIRD_STAR_REACHED, starParam);
+                   EventBroadcaster.Instance.PostEvent(EventNames.INGAME_STARSCORE_REACHED, starParam);
                }
 	    
         UpdateGameHud();

@@ -74,7 +74,13 @@ static class GameplayPrefabs
 	}
 
 	[Prefab("Prefabs/GravityVFX/scorestar")]
-	static GameObject ScoreStar() => Go("scorestar");
+	static GameObject ScoreStar()
+	{
+		var g = Go("scorestar");
+		GameScene.Art(g, "star", "scorestar");
+		g.AddComponent<StarScore>();
+		return g;
+	}
 
 	// A cube: body, round collider, "sprite" and "outline" children.
 	public static GameObject Tile(GameObject g)
