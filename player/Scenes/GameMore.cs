@@ -1,5 +1,6 @@
 // GameScene, more of the level (J9, J12-J14): the HUD's pause and shake buttons, the hint timer, the shake
-// elements on the cubes, the pause and leave-level panels; the boss prefab the boss level names.
+// elements on the cubes, the shuffle grid, the pause and leave-level panels; the map's booster panel; the
+// boss prefab the boss level names.
 using UnityEngine;
 using static Build;
 
@@ -12,11 +13,14 @@ static class GameMore
 		GameObject.Find("HintHandler").GetComponent<CountdownTimer>().SetupTimer(4f);
 		((GameObject)Get(GameObject.Find("TileHandler").GetComponent<GravityTileHandler>(), "referenceTile")).AddComponent<GravityShakeElement>();
 
+		// The shuffle's grid over the board (10 x 10 cells): the cubes it reaches from its top-left cell are redropped.
+		Go<GridHandler>("GridHandler", null, "gridSpacing", new Vector2(3.2f, 4.4f), "column", 10, "row", 10).gameObject.layer = 12;
+
 		var hud = GameObject.Find("GameHUDPanel").GetComponent<GameHudScreen>();
 		Button(Go("TopLeftAnchor", hud.transform).transform, hud, "OnPauseButtonClicked", "PauseButton");
 		// The booster buttons in the HUD's order (axe, whirlwind, limestone, magic dust).
 		var boosters = (System.Collections.Generic.List<GameBoosterButton>)Get(hud, "boosterButtons");
-		for (int i = 0; i < boosters.Count; i++) Set(boosters[i], "boosterType", (BoosterConstants.MainGameBoosterType)i);
+		for (int i = 0; i < boosters.Count; i++) OnClick(Set(boosters[i], "boosterType", (BoosterConstants.MainGameBoosterType)i).gameObject, boosters[i], "OnButtonClicked");
 		var shake = ((GameObject)Get(hud, "shakeButton")).AddComponent<ShakeBoosterButton>();
 		shake.gameObject.AddComponent<CountdownTimer>();
 		Wire(shake);
@@ -34,6 +38,26 @@ static class GameMore
 		Button(leave.transform, leave, "OnCloseButtonClick", "CloseButton");
 		Button(leave.transform, leave, "OnGiveUpButtonClick", "GiveUpButton");
 		Button(leave.transform, leave, "OnContinueButtonClick", "ContinueButton");
+	}
+
+	// The map's side of the pre-level boosters (J13): the briefing keeps its booster buttons in
+	// MainView/BoostersContainer (where the booster panel looks for them) and BoosterInfoPanel activates one.
+	[ScenePart("LevelWorldMap")]
+	static void Map(SceneContext ctx)
+	{
+		var briefing = ctx.Views.Find("LevelBriefingScreenPanel");
+		var container = Go("BoostersContainer", Go("MainView", briefing).transform).transform;
+		foreach (var b in briefing.GetComponentsInChildren<PreLevelBoosterButton>(true)) b.transform.parent = container;
+		if (ctx.Views.Find("BoosterInfoPanel") != null) return;
+		var info = Panel<BoosterScreen>(ctx, "BoosterInfoPanel");
+		var toggle = (NewToggleButton)Get(info, "activateButton");
+		foreach (var (field, name) in new[] { ("onButton", "ActivateButton"), ("offButton", "DeactivateButton") })
+		{
+			var b = ((UIButton)Get(toggle, field)).gameObject;
+			b.name = name;
+			OnClick(b, toggle, "OnToggleClicked");
+		}
+		Button(Go("TopLeftAnchor", info.transform).transform, info, "OnCloseButtonClick", "CloseButton");
 	}
 
 	// A boss (blocker type BOSS) with 3 hit points that attacks every second turn: it drops a wooden box or
