@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+
+// J9 boss, J12 hints/shuffle/shake, J13 boosters, J14 pause and leave; each from the real start (levels through the
+// game's level-editor hook, or through the map as a player whose saved progress reaches `last`).
+public class GameplayMoreTests
+{
+	static string Level(int n) => "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":" + n + "},\"s\":{}}";
+
+	// Levels 1..last (and the gate before 21) unlocked; gold earned is credited through the SDK wallet the game pays into.
+	static Action<string> Player(int last, int gold = 0) => data =>
+	{
+		HostRun.PlayerPrefs(data, "{\"i\":{\"HAS_PLAYER_PLAYED_TUTORIAL_PREFS\":1,\"HAS_APPLICATION_STARTED_PREFS\":1},\"s\":{}}");
+		var nodes = Enumerable.Range(1, last).Append(last > 20 ? 10001 : 1).Distinct().ToDictionary(i => i.ToString(), i => new { Unlocked = true, HighScore = i < last ? 500 : 0 });
+		File.WriteAllText(Path.Combine(data, "pplsdk.json"), JsonConvert.SerializeObject(new { progress = JsonConvert.SerializeObject(new { Nodes = nodes }) }));
+		EngineHost.Reset();
+		EngineHost.DataFolder = data;
+		PPLSDK.GoldStore.GiveGold(gold);
+	};
+
+	static string Gold(string data) => File.ReadAllText(Path.Combine(data, "soomla.json"));
+
+	static string Section(string screen, string panel) => Regex.Match(screen, "panel " + Regex.Escape(panel) + "\n(  .*\n)*").Value;
+
+	[Fact]
+	public void J9_BossAttacksEverySecondTurnAndTheObjectiveFollowsItsHitPoints()
+	{
+		var o = HostRun.Run("wait 10\nscreen\n" +
+			"drag -0.06 0.65 0.55 -0.30 0.65 -0.73 0.03 -0.94 -0.68 -1.36 -1.55 -1.39\nwait 3\ndrag 1.53 -1.63 0.48 -1.47 1.04 -1.50\nwait 3\n" +
+			"drag 0.39 0.35 -0.65 0.74 -0.89 1.08 -1.95 1.13 -2.26 0.07 -2.29 0.08 -1.99 -0.49 -1.03 -0.87\nwait 3\n" +
+			"drag -2.26 0.07 -1.95 1.13 -2.29 0.08 -1.99 -0.49 -1.03 -0.87\nwait 3\nscreen\n" +
+			"drag 1.43 1.03 0.71 0.45 -0.09 -0.18 0.21 -0.79 -0.52 -0.73 -0.79 -1.57\nwait 3\n" +
+			"drag 0.85 -1.05 1.79 -0.46 2.34 -0.38 1.69 0.43 2.32 1.21\nwait 3\ndrag -0.65 -1.59 -0.55 -1.43 0.16 -1.39\nwait 30\nscreen\n", d => HostRun.PlayerPrefs(d, Level(20)));
+		var start = HostRun.After(o, "screen", 0);
+		Assert.Contains("sprite blocker boss_1 0.17,-2.63", start);
+		// Level 20 unlocks the axe only (whirlwind 22, limestone 25, magic dust 28).
+		Assert.Contains("button AxeBooster", start);
+		Assert.DoesNotContain("WhirlwindBooster", start);
+		// Hits left / hits: 3/3, then one hit per chain beside the boss, down to 0.
+		var bar = Regex.Matches(o, "SetProgressBar value: ([0-9.]+)").Select(m => m.Groups[1].Value).Distinct().ToArray();
+		Assert.Equal(new[] { "1", "0.6666667", "0.33333334", "0" }, bar);
+		// Turns 2, 4 and 6: a box dropped, then cubes locked in ice; chaining a locked cube frees it.
+		Assert.Equal(3, Regex.Matches(o, "SFX boss_attack").Count);
+		Assert.Contains("CreateBossBlocker()", o);
+		Assert.Contains("sprite blocker obs_box_ice_1 -0.09,-0.18", HostRun.After(o, "screen", 1));
+		Assert.Contains("EndGameHandler - Goals Achieved", o);
+		Assert.Contains("panel UI Root/ResultsUIPanel", HostRun.After(o, "screen"));
+		Assert.DoesNotContain("Exception", o);
+		Assert.DoesNotContain("wrong argument type", o);
+	}
+
+	[Fact]
+	public void J12_IdleHintShuffleWithoutChainsAndShakeOnceCharged()
+	{
+		// The hint shows once after the first delay and timer (not every frame).
+		var o = HostRun.Run("wait 20\n", d => HostRun.PlayerPrefs(d, Level(11)));
+		Assert.Single(Regex.Matches(o, "SFX dragon_hint"));
+
+		// Level 5: eight cubes of six colours, no chain of three: the board is redropped in rows.
+		o = HostRun.Run("wait 10\nscreen\nwait 10\nscreen\n", d => HostRun.PlayerPrefs(d, Level(5)));
+		Assert.DoesNotContain("SFX shuffle", HostRun.After(o, "screen", 0));
+		var after = HostRun.After(o, "screen");
+		Assert.Contains("SFX shuffle", HostRun.After(o, "wait 10"));
+		Assert.Contains("sprite shuffle_texteffect", after);
+		Assert.All(Regex.Matches(after, "sprite body01 cube_\\w+ (\\S+)").Select(m => m.Groups[1].Value), p => Assert.Matches(",-(3|2)\\.60$", p));
+
+		// Level 11: the shake button does nothing until 30 cleared cubes charge it.
+		o = HostRun.Run("wait 10\nclick shakeButton\n" +
+			"drag -0.68 -3.06 -1.03 -2.29 -0.59 -2.16 -0.30 -1.40 0.55 -1.39 1.20 -2.30 1.04 -3.29 1.53 -3.50\nwait 2\n" +
+			"drag 0.03 -2.40 -0.52 -2.07 -0.26 -1.00 -0.06 0.10 0.71 -0.21 -0.39 -0.35 -1.22 -0.03 -1.75 0.25\nwait 2\n" +
+			"drag 1.69 -0.25 1.73 -0.42 1.37 -0.96 0.39 -0.37 0.01 0.69 -0.65 0.24 -1.07 -0.53 -0.60 -1.09\nwait 2\n" +
+			"drag -1.55 -3.11 -2.21 -2.17 -1.55 -1.27 -0.70 -0.79 -1.42 -0.61 -1.19 0.41 -1.85 1.25 -0.94 0.58\nwait 2\n" +
+			"drag 1.58 -2.82 1.99 -1.90 2.19 -1.26 1.44 -0.78 0.71 -0.21 1.22 0.11 1.43 0.70 2.37 0.78\nwait 2\nclick shakeButton\n", d => HostRun.PlayerPrefs(d, Level(11)));
+		Assert.Single(Regex.Matches(o, "SFX CubeShake"));
+		Assert.Contains("SFX CubeShake", o.Substring(o.LastIndexOf("> click shakeButton")));
+		Assert.DoesNotContain("Exception", o);
+	}
+
+	[Fact]
+	public void J13_PreLevelAndInGameBoostersArePaidWithEarnedGold()
+	{
+		string wallet = null;
+		var o = HostRun.Run("wait 3\nclick PlayButton\nwait 8\nclick AreaBombBooster\nscreen\nclick ActivateButton\n" +
+			"click LevelBriefingScreenPanel/PlayButton\nwait 10\nscreen\n" +
+			"click WhirlwindBooster\npress 1.86 0.88\nrelease\nwait 2\nclick AxeBooster\npress 1.20 -1.20\nrelease\nwait 2\n" +
+			"click LimestoneBooster\npress -0.68 0.08\nrelease\nwait 2\nscreen\nclick MagicdustBooster\npress 1.11 0.39\nrelease\nwait 2\nscreen\n",
+			Player(36, 40), read: d => wallet = Gold(d));
+		Assert.Contains("panel UI Root/BoosterInfoPanel\n  label \"Whirlwind\"", HostRun.After(o, "screen", 0));
+		// The activated whirlwind is paid at the level's start: two cubes become area bombs.
+		var start = HostRun.After(o, "screen", 1);
+		Assert.Contains("Creating bomb with: PreLevelBoosterWhirlwind, 2", o);
+		Assert.Equal(2, Regex.Matches(start, "sprite bomb bomb_area").Count);
+		Assert.Contains("button MagicdustBooster", start);
+		// Whirlwind, axe and limestone: 10 gold each; the axe breaks a stone box outright.
+		var used = HostRun.After(o, "screen", 2);
+		Assert.Contains("sprite bomb bomb_area 1.86,0.88", used);
+		Assert.DoesNotContain("obs_box_stone_3 1.20,-1.20", used);
+		Assert.Contains("sprite bomb bomb_cross -0.68,0.08", used);
+		// The gold is spent: magic dust opens the gold store and makes no bomb.
+		var broke = HostRun.After(o, "screen");
+		Assert.Contains("panel UI Root/GetMoreGoldPanel", broke);
+		Assert.DoesNotContain("bomb_color", broke);
+		Assert.Contains("\"balance.currency_gold\":\"0\"", wallet);
+		Assert.DoesNotContain("Exception", o);
+	}
+
+	[Fact]
+	public void J14_PauseFreezesTimeAndLeavingCostsAHeartOnlyAfterAMove()
+	{
+		const string play = "wait 3\nclick PlayButton\nwait 8\nclick LevelBriefingScreenPanel/PlayButton\nwait 8\n";
+		var o = HostRun.Run(play + "click PauseButton\nwait 5\nscreen\nclick ResumeButton\nscreen\nclick PauseButton\nclick adventureMap\nscreen\n" +
+			"click positiveButton\nwait 6\nscreen\n", Player(4));
+		var paused = HostRun.After(o, "screen", 0);
+		Assert.Contains("panel UI Root/PausePanel", paused);
+		Assert.DoesNotContain("GameHUDPanel", paused);
+		Assert.Contains("label \"16\"", Section(HostRun.After(o, "screen", 1), "UI Root/GameHUDPanel"));
+		Assert.Contains("label \"Leave the level? You have not made a move yet so you keep your heart.\"", HostRun.After(o, "screen", 2));
+		var map = HostRun.After(o, "screen");
+		Assert.Contains("screen LevelWorldMap", map);
+		Assert.Contains("label \"5\"", Section(map, "UI Root/LevelSelectHUDPanel"));
+
+		o = HostRun.Run(play + "drag -1.36 -3.49 -1.08 -3.33 -2.04 -3.22\nclick PauseButton\nclick adventureMap\nscreen\nclick GiveUpButton\nwait 8\nscreen\n", Player(4));
+		Assert.Contains("panel UI Root/LeaveLevelPanel", HostRun.After(o, "screen", 0));
+		map = HostRun.After(o, "screen");
+		Assert.Contains("screen LevelWorldMap", map);
+		Assert.Contains("label \"4\"", Section(map, "UI Root/LevelSelectHUDPanel"));
+		Assert.DoesNotContain("Exception", o);
+	}
+}
