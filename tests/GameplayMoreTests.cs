@@ -132,3 +132,27 @@ public class GameplayMoreTests
 		Assert.DoesNotContain("Exception", o);
 	}
 }
+
+// The booster payment rule J13 rests on, in-process on the game's own tracker: a free booster is spent
+// first, then one is bought for its gold price; without the gold nothing is taken.
+public class BoosterPaymentRuleTests
+{
+	[Fact]
+	public void FreeBoosterFirstThenGoldThenNothingWithoutGold()
+	{
+		EngineHost.Reset();
+		EngineHost.DataFolder = HostRun.NewData();
+		var store = PPLSDK.GoldStore;
+		store.GiveGold(15);
+		var tracker = new GravityBoosterTracker(BoosterConstants.MainGameBoosterType.WHIRLWIND);
+		PlayerInventory.AssignFreeBooster(tracker.BoosterKeyName);
+		EngineHost.Build(() => tracker.UseBooster());
+		Assert.Equal(15, store.GetGoldLeft());
+		Assert.Equal(0, PlayerInventory.GetFreeBooster(tracker.BoosterKeyName));
+		EngineHost.Build(() => tracker.UseBooster());
+		Assert.Equal(5, store.GetGoldLeft());
+		EngineHost.Build(() => tracker.UseBooster());
+		Assert.Equal(5, store.GetGoldLeft());
+		Directory.Delete(EngineHost.DataFolder, true);
+	}
+}
