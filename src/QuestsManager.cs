@@ -421,6 +421,7 @@ public class QuestsManager
             sideQuestList[index] = null;
         }
         RollNewSideQuest(index);
+        questTableDir.InitiateProgressSave();
 
         LocalQuestWriter locWriter = new LocalQuestWriter();
         locWriter.StoreActiveQuests(currentActiveQuest, sideQuestList);

@@ -19,7 +19,7 @@ static class GameplayPrefabs
 		Add<SpriteRenderer>(g, "sprite", Resources.Load<Sprite>("cube_" + colour));
 		GameScene.Art(g, "outline", "outline_" + colour);
 		var anim = CubeAnimation(g, "cube_" + colour);
-		Add<TileData>(g, "tilename", name, "connectRadius", 0.6f, "colliderRadius", 0.4f, "bombSprite", Resources.Load<Sprite>("bomb_" + colour),
+		Add<TileData>(g, "tilename", colour, "connectRadius", 0.6f, "colliderRadius", 0.4f, "bombSprite", Resources.Load<Sprite>("bomb_" + colour),
 			"tileAnimation", anim, "mainAnimationObject", anim.transform.Find("animation/main").gameObject);
 		return g;
 	}

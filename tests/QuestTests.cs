@@ -1,0 +1,103 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// J23 quests on the world map, from the real start as a player at level 11 (levels 1-10 done, so the quest
+// button shows), with the quest definitions of StreamingAssets/GCData/QuestsData.
+public class QuestTests
+{
+	const string ToMap = "wait 3\nclick PlayButton\nwait 8\n";
+	const string Quests = "click QuestButton\nscreen\n";
+	// Level 11 from the map, won in its 10 moves: the first chain (7 fire cubes) leaves a line bomb.
+	const string Chain = "click 1_11\nclick LevelBriefingScreenPanel/PlayButton\nwait 10\ndrag -0.06 0.10 -0.94 0.58 -1.75 0.25 -1.22 -0.03 -0.70 -0.79 -1.55 -1.27\nwait 1\n";
+	const string Win = Chain + "press -1.55 -1.27\nrelease\nwait 1\ndrag 1.53 -3.50 0.48 -3.23 1.04 -3.29 1.20 -2.30 2.04 -2.48 1.40 -3.34 2.25 -2.84\nwait 1\n"
+		+ "press 2.25 -2.84\nrelease\nwait 1\ndrag 0.03 -2.40 -0.52 -2.07 -0.83 -1.56 -1.68 -1.57 -2.21 -2.17\nwait 1\ndrag 0.39 -0.37 -0.08 -0.05 -0.65 0.24 -1.24 1.02 -1.87 1.27\nwait 1\n"
+		+ "drag -0.68 -3.06 -1.03 -2.29 -0.59 -2.16 -1.28 -2.38 -1.89 -2.06\nwait 1\ndrag 0.89 -1.28 0.71 -0.21 1.22 0.11 0.61 -0.11 -0.47 -0.02\nwait 1\n"
+		+ "drag -1.55 -3.11 -1.19 -3.42 -0.91 -3.18 -0.31 -2.73 -0.02 -1.91\nwait 1\ndrag -1.85 1.25 -1.36 1.20 -1.32 1.03 -1.54 0.91 -2.35 0.62 -1.99 -0.32 -1.12 -0.55 -1.09 -1.53 -0.54 -0.71\nwait 10\n";
+
+	static Action<string> Player(object prefs = null) => data =>
+	{
+		var ids = Enumerable.Range(1, 11).ToDictionary(i => i.ToString(), i => new { Unlocked = true, HighScore = i == 11 ? 0 : 5000, PlayCount = 1 });
+		File.WriteAllText(Path.Combine(data, "pplsdk.json"), JsonConvert.SerializeObject(new { progress = JsonConvert.SerializeObject(new { Nodes = ids }) }));
+		HostRun.PlayerPrefs(data, JsonConvert.SerializeObject(new { i = new { HAS_PLAYER_PLAYED_TUTORIAL_PREFS = 1, HAS_APPLICATION_STARTED_PREFS = 1 }, s = prefs ?? new { } }));
+	};
+
+	static string Panel(string screen) => screen.Substring(screen.IndexOf("panel UI Root/DailyQuestPanel")).Split("\npanel ")[0];
+
+	static JObject Prefs(string data, string key) => JObject.Parse((string)JObject.Parse(File.ReadAllText(Path.Combine(data, "PlayerPrefs.json")))["s"][key]);
+
+	[Fact]
+	public void J23_QuestsAdvanceByPlayAreClaimedAndSkippedAndSurviveARestart()
+	{
+		var data = HostRun.NewData();
+		try
+		{
+			var o = HostRun.Run(ToMap + "click FeedbackPanel/CloseButton\n" + Quests + "click SideQuest1/SkipBtn\nclick DailyQuestSkipPanel/OkButton\nscreen\n"
+				+ "click GetMoreGoldPanel/CloseButton\nclick CancelButton\nclick DailyQuestPanel/CloseButton\n" + Win + "click continueButton\nwait 8\n"
+				+ "click LevelBriefingScreenPanel/CloseButton\n" + Quests + "click SideQuest2/RedeemBtn\nwait 5\nscreen\nclick GiveRewardPanel/CloseButton\n"
+				+ Quests + "click SideQuest1/SkipBtn\nclick DailyQuestSkipPanel/OkButton\nclick DailyQuestPanel/CloseButton\n" + Quests + "quit\n", Player(), data: data);
+			var start = Panel(HostRun.After(o, "screen", 0));
+			Assert.Contains("label \"A new road\"\n  label \"Win 3 new levels\"\n  label \"0 / 3\"", start);
+			Assert.Contains("label \"Fire hunt\"\n  label \"Collect 50 fire dragons\"\n  label \"0 / 50\"", start);
+			Assert.Contains("label \"Line them up\"\n  label \"Make 1 line bomb\"\n  label \"0 / 1\"", start);
+			var poor = HostRun.After(o, "screen", 1);
+			Assert.Contains("panel UI Root/DailyQuestSkipPanel\n  label \"Skip this quest for gold?\"\n  label \"10\"", poor);
+			Assert.Matches("panel UI Root/(GetMoreGoldPanel|1stTimeBuyerOfferPanel)", poor);
+
+			var played = HostRun.After(o, "screen", 2);
+			Assert.Contains("sprite Complete quest_complete", played);
+			Assert.Contains("label \"1 / 3\"\n", played);
+			Assert.Contains("label \"41 / 50\"\n", played);
+			Assert.Contains("label \"1 / 1\"\n  sprite ObjectiveIcon quest_bomb\n  sprite RewardIcon icon_GoldStore_1\n  label \"20\"\n  button RedeemBtn", played);
+			var paid = HostRun.After(o, "screen", 3);
+			Assert.Contains("panel UI Root/GiveRewardPanel\n  label \"Gold Reward\"", paid);
+			Assert.DoesNotContain("Line them up", HostRun.After(o, "screen", 4));
+			Assert.Contains("[Result, Skipped]", o);
+			var before = HostRun.After(o, "screen", 5);
+
+			var again = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/CloseButton\n" + Quests, data: data);
+			Assert.Equal(Panel(before), Panel(HostRun.After(again, "screen")));
+			Assert.Contains("button MailButton\n  label \"10\"\n", HostRun.After(again, "screen"));
+		}
+		finally { Directory.Delete(data, true); }
+	}
+
+	// The main quest is paid once: claiming marks it claimed (saved), the next main quest of the chapter
+	// (its prerequisite now met) takes its slot, and a restart keeps it so.
+	[Fact]
+	public void AClaimedMainQuestStaysClaimedAndTheNextOneFollows()
+	{
+		var data = HostRun.NewData();
+		try
+		{
+			var seed = Player(new { activequests = "{\"MAIN_QUEST_0000\":{}}", mainquestprogress = "{\"MAIN_QUEST_0000\":{\"CounterProgress\":3,\"RewardClaimed\":\"false\"}}" });
+			var o = HostRun.Run(ToMap + "click FeedbackPanel/CloseButton\n" + Quests + "click MainQuest/RedeemBtn\nwait 5\nclick GiveRewardPanel/CloseButton\n" + Quests + "quit\n", seed, data: data);
+			Assert.Contains("label \"3 / 3\"\n  sprite ObjectiveIcon quest_levels\n  sprite RewardIcon icon_GoldStore_1\n  label \"30\"\n  button RedeemBtn", HostRun.After(o, "screen", 0));
+			var after = HostRun.After(o, "screen", 1);
+			Assert.Contains("panel UI Root/DailyQuestPanel\n  label \"Star catcher\"", after);
+			Assert.DoesNotContain("RedeemBtn", after);
+			Assert.Equal("true", (string)Prefs(data, "mainquestprogress")["MAIN_QUEST_0000"]["RewardClaimed"]);
+
+			var again = HostRun.After(HostRun.Run(ToMap + "click FeedbackPanel/CloseButton\n" + Quests, data: data), "screen");
+			Assert.Contains("panel UI Root/DailyQuestPanel\n  label \"Star catcher\"", again);
+			Assert.DoesNotContain("A new road", again);
+			Assert.Contains("button MailButton\n  label \"30\"\n", again);
+		}
+		finally { Directory.Delete(data, true); }
+	}
+
+	// A failed level still counts the fire dragons collected and the bomb made, but not a level won.
+	[Fact]
+	public void AFailedLevelCountsWhatWasDoneButNoLevelWon()
+	{
+		JObject main = null, side = null;
+		HostRun.Run(ToMap + "click FeedbackPanel/CloseButton\n" + Chain + "click CheatsButton\nclick OnFailLevelClicked\nwait 10\nquit\n", Player(), debug: true,
+			read: d => { main = Prefs(d, "mainquestprogress"); side = Prefs(d, "sidequestprogress"); });
+		Assert.Equal(0, (int)main["MAIN_QUEST_0000"]["CounterProgress"]);
+		Assert.Equal(7, (int)side["SIDE_QUEST_0000"]["CounterPairs"]["0"]["CounterProgress"]);
+		Assert.Equal(1, (int)side["SIDE_QUEST_0001"]["CounterPairs"]["0"]["CounterProgress"]);
+	}
+}
