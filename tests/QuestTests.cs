@@ -27,6 +27,8 @@ public class QuestTests
 
 	static string Panel(string screen) => screen.Substring(screen.IndexOf("panel UI Root/DailyQuestPanel")).Split("\npanel ")[0];
 
+	static int Gold(string data) => (int)JObject.Parse(File.ReadAllText(Path.Combine(data, "soomla.json")))["balance.currency_gold"];
+
 	static JObject Prefs(string data, string key) => JObject.Parse((string)JObject.Parse(File.ReadAllText(Path.Combine(data, "PlayerPrefs.json")))["s"][key]);
 
 	[Fact]
@@ -37,7 +39,7 @@ public class QuestTests
 		{
 			var o = HostRun.Run(ToMap + "click FeedbackPanel/CloseButton\n" + Quests + "click SideQuest1/SkipBtn\nclick DailyQuestSkipPanel/OkButton\nscreen\n"
 				+ "click GetMoreGoldPanel/CloseButton\nclick CancelButton\nclick DailyQuestPanel/CloseButton\n" + Win + "click continueButton\nwait 8\n"
-				+ "click LevelBriefingScreenPanel/CloseButton\n" + Quests + "click SideQuest2/RedeemBtn\nwait 5\nscreen\nclick GiveRewardPanel/CloseButton\n"
+				+ "click LevelBriefingScreenPanel/CloseButton\n" + Quests + "click SideQuest2/RedeemBtn\nscreen\nwait 5\n"
 				+ Quests + "click SideQuest1/SkipBtn\nclick DailyQuestSkipPanel/OkButton\nclick DailyQuestPanel/CloseButton\n" + Quests + "quit\n", Player(), data: data);
 			var start = Panel(HostRun.After(o, "screen", 0));
 			Assert.Contains("label \"A new road\"\n  label \"Win 3 new levels\"\n  label \"0 / 3\"", start);
@@ -60,13 +62,13 @@ public class QuestTests
 
 			var again = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/CloseButton\n" + Quests, data: data);
 			Assert.Equal(Panel(before), Panel(HostRun.After(again, "screen")));
-			Assert.Contains("button MailButton\n  label \"10\"\n", HostRun.After(again, "screen"));
+			Assert.Contains("button MailButton\n  label \"" + Gold(data) + "\"\n", HostRun.After(again, "screen"));
 		}
 		finally { Directory.Delete(data, true); }
 	}
 
 	// The main quest is paid once: claiming marks it claimed (saved), the next main quest of the chapter
-	// (its prerequisite now met) takes its slot, and a restart keeps it so.
+	// (its prerequisite now met) takes its slot, and a restart keeps it so; a skip then costs its gold.
 	[Fact]
 	public void AClaimedMainQuestStaysClaimedAndTheNextOneFollows()
 	{
@@ -74,17 +76,19 @@ public class QuestTests
 		try
 		{
 			var seed = Player(new { activequests = "{\"MAIN_QUEST_0000\":{}}", mainquestprogress = "{\"MAIN_QUEST_0000\":{\"CounterProgress\":3,\"RewardClaimed\":\"false\"}}" });
-			var o = HostRun.Run(ToMap + "click FeedbackPanel/CloseButton\n" + Quests + "click MainQuest/RedeemBtn\nwait 5\nclick GiveRewardPanel/CloseButton\n" + Quests + "quit\n", seed, data: data);
+			var o = HostRun.Run(ToMap + "click FeedbackPanel/CloseButton\n" + Quests + "click MainQuest/RedeemBtn\nwait 5\n" + Quests
+				+ "click SideQuest1/SkipBtn\nclick DailyQuestSkipPanel/OkButton\nquit\n", seed, data: data);
 			Assert.Contains("label \"3 / 3\"\n  sprite ObjectiveIcon quest_levels\n  sprite RewardIcon icon_GoldStore_1\n  label \"30\"\n  button RedeemBtn", HostRun.After(o, "screen", 0));
 			var after = HostRun.After(o, "screen", 1);
 			Assert.Contains("panel UI Root/DailyQuestPanel\n  label \"Star catcher\"", after);
 			Assert.DoesNotContain("RedeemBtn", after);
 			Assert.Equal("true", (string)Prefs(data, "mainquestprogress")["MAIN_QUEST_0000"]["RewardClaimed"]);
+			Assert.Equal(20, Gold(data));
 
 			var again = HostRun.After(HostRun.Run(ToMap + "click FeedbackPanel/CloseButton\n" + Quests, data: data), "screen");
 			Assert.Contains("panel UI Root/DailyQuestPanel\n  label \"Star catcher\"", again);
 			Assert.DoesNotContain("A new road", again);
-			Assert.Contains("button MailButton\n  label \"30\"\n", again);
+			Assert.Contains("button MailButton\n  label \"20\"\n", again);
 		}
 		finally { Directory.Delete(data, true); }
 	}
