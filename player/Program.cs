@@ -1,6 +1,7 @@
 // The host: plays the part of the Unity player on the engine stand-in (stubs/UnityEngine). It registers the
 // scene and prefab builders of this assembly, starts SplashScene and runs the commands read from standard input.
-// Settings: GAME_DATA (the data folder, default data/ at the repo root), GAME_DEBUG=1 (a debug build).
+// Settings: GAME_DATA (the data folder, default data/ at the repo root), GAME_DEBUG=1 (a debug build),
+// GAME_NET=<loopback base URL> (online: the network reachable, every http(s) request sent to that local server).
 using System;
 using System.IO;
 using UnityEngine;
@@ -14,6 +15,12 @@ public static class Program
 		string data = Environment.GetEnvironmentVariable("GAME_DATA");
 		EngineHost.DataFolder = Path.GetFullPath(string.IsNullOrEmpty(data) ? Path.Combine(assets, "..", "data") : data);
 		EngineHost.IsDebugBuild = Environment.GetEnvironmentVariable("GAME_DEBUG") == "1";
+		string net = Environment.GetEnvironmentVariable("GAME_NET");
+		if (!string.IsNullOrEmpty(net))
+		{
+			EngineHost.LoopbackBaseUrl = net;
+			EngineHost.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		}
 		Host.RegisterAll();
 		EngineHost.LoadFirstScene("SplashScene");
 		string line;

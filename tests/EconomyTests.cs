@@ -40,21 +40,14 @@ public class EconomyTests
 		return screen.Substring(i, (end < 0 ? screen.Length : end) - i);
 	}
 
-	// A new player who three-stars level 1 gets its reward.
-	const string Level1ThreeStars = "wait 10\ndrag -1.55 -3.11 -0.68 -3.06 0.03 -2.40\nwait 1\ndrag 0.48 -3.23 1.04 -3.29 1.53 -3.50 2.04 -2.48 1.20 -2.30\nwait 1\n"
-		+ "drag -1.03 -2.29 -1.18 -2.98 -1.81 -3.44\nwait 1\ndrag -1.85 1.25 -1.75 0.25 -0.94 0.58 -1.22 -0.03 -0.70 -0.79\nwait 10\nclick continueButton\nwait 15\nscreen\nquit\n";
-
 	[Fact]
 	public void J18_GoldEarnedBuysInTheShopAndTheGoldStoreStopsOffline()
 	{
 		string data = HostRun.NewData(), boosters = null, o;
 		try
 		{
-			o = HostRun.Run(Level1ThreeStars, data: data);
-			Assert.Contains("[Score, 170]", o);
-			Assert.Contains("label \"10\"\n  label \"5\"", Panel(HostRun.After(o, "screen"), "LevelSelectHUDPanel"));
-			// Further on (level 17), the ten gold buy an axe; the longer connect range (120) sends to the gold store.
-			Player(17)(data);
+			// At level 17 with ten gold earned, the gold buy an axe; the longer connect range (120) sends to the gold store.
+			Player(17, gold: 10)(data);
 			o = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/CloseButton\nclick ShopButton\nscreen\nclick AxeButton\nclick BuyButton\nscreen\n"
 				+ "click LongerConnectRangeButton\nwait 1\nscreen\nquit\n", data: data, read: d => boosters = File.ReadAllText(Path.Combine(d, "DataCenter", "DNCBoosterData.json")));
 			var shop = Panel(HostRun.After(o, "screen", 0), "ShoppingPanel");

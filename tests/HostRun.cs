@@ -4,6 +4,10 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -12,8 +16,10 @@ public static class HostRun
 {
 	// seed may put files (e.g. PlayerPrefs.json) into the data folder before the start, read looks at it after
 	// the run. A data folder given by the caller (NewData) is kept, so a second run is a restart.
-	public static string Run(string script, Action<string> seed = null, bool debug = false, Action<string> read = null, string data = null)
+	// online: a local server on loopback answers every request (GAME_NET), so the game's connectivity check passes.
+	public static string Run(string script, Action<string> seed = null, bool debug = false, Action<string> read = null, string data = null, bool online = false)
 	{
+		using var server = online ? new TcpListener(IPAddress.Loopback, 0) : null;
 		bool own = data == null;
 		data ??= NewData();
 		try
@@ -25,6 +31,7 @@ public static class HostRun
 			};
 			psi.Environment["GAME_DATA"] = data;
 			psi.Environment["GAME_DEBUG"] = debug ? "1" : "0";
+			if (online) psi.Environment["GAME_NET"] = "http://127.0.0.1:" + Serve(server) + "/";
 			using var p = Process.Start(psi);
 			var err = p.StandardError.ReadToEndAsync();
 			var output = p.StandardOutput.ReadToEndAsync();
@@ -44,6 +51,22 @@ public static class HostRun
 		var hits = parts.Where(p => p.StartsWith(cmd + "\n") || p == cmd).ToList();
 		Assert.True(hits.Count > 0, "no command " + cmd + " in:\n" + output);
 		return hits[index < 0 ? hits.Count + index : index];
+	}
+
+	static int Serve(TcpListener server)
+	{
+		server.Start();
+		Task.Run(async () =>
+		{
+			while (true)
+			{
+				using var c = await server.AcceptTcpClientAsync();
+				var st = c.GetStream();
+				await st.ReadAsync(new byte[4096]);
+				await st.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 2\r\nConnection: close\r\n\r\nok"));
+			}
+		});
+		return ((IPEndPoint)server.LocalEndpoint).Port;
 	}
 
 	public static string NewData() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"))).FullName;

@@ -1,5 +1,6 @@
-// Stands in for the Unity engine: WWW. file:// URLs are read from disk; http(s) goes only to the loopback
-// base URL in EngineHost.LoopbackBaseUrl (the request is made there), anything else fails with "no network".
+// Stands in for the Unity engine: WWW. file:// URLs are read from disk; an http(s) request goes only to the
+// loopback base URL in EngineHost.LoopbackBaseUrl (its path and query sent there, whatever host the URL names);
+// with none set, or a base that isn't loopback, it fails with "no network".
 // A request is done one frame after it starts at the earliest.
 using System;
 using System.IO;
@@ -24,7 +25,9 @@ namespace UnityEngine
 				return;
 			}
 			string b = EngineHost.LoopbackBaseUrl;
-			if (b != null && Uri.TryCreate(url, UriKind.Absolute, out var u) && u.IsLoopback && url.StartsWith(b)) task = http.GetByteArrayAsync(u);
+			if (b != null && Uri.TryCreate(b, UriKind.Absolute, out var lb) && lb.IsLoopback && Uri.TryCreate(url, UriKind.Absolute, out var u)
+				&& (u.Scheme == "http" || u.Scheme == "https"))
+				task = http.GetByteArrayAsync(new Uri(lb, u.PathAndQuery));
 			else err = "no network";
 		}
 
