@@ -139,9 +139,10 @@ public class ChapterGateButton : MonoBehaviour, ILevelButton {
 
 		if(LevelProgressionManager.Instance.GetCurrentLevel() == levelToPlay)
 		{
-			// At the current gate, lit flames are the total minus keys left. For example, 3 flames
-			// with 1 key left lights 2.
-			numFlamesToLight = flames.Length - LevelProgressionManager.Instance.GetNumKeysLeft(levelToPlay);
+			// At the current gate, flames light with the torches gathered toward its limit, as the
+			// gate screens count them. For example, 3 flames with 14 of 20 torches lights 2.
+			int torchLimit = ChapterGateScreen.GetTorchLimitByGateLevel(levelToPlay);
+			numFlamesToLight = flames.Length * Mathf.Min(ChapterGateScreen.GetCurrentTorchCount(), torchLimit) / torchLimit;
 		}
 		else if( LevelProgressionManager.Instance.IsLevelCompleted(levelToPlay) )
 		{

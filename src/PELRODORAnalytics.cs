@@ -184,9 +184,8 @@ public class PELRODORAnalytics : Analytics
         Dictionary<string, string> parameters = getDefaultParameters();
         parameters.Add("FromScreen", fromScreen.ToString());
 
-        // The first-login event is sent while the FBFirstTimeEver key is absent; this method never
-        // writes that key.
-        if (!PersistentStorage.Exists("FBFirstTimeEver"))
+        // The first-login event is sent once: the FBFirstTimeEver key is written with it.
+        if (PersistentStorage.SetStringIfNotExist("FBFirstTimeEver", string.Empty))
         {
             AnalyticsCenter.getInstance().logEventWithParameters("307_FBLoginFirst", parameters, true);
         }

@@ -125,7 +125,7 @@ static class WorldMapPrefabs
 	{
 		var b = Node<ChapterGateButton>("GateButton");
 		var flames = new GameObject[3];
-		for (int i = 0; i < 3; i++) flames[i] = Build.Go("Flame" + (i + 1), b.transform);
+		for (int i = 0; i < 3; i++) flames[i] = Build.Go<UISprite>("Flame" + (i + 1), b.transform, "mSpriteName", "gate_flame").gameObject;
 		Build.Set(b, "backgound", Build.Go<UISprite>("Background", b.transform, "mSpriteName", "CHAPTER_Locked"), "flames", flames);
 		return b.gameObject;
 	}

@@ -1,7 +1,8 @@
 // Stands in for the Unity engine: WWW. file:// URLs are read from disk; an http(s) request goes only to the
 // loopback base URL in EngineHost.LoopbackBaseUrl (its path and query sent there, whatever host the URL names);
 // with none set, or a base that isn't loopback, it fails with "no network".
-// A request is done one frame after it starts at the earliest.
+// A request is done one frame after it starts at the earliest; frames run faster than the clock, so the first
+// poll of a loopback request waits up to 2 s for its answer.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -15,6 +16,7 @@ namespace UnityEngine
 		readonly int frame = Time.frameCount;
 		Task task;
 		string err;
+		bool waited;
 
 		public WWW(string url)
 		{
@@ -37,6 +39,7 @@ namespace UnityEngine
 			{
 				if (Time.frameCount <= frame) return false;
 				if (task == null) return true;
+				if (!waited) { waited = true; ((IAsyncResult)task).AsyncWaitHandle.WaitOne(2000); }
 				if (!task.IsCompleted) return false;
 				if (!task.IsCompletedSuccessfully) err = task.Exception?.GetBaseException().Message ?? "cancelled";
 				task = null;
