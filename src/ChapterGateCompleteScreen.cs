@@ -18,13 +18,13 @@ public class ChapterGateCompleteScreen : View {
 
 	private int chapterGateLevel;
 	/// <summary>
-	/// Stops a double tap from spending torches twice or hiding twice; it is never reset, so this
-	/// instance accepts only one action.
+	/// Stops a double tap from spending torches twice or hiding twice; each show accepts one action.
 	/// </summary>
 	private bool isPressed;
 
 	public override void OnShowEvent() {
 		base.OnShowEvent();
+		isPressed = false;
 		chapterGateLevel = LevelProgressionManager.Instance.GetCurrentLevel();
 		UpdateTorchLabel();
 		bool isComplete = ChapterGateScreen.IsChapterCompleted();

@@ -23,7 +23,8 @@ static class SocialPanels
 		Button(t, gate, "OnCloseButtonClicked", "CloseButton");
 
 		var done = Panel<ChapterGateCompleteScreen>(ctx, "NewChapterGateCompletedPanel");
-		Label(Button(done.transform, done, "OnOpenGateButtonClick", "OpenGateButton").transform, "Label", "Open the gate");
+		Label(Button(((GameObject)Get(done, "lockedChapterGate")).transform, done, "OnOpenGateButtonClick", "OpenGateButton").transform, "Label", "Open the gate");
+		Label(((GameObject)Get(done, "completedChapterGate")).transform, "Label", "This gate is open.");
 		Button(done.transform, done, "OnCloseButtonClick", "CloseButton");
 
 		var buy = Panel<BuyAllTorchScreen>(ctx, "BuyAllTorchPanel");
