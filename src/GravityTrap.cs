@@ -18,7 +18,7 @@ public class GravityTrap : GravityBlocker {
 			GravityTile tile = collider.GetComponent<GravityTile>();
 
 			GravityTileHandler tileHandler = GamePlayManager.Instance.GetTileHandler();
-			if( tile != null && !tileHandler.IsTouched(tile) ) {
+			if( tile != null && !tile.Destroyed && !tileHandler.IsTouched(tile) ) {
 				// The blocker prefab name is fixed. blockerToApply is not read here.
 				GravityBlocker newBlocker = GamePlayManager.Instance.GetBlockerHandler().AddBlocker("obs_box_ice");
 
@@ -32,8 +32,10 @@ public class GravityTrap : GravityBlocker {
 	public void OnDestroy() {
 		base.OnDestroy();
 
-		// The effect is applied while the trap's transform can still be read.
-		ApplyEffectToTiles();
+		// The effect is applied while the trap's transform can still be read, for a broken trap only
+		// (not one the scene unload destroys).
+		if( Destroyed )
+			ApplyEffectToTiles();
     }
 
     void OnDrawGizmos() {
