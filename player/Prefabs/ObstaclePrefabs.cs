@@ -47,13 +47,13 @@ static class ObstaclePrefabs
 		return g;
 	}
 
-	// The arrow the collectible hint puts over each collectible for 2 s.
+	// The arrow the collectible hint puts over each collectible for 2 s (its clip is frozen while a chain is drawn).
 	[Prefab("Prefabs/Collectibles/arrow")]
 	static GameObject Arrow()
 	{
 		var g = Go("arrow");
 		GameScene.Art(g, "sprite", "collectible_arrow");
-		Add<Animation>(g).clip = Clip(g, "arrow", 1f);
+		Add<Animation>(g).clip = Clip(g, "arrowAnimation", 1f);
 		return g;
 	}
 
