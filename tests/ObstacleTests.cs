@@ -50,10 +50,12 @@ public class ObstacleTests
 		Assert.DoesNotContain("Exception", o);
 	}
 
-	// A level in this process, from the real start; the log is collected.
+	// A level in this process, from the real start; the log is collected. The event bus outlives scenes (the map
+	// clears it before a level): observers left by other games in this process go, before and after.
 	static void InLevel(int n, Action<StringBuilder> test)
 	{
 		EngineHost.Reset();
+		EventBroadcaster.Instance.RemoveAllObservers();
 		EngineHost.DataFolder = HostRun.NewData();
 		HostRun.PlayerPrefs(EngineHost.DataFolder, Level(n));
 		var log = new StringBuilder();
@@ -65,7 +67,7 @@ public class ObstacleTests
 			EngineHost.Run(10);
 			test(log);
 		}
-		finally { Directory.Delete(EngineHost.DataFolder, true); EngineHost.Reset(); }
+		finally { Directory.Delete(EngineHost.DataFolder, true); EngineHost.Reset(); EventBroadcaster.Instance.RemoveAllObservers(); }
 	}
 
 	[Fact]
