@@ -12,12 +12,14 @@ public class GameplayMoreTests
 {
 	static string Level(int n) => "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":" + n + "},\"s\":{}}";
 
-	// Levels 1..last (and the gate before 21) unlocked; gold earned is credited through the SDK wallet the game pays into.
+	// Levels 1..last (and the gate before 21) unlocked, the bundles of earlier levels (first-time buyer 21, starter 30)
+	// already shown, so the map's popup chain gets to the briefing; gold earned is credited through the SDK wallet the game pays into.
 	static Action<string> Player(int last, int gold = 0) => data =>
 	{
 		HostRun.PlayerPrefs(data, "{\"i\":{\"HAS_PLAYER_PLAYED_TUTORIAL_PREFS\":1,\"HAS_APPLICATION_STARTED_PREFS\":1},\"s\":{}}");
 		var nodes = Enumerable.Range(1, last).Append(last > 20 ? 10001 : 1).Distinct().ToDictionary(i => i.ToString(), i => new { Unlocked = true, HighScore = i < last ? 500 : 0 });
-		File.WriteAllText(Path.Combine(data, "pplsdk.json"), JsonConvert.SerializeObject(new { progress = JsonConvert.SerializeObject(new { Nodes = nodes }) }));
+		File.WriteAllText(Path.Combine(data, "pplsdk.json"), JsonConvert.SerializeObject(new { progress = JsonConvert.SerializeObject(new { Nodes = nodes }),
+			rewardsRedeemed = JsonConvert.SerializeObject(new[] { "starterPackageBundle:0", "firstTimeGoldOffer:0" }) }));
 		EngineHost.Reset();
 		EngineHost.DataFolder = data;
 		PPLSDK.GoldStore.GiveGold(gold);
@@ -87,8 +89,8 @@ public class GameplayMoreTests
 		string wallet = null;
 		var o = HostRun.Run("wait 3\nclick PlayButton\nwait 8\nclick AreaBombBooster\nscreen\nclick ActivateButton\n" +
 			"click LevelBriefingScreenPanel/PlayButton\nwait 10\nscreen\n" +
-			"click WhirlwindBooster\npress 1.86 0.88\nrelease\nwait 2\nclick AxeBooster\npress 1.20 -1.20\nrelease\nwait 2\n" +
-			"click LimestoneBooster\npress -0.68 0.08\nrelease\nwait 2\nscreen\nclick MagicdustBooster\npress 1.11 0.39\nrelease\nwait 2\nscreen\n",
+			"click WhirlwindBooster\npress 1.69 -0.25\nrelease\nwait 2\nclick AxeBooster\npress 1.20 -1.20\nrelease\nwait 2\n" +
+			"click LimestoneBooster\npress -0.65 0.24\nrelease\nwait 2\nscreen\nclick MagicdustBooster\npress 0.71 -0.21\nrelease\nwait 2\nscreen\n",
 			Player(36, 40), read: d => wallet = Gold(d));
 		Assert.Contains("panel UI Root/BoosterInfoPanel\n  label \"Whirlwind\"", HostRun.After(o, "screen", 0));
 		// The activated whirlwind is paid at the level's start: two cubes become area bombs.
@@ -98,9 +100,9 @@ public class GameplayMoreTests
 		Assert.Contains("button MagicdustBooster", start);
 		// Whirlwind, axe and limestone: 10 gold each; the axe breaks a stone box outright.
 		var used = HostRun.After(o, "screen", 2);
-		Assert.Contains("sprite bomb bomb_area 1.86,0.88", used);
+		Assert.Contains("sprite bomb bomb_area 1.69,-0.25", used);
 		Assert.DoesNotContain("obs_box_stone_3 1.20,-1.20", used);
-		Assert.Contains("sprite bomb bomb_cross -0.68,0.08", used);
+		Assert.Contains("sprite bomb bomb_cross -0.65,0.24", used);
 		// The gold is spent: magic dust opens the gold store and makes no bomb.
 		var broke = HostRun.After(o, "screen");
 		Assert.Contains("panel UI Root/GetMoreGoldPanel", broke);
@@ -124,7 +126,7 @@ public class GameplayMoreTests
 		Assert.Contains("screen LevelWorldMap", map);
 		Assert.Contains("label \"5\"", Section(map, "UI Root/LevelSelectHUDPanel"));
 
-		o = HostRun.Run(play + "drag -1.36 -3.49 -1.08 -3.33 -2.04 -3.22\nclick PauseButton\nclick adventureMap\nscreen\nclick GiveUpButton\nwait 8\nscreen\n", Player(4));
+		o = HostRun.Run(play + "drag -1.55 -3.11 -0.68 -3.06 0.03 -2.40\nclick PauseButton\nclick adventureMap\nscreen\nclick GiveUpButton\nwait 8\nscreen\n", Player(4));
 		Assert.Contains("panel UI Root/LeaveLevelPanel", HostRun.After(o, "screen", 0));
 		map = HostRun.After(o, "screen");
 		Assert.Contains("screen LevelWorldMap", map);
