@@ -13,10 +13,10 @@ public class QuestTests
 	const string Quests = "click QuestButton\nscreen\n";
 	// Level 11 from the map, won in its 10 moves: the first chain (7 fire cubes) leaves a line bomb.
 	const string Chain = "click 1_11\nclick LevelBriefingScreenPanel/PlayButton\nwait 10\ndrag -0.06 0.10 -0.94 0.58 -1.75 0.25 -1.22 -0.03 -0.70 -0.79 -1.55 -1.27\nwait 1\n";
-	const string Win = Chain + "press -1.55 -1.27\nrelease\nwait 1\ndrag 1.53 -3.50 0.48 -3.23 1.04 -3.29 1.20 -2.30 2.04 -2.48 1.40 -3.34 2.25 -2.84\nwait 1\n"
-		+ "press 2.25 -2.84\nrelease\nwait 1\ndrag 0.03 -2.40 -0.52 -2.07 -0.83 -1.56 -1.68 -1.57 -2.21 -2.17\nwait 1\ndrag 0.39 -0.37 -0.08 -0.05 -0.65 0.24 -1.24 1.02 -1.87 1.27\nwait 1\n"
-		+ "drag -0.68 -3.06 -1.03 -2.29 -0.59 -2.16 -1.28 -2.38 -1.89 -2.06\nwait 1\ndrag 0.89 -1.28 0.71 -0.21 1.22 0.11 0.61 -0.11 -0.47 -0.02\nwait 1\n"
-		+ "drag -1.55 -3.11 -1.19 -3.42 -0.91 -3.18 -0.31 -2.73 -0.02 -1.91\nwait 1\ndrag -1.85 1.25 -1.36 1.20 -1.32 1.03 -1.54 0.91 -2.35 0.62 -1.99 -0.32 -1.12 -0.55 -1.09 -1.53 -0.54 -0.71\nwait 10\n";
+	const string Win = Chain + "press -1.55 -1.27\nrelease\nwait 1\ndrag 1.53 -3.50 2.04 -2.48 1.20 -2.30 1.04 -3.29 0.48 -3.23 0.00 -3.26 -0.68 -3.06 -1.03 -2.29 -0.59 -2.16\nwait 1\n"
+		+ "press -1.03 -2.29\nrelease\nwait 1\ndrag 0.65 -2.07 0.03 -2.40 0.62 -3.31 0.21 -2.56 -0.52 -2.07 -1.55 -2.35 -1.55 -3.11 -0.79 -3.39\nwait 1\npress -0.79 -3.39\nrelease\nwait 1\n"
+		+ "drag 0.65 -2.07 0.60 -1.27 0.71 -0.21 1.26 0.12 0.74 -0.11 0.80 0.83 -0.06 0.94\nwait 1\npress -0.06 0.94\nrelease\nwait 1\n"
+		+ "drag -0.69 -2.33 0.26 -2.32 0.65 -2.34 0.25 -1.61 -0.47 -1.15\nwait 1\ndrag 2.32 -1.98 2.24 -2.01 1.97 -1.53 2.22 -2.36 2.05 -1.37 1.68 -1.64\nwait 10\n";
 
 	static Action<string> Player(object prefs = null) => data =>
 	{
@@ -52,7 +52,7 @@ public class QuestTests
 			var played = HostRun.After(o, "screen", 2);
 			Assert.Contains("sprite Complete quest_complete", played);
 			Assert.Contains("label \"1 / 3\"\n", played);
-			Assert.Contains("label \"41 / 50\"\n", played);
+			Assert.Contains("label \"40 / 50\"\n", played);
 			Assert.Contains("label \"1 / 1\"\n  sprite ObjectiveIcon quest_bomb\n  sprite RewardIcon icon_GoldStore_1\n  label \"20\"\n  button RedeemBtn", played);
 			var paid = HostRun.After(o, "screen", 3);
 			Assert.Contains("panel UI Root/GiveRewardPanel\n  label \"Gold Reward\"", paid);
