@@ -73,6 +73,17 @@ public class EconomyTests
 		Assert.Contains("label \"60% more gold\"\n  label \"+1200\"\n  label \"$99.99\"\n  button buyButton", Panel(HostRun.After(o, "screen", 0), "GetMoreGoldPanel"));
 		Assert.Contains("label \"Please check your internet connection.\"", Panel(HostRun.After(o, "screen", 1), "GenericDialogPanel"));
 		Assert.DoesNotContain("GoldStore: purchase", o);
+
+		// Online (a local server answers the connection check) the HUD's gold button opens the store and a pack's
+		// purchase reaches it; it answers unpaid: the busy overlay shown meanwhile goes, no dialog, no gold.
+		o = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/CloseButton\nclick AddGoldButton\nwait 3\nclick GoldPack0/buyButton\nscreen\nwait 3\nscreen\n", Player(17), online: true);
+		Assert.Contains("panel UI Root/LoadingOverlay", HostRun.After(o, "screen", 0));
+		Assert.Contains("GoldStore: purchase of gold_1200 answered CANCELED", o);
+		Assert.Contains("DNCCheck-OnBuyFinishedCallback: CANCELED", o);
+		var unpaid = HostRun.After(o, "screen");
+		Assert.Contains("label \"$1.99\"\n  button buyButton\n  label \"0\"", Panel(unpaid, "GetMoreGoldPanel"));
+		Assert.DoesNotContain("LoadingOverlay", unpaid);
+		Assert.DoesNotContain("GenericDialogPanel", unpaid);
 	}
 
 	[Fact]
@@ -91,6 +102,11 @@ public class EconomyTests
 		o = HostRun.Run(ToMap + "click BundleButton\nscreen\n", Player(31));
 		Assert.Contains("Should show level 30 starter package!", o);
 		Assert.Contains("label \"Buy for only $0.99\"", Panel(HostRun.After(o, "screen"), "StarterPackagePanel"));
+		// Online its purchase reaches the store, which answers unpaid: the offer stays, its overlay goes.
+		o = HostRun.Run(ToMap + "click BundleButton\nwait 3\nclick StarterPackagePanel/BuyButton\nwait 3\nscreen\n", Player(31), online: true);
+		Assert.Contains("GoldStore: purchase of bundle_starterpackage answered CANCELED", o);
+		Assert.Contains("button BuyButton\n  label \"Buy for only $0.99\"", Panel(HostRun.After(o, "screen"), "StarterPackagePanel"));
+		Assert.DoesNotContain("LoadingOverlay", HostRun.After(o, "screen"));
 
 		// Level 38 after the earlier offers: gold and max hearts; an offer started 25 hours ago has expired.
 		var redeemed = ("rewardsRedeemed", "[\"starterPackageBundle:0\",\"firstTimeGoldOffer:0\"]");
