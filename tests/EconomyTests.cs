@@ -76,7 +76,7 @@ public class EconomyTests
 
 		// Online (a local server answers the connection check) the HUD's gold button opens the store and a pack's
 		// purchase reaches it; it answers unpaid: the busy overlay shown meanwhile goes, no dialog, no gold.
-		o = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/CloseButton\nclick AddGoldButton\nwait 8\nclick GoldPack0/buyButton\nscreen\nwait 8\nscreen\n", Player(17), online: true);
+		o = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/CloseButton\nclick AddGoldButton\nwait 3\nclick GoldPack0/buyButton\nscreen\nwait 3\nscreen\n", Player(17), online: true);
 		Assert.Contains("panel UI Root/LoadingOverlay", HostRun.After(o, "screen", 0));
 		Assert.Contains("GoldStore: purchase of gold_1200 answered CANCELED", o);
 		Assert.Contains("DNCCheck-OnBuyFinishedCallback: CANCELED", o);
@@ -103,7 +103,7 @@ public class EconomyTests
 		Assert.Contains("Should show level 30 starter package!", o);
 		Assert.Contains("label \"Buy for only $0.99\"", Panel(HostRun.After(o, "screen"), "StarterPackagePanel"));
 		// Online its purchase reaches the store, which answers unpaid: the offer stays, its overlay goes.
-		o = HostRun.Run(ToMap + "click BundleButton\nwait 8\nclick StarterPackagePanel/BuyButton\nwait 8\nscreen\n", Player(31), online: true);
+		o = HostRun.Run(ToMap + "click BundleButton\nwait 3\nclick StarterPackagePanel/BuyButton\nwait 3\nscreen\n", Player(31), online: true);
 		Assert.Contains("GoldStore: purchase of bundle_starterpackage answered CANCELED", o);
 		Assert.Contains("button BuyButton\n  label \"Buy for only $0.99\"", Panel(HostRun.After(o, "screen"), "StarterPackagePanel"));
 		Assert.DoesNotContain("LoadingOverlay", HostRun.After(o, "screen"));
