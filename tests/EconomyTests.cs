@@ -15,12 +15,7 @@ public class EconomyTests
 	// (hearts, heartsSince, rewardsRedeemed) and PlayerPrefs strings; gold goes into the wallet.
 	static Action<string> Player(int last, int gold = 0, string prefs = "", params (string, string)[] sdk) => data =>
 	{
-		HostRun.PlayerPrefs(data, "{\"i\":{\"HAS_PLAYER_PLAYED_TUTORIAL_PREFS\":1,\"HAS_APPLICATION_STARTED_PREFS\":1},\"s\":{" + prefs + "}}");
-		var ids = Enumerable.Range(1, 20).Append(10001).Concat(Enumerable.Range(21, 20)).Append(10002).Concat(Enumerable.Range(41, 20)).ToList();
-		var nodes = ids.Take(ids.IndexOf(last) + 1).ToDictionary(i => i.ToString(), i => new { Unlocked = true, HighScore = i == last || i > 10000 ? 0 : 5000 });
-		var saves = sdk.ToDictionary(s => s.Item1, s => s.Item2);
-		saves["progress"] = JsonConvert.SerializeObject(new { Nodes = nodes });
-		File.WriteAllText(Path.Combine(data, "pplsdk.json"), JsonConvert.SerializeObject(saves));
+		HostRun.Played(data, last, prefs: prefs, saves: sdk.ToDictionary(s => s.Item1, s => s.Item2));
 		if (gold > 0) Wallet(data, w => w.GiveGold(gold));
 	};
 

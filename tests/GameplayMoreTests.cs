@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -16,10 +17,7 @@ public class GameplayMoreTests
 	// already shown, so the map's popup chain gets to the briefing; gold earned is credited through the SDK wallet the game pays into.
 	static Action<string> Player(int last, int gold = 0) => data =>
 	{
-		HostRun.PlayerPrefs(data, "{\"i\":{\"HAS_PLAYER_PLAYED_TUTORIAL_PREFS\":1,\"HAS_APPLICATION_STARTED_PREFS\":1},\"s\":{}}");
-		var nodes = Enumerable.Range(1, last).Append(last > 20 ? 10001 : 1).Distinct().ToDictionary(i => i.ToString(), i => new { Unlocked = true, HighScore = i < last ? 500 : 0 });
-		File.WriteAllText(Path.Combine(data, "pplsdk.json"), JsonConvert.SerializeObject(new { progress = JsonConvert.SerializeObject(new { Nodes = nodes }),
-			rewardsRedeemed = JsonConvert.SerializeObject(new[] { "starterPackageBundle:0", "firstTimeGoldOffer:0" }) }));
+		HostRun.Played(data, last, _ => 500, saves: new Dictionary<string, string> { ["rewardsRedeemed"] = JsonConvert.SerializeObject(new[] { "starterPackageBundle:0", "firstTimeGoldOffer:0" }) });
 		EngineHost.Reset();
 		EngineHost.DataFolder = data;
 		PPLSDK.GoldStore.GiveGold(gold);

@@ -4,6 +4,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Collections.Generic;
+using Newtonsoft.Json;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -70,6 +72,20 @@ public static class HostRun
 	}
 
 	public static string NewData() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"))).FullName;
+
+	// A player who has played: PlayerPrefs with the played flags (and `prefs`, members of its string part) and the
+	// SDK's progress store with every map node up to `last` unlocked (gates after 20, 40, ...), those before it with
+	// a high score (5000 unless `score` says), plus other SDK saves.
+	public static void Played(string data, int last, Func<int, int> score = null, int playCount = 0, string prefs = "", IDictionary<string, string> saves = null)
+	{
+		PlayerPrefs(data, "{\"i\":{\"HAS_PLAYER_PLAYED_TUTORIAL_PREFS\":1,\"HAS_APPLICATION_STARTED_PREFS\":1},\"s\":{" + prefs + "}}");
+		var ids = Enumerable.Range(1, 100).SelectMany(i => i > 20 && i % 20 == 1 ? new[] { 10000 + i / 20, i } : new[] { i }).ToList();
+		var nodes = ids.Take(ids.IndexOf(last) + 1).ToDictionary(i => i.ToString(),
+			i => new { Unlocked = true, HighScore = i == last || i > 10000 ? 0 : score?.Invoke(i) ?? 5000, PlayCount = playCount });
+		var all = saves == null ? new Dictionary<string, string>() : new Dictionary<string, string>(saves);
+		all["progress"] = JsonConvert.SerializeObject(new { Nodes = nodes });
+		File.WriteAllText(Path.Combine(data, "pplsdk.json"), JsonConvert.SerializeObject(all));
+	}
 
 	public static void PlayerPrefs(string data, string json) => File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), json);
 }

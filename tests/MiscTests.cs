@@ -14,12 +14,7 @@ public class MiscTests
 	const string Win1 = "wait 10\ndrag -1.85 1.25 -1.75 0.25 -0.94 0.58 -1.22 -0.03 -0.70 -0.79\nwait 10\n";
 
 	// A player who has played, levels 1..n-1 done and n open.
-	static void Played(string d, int n)
-	{
-		HostRun.PlayerPrefs(d, "{\"i\":{\"HAS_PLAYER_PLAYED_TUTORIAL_PREFS\":1,\"HAS_APPLICATION_STARTED_PREFS\":1},\"s\":{}}");
-		var nodes = string.Concat(Enumerable.Range(1, n - 1).Select(i => "\\\"" + i + "\\\":{\\\"Unlocked\\\":true,\\\"HighScore\\\":100},"));
-		File.WriteAllText(Path.Combine(d, "pplsdk.json"), "{\"progress\":\"{\\\"Nodes\\\":{" + nodes + "\\\"" + n + "\\\":{\\\"Unlocked\\\":true}}}\"}");
-	}
+	static void Played(string d, int n) => HostRun.Played(d, n, _ => 100);
 
 	static string Prefs(string d) => File.ReadAllText(Path.Combine(d, "PlayerPrefs.json"));
 

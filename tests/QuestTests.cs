@@ -20,9 +20,7 @@ public class QuestTests
 
 	static Action<string> Player(object prefs = null) => data =>
 	{
-		var ids = Enumerable.Range(1, 11).ToDictionary(i => i.ToString(), i => new { Unlocked = true, HighScore = i == 11 ? 0 : 5000, PlayCount = 1 });
-		File.WriteAllText(Path.Combine(data, "pplsdk.json"), JsonConvert.SerializeObject(new { progress = JsonConvert.SerializeObject(new { Nodes = ids }) }));
-		HostRun.PlayerPrefs(data, JsonConvert.SerializeObject(new { i = new { HAS_PLAYER_PLAYED_TUTORIAL_PREFS = 1, HAS_APPLICATION_STARTED_PREFS = 1 }, s = prefs ?? new { } }));
+		HostRun.Played(data, 11, playCount: 1, prefs: JsonConvert.SerializeObject(prefs ?? new { }).Trim('{', '}'));
 	};
 
 	static string Panel(string screen) => screen.Substring(screen.IndexOf("panel UI Root/DailyQuestPanel")).Split("\npanel ")[0];

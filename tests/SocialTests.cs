@@ -15,10 +15,7 @@ public class SocialTests
 	// A player who has played the nodes before `last`, with earned gold in the SDK's wallet and torches saved.
 	static Action<string> Player(int last, int gold = 0, int torches = 0) => data =>
 	{
-		HostRun.PlayerPrefs(data, "{\"i\":{\"HAS_PLAYER_PLAYED_TUTORIAL_PREFS\":1,\"HAS_APPLICATION_STARTED_PREFS\":1},\"s\":{}}");
-		var ids = Enumerable.Range(1, 20).Append(10001).Concat(Enumerable.Range(21, 20)).ToList();
-		var nodes = ids.Take(ids.IndexOf(last) + 1).ToDictionary(i => i.ToString(), i => new { Unlocked = true, HighScore = i == last || i > 10000 ? 0 : 5000 });
-		File.WriteAllText(Path.Combine(data, "pplsdk.json"), JsonConvert.SerializeObject(new { progress = JsonConvert.SerializeObject(new { Nodes = nodes }) }));
+		HostRun.Played(data, last);
 		Directory.CreateDirectory(Path.Combine(data, "DataCenter"));
 		File.WriteAllText(Path.Combine(data, "DataCenter", "DNCItemInventoryData.json"), "{\"torchCount\":" + torches + ",\"extraHeartCount\":0}");
 		if (gold == 0) return;

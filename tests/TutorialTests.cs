@@ -74,9 +74,7 @@ public class TutorialTests
 		var data = HostRun.NewData();
 		try
 		{
-			HostRun.PlayerPrefs(data, "{\"i\":{\"HAS_PLAYER_PLAYED_TUTORIAL_PREFS\":1,\"HAS_APPLICATION_STARTED_PREFS\":1},\"s\":{}}");
-			var nodes = string.Join(",", Enumerable.Range(1, 9).Select(i => "\\\"" + i + "\\\":{\\\"Unlocked\\\":true,\\\"HighScore\\\":" + (i < 9 ? 5000 : 0) + "}"));
-			File.WriteAllText(Path.Combine(data, "pplsdk.json"), "{\"progress\":\"{\\\"Nodes\\\":{" + nodes + "}}\"}");
+			HostRun.Played(data, 9);
 			const string ToMap = "wait 3\nclick PlayButton\nwait 8\nscreen\n";
 			var o = Run(ToMap + "click QuestButton\nwait 1\nscreen\nwait 4\nscreen\nquit\n", data);
 			var shown = HostRun.After(o, "screen", 0);

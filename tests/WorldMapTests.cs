@@ -14,13 +14,7 @@ public class WorldMapTests
 	// Seeds a player who has played: levels before `last` done with the given high scores (default 5000), `last` open.
 	static Action<string> Player(int last, params (int level, int score)[] scores) => data =>
 	{
-		HostRun.PlayerPrefs(data, "{\"i\":{\"HAS_PLAYER_PLAYED_TUTORIAL_PREFS\":1,\"HAS_APPLICATION_STARTED_PREFS\":1},\"s\":{}}");
-		var ids = Enumerable.Range(1, 20).Append(10001).Concat(Enumerable.Range(21, 20)).ToList();
-		var nodes = ids.Take(ids.IndexOf(last) + 1).ToDictionary(i => i.ToString(), i => new
-		{
-			Unlocked = true, HighScore = i == last || i > 10000 ? 0 : scores.Where(s => s.level == i).Select(s => s.score).DefaultIfEmpty(5000).First(), PlayCount = 1, MapPieces = 0,
-		});
-		File.WriteAllText(Path.Combine(data, "pplsdk.json"), JsonConvert.SerializeObject(new { progress = JsonConvert.SerializeObject(new { Nodes = nodes }) }));
+		HostRun.Played(data, last, i => scores.Where(s => s.level == i).Select(s => s.score).DefaultIfEmpty(5000).First(), playCount: 1);
 	};
 
 	[Fact]
