@@ -80,7 +80,7 @@ public class SocialInitialization : MonoBehaviour
     public void InitializePPLSDK()
     {
         isTimerStart = true;
-        GoldStore.StoreAssets = new DCStoreAssets();
+        GoldStore.StoreAssets = StoreAssetsData.GetInstance();
         // Everything in the callback runs after init, whatever the success value: player data,
         // caches, progression, then the main menu event.
         PPLSDK.Init("DragonCubes", "YOUR_APP_SECRET", DevelopmentFlags.GetVersionNumber(), success =>

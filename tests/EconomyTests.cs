@@ -116,6 +116,20 @@ public class EconomyTests
 		Assert.Contains("\"MAX_HEART_BUNDLE_KEY_STRING\": \"EXPIRED\"", prefs);
 	}
 
+	// Online, level 21: a first-time buyer's pack reaches the store (its promo packs are in the store's assets),
+	// which answers unpaid: the busy overlay goes, no gold, the offer stays.
+	[Fact]
+	public void J19_FirstTimeBuyersOnlinePurchaseIsAnsweredUnpaid()
+	{
+		var o = HostRun.Run("wait 3\nclick PlayButton\nwait 25\nclick BuyButton0\nwait 3\nscreen\n", Player(21), online: true);
+		Assert.Contains("GoldStore: purchase of gold_2100 answered CANCELED", o);
+		Assert.DoesNotContain("Exception", o);
+		var unpaid = HostRun.After(o, "screen");
+		Assert.Contains("button BuyButton0\n  label \"$99.99\"", Panel(unpaid, "1stTimeBuyerOfferPanel"));
+		Assert.DoesNotContain("LoadingOverlay", unpaid);
+		Assert.Contains("button MailButton\n  label \"0\"", Panel(unpaid, "LevelSelectHUDPanel"));
+	}
+
 	[Fact]
 	public void J20_ALostLevelCostsAHeartWhichGoldRefillsAndNoHeartsNoPlay()
 	{
@@ -260,7 +274,7 @@ public class EconomyTests
 		EngineHost.Reset();
 		EngineHost.DataFolder = Path.Combine(Path.GetTempPath(), "game-test-economy");
 		if (Directory.Exists(EngineHost.DataFolder)) Directory.Delete(EngineHost.DataFolder, true);
-		GoldStore.StoreAssets = new DCStoreAssets();
+		GoldStore.StoreAssets = StoreAssetsData.GetInstance();
 		EngineHost.Build(() => new GameObject("UI Root").AddComponent<ViewHandler>());
 	}
 
