@@ -38,9 +38,9 @@ public class GameplayMoreTests
 			"drag 0.85 -1.05 1.79 -0.46 2.34 -0.38 1.69 0.43 2.32 1.21\nwait 3\ndrag -0.65 -1.59 -0.55 -1.43 0.16 -1.39\nwait 30\nscreen\n", d => HostRun.PlayerPrefs(d, Level(20)));
 		var start = HostRun.After(o, "screen", 0);
 		Assert.Contains("sprite blocker boss_1 0.17,-2.63", start);
-		// Level 20 unlocks the axe only (whirlwind 22, limestone 25, magic dust 28).
+		// Level 20 unlocks the axe only (whirlwind 22, limestone 25, magic dust 28): the others show locked.
 		Assert.Contains("button AxeBooster", start);
-		Assert.DoesNotContain("WhirlwindBooster", start);
+		Assert.Contains("button WhirlwindBooster\n  sprite WhirlwindBooster booster_Area\n  label \"22\"", start);
 		// Hits left / hits: 3/3, then one hit per chain beside the boss, down to 0.
 		var bar = Regex.Matches(o, "SetProgressBar value: ([0-9.]+)").Select(m => m.Groups[1].Value).Distinct().ToArray();
 		Assert.Equal(new[] { "1", "0.6666667", "0.33333334", "0" }, bar);
