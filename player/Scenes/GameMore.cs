@@ -1,6 +1,6 @@
 // GameScene, more of the level (J9, J12-J14): the HUD's pause and shake buttons, the hint timer, the shake
-// elements on the cubes, the shuffle grid, the pause and leave-level panels; the map's booster panel; the
-// boss prefab the boss level names.
+// elements on the cubes, the shuffle grid, the pause and leave-level panels; the booster panel of the map's
+// and the level's briefing; the boss prefab the boss level names.
 using UnityEngine;
 using static Build;
 
@@ -40,9 +40,10 @@ static class GameMore
 		Button(leave.transform, leave, "OnContinueButtonClick", "ContinueButton");
 	}
 
-	// The map's side of the pre-level boosters (J13): the briefing keeps its booster buttons in
-	// MainView/BoostersContainer (where the booster panel looks for them) and BoosterInfoPanel activates one.
+	// The pre-level boosters (J13) on the map and on GameScene's briefing (Retry): the briefing keeps its booster
+	// buttons in MainView/BoostersContainer (where the booster panel looks for them) and BoosterInfoPanel activates one.
 	[ScenePart("LevelWorldMap")]
+	[ScenePart("GameScene")]
 	static void Map(SceneContext ctx)
 	{
 		var briefing = ctx.Views.Find("LevelBriefingScreenPanel");

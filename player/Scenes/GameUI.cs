@@ -15,6 +15,11 @@ static class GameUI
 		OnClick(((UIButton)Get(results, "continueButton")).gameObject, results, "OnQuitButtonClicked");
 		OnClick(((UIButton)Get(results, "retryButton")).gameObject, results, "OnPlayAgainButtonClicked");
 		OnClick(((UIButton)Get(results, "exitLevelButton")).gameObject, results, "OnQuitButtonClicked");
+		OnClick(((UIButton)Get(results, "facebookButton")).gameObject, results, "ConnectToFacebook");
+		// Retry opens the level's briefing as the map builds it (with the singletons it reads); its Play restarts the level.
+		LevelWorldMapScene.Prelevel(ctx.UIRoot);
+		Go<GravityCore.GravityLevelsPreview>("GravityLevelsPreview");
+		LevelWorldMapScene.Briefing(ctx);
 		var outOfMoves = Panel<OutOfMovesScreen>(ctx, "OutOfMovesPanel");
 		var add = ((UIEventTrigger)Get(outOfMoves, "addButton")).gameObject;
 		add.AddComponent<BoxCollider>();

@@ -17,10 +17,7 @@ static class LevelWorldMapScene
 		Build.Go<LoadSemaphore>("LoadSemaphore");
 		Build.Go<GravityCore.GravityLevelsPreview>("GravityLevelsPreview");
 		Build.Go<NetworkChecker>("NetworkChecker");
-		var tut = Build.Go<TutorialPrelevel>("TutorialPrelevel", root);
-		var hand = Build.Go("Hand", tut.transform, false);
-		Build.Add<UISprite>(hand, "mSpriteName", "tutorial_hand");
-		Build.Set(tut, "handObject", hand, "tutorialTimer", Build.Go<CountdownTimer>("TutorialTimer", tut.transform));
+		Prelevel(root);
 		Hud(ctx);
 		Briefing(ctx);
 		var soon = Build.Panel<ComingSoonScreen>(ctx, "ComingSoonPanel");
@@ -34,6 +31,15 @@ static class LevelWorldMapScene
 			Plain(ctx, kv.Item1, kv.Item2);
 		BootScenes.Dialogs(ctx);
 		BootScenes.Overlay(ctx);
+	}
+
+	// The map's lessons (TutorialPrelevel) with their pointing hand; GameScene's briefing reads it too.
+	public static TutorialPrelevel Prelevel(Transform root)
+	{
+		var tut = Build.Go<TutorialPrelevel>("TutorialPrelevel", root);
+		var hand = Build.Go("Hand", tut.transform, false);
+		Build.Add<UISprite>(hand, "mSpriteName", "tutorial_hand");
+		return Build.Set(tut, "handObject", hand, "tutorialTimer", Build.Go<CountdownTimer>("TutorialTimer", tut.transform));
 	}
 
 	// A panel with its View, fields left for the caller to set before wiring the rest.
@@ -102,8 +108,8 @@ static class LevelWorldMapScene
 	}
 
 	// The level briefing: the level's header, high score and stars, its objective icons, the pre-level
-	// boosters, the friends pane and Play.
-	static void Briefing(SceneContext ctx)
+	// boosters, the friends pane and Play. GameScene's results open it too (Retry).
+	public static void Briefing(SceneContext ctx)
 	{
 		var s = View<LevelObjectiveScreen>(ctx, "LevelBriefingScreenPanel", false);
 		var t = s.transform;
