@@ -1,7 +1,8 @@
 // The economy's panels (J18-J21) on the world map and in GameScene: the dragon shop with its info and bought
 // panels, the gold store, the heart store and out-of-hearts panels with their hearts, the timed bundles and
-// their list, the reward panels; and the gacha manager with its egg (J22) in GameScene. Panels that the map
-// or level builders left plain are filled here: their wired children are replaced.
+// their list, the reward panels; in GameScene the gold store, the first-time buyer's offer, out of hearts and
+// the gacha manager with its egg (J22). Panels that the map or level builders left plain are filled here: their
+// wired children are replaced.
 using UnityEngine;
 using static Build;
 
@@ -18,9 +19,13 @@ public static class Economy
 		Reward(ctx);
 	}
 
+	// In a level: the gold store and the first-time buyer's offer (for boosters, moves, hearts and the pause
+	// panel's gold) as on the map, and out of hearts.
 	[ScenePart("GameScene")]
 	static void Game(SceneContext ctx)
 	{
+		GoldStore(ctx);
+		FirstTimeBuyer(ctx);
 		Hearts(ctx, Fill<OutOfHeartsScreen>(ctx, "OutofHeartsPanel"), "OnCloseButtonClick");
 		var gacha = Go<IxviMex.GachaManager>("GachaManager", null, "debugGacha", Debug.isDebugBuild);
 		Go<IxviMex.GachaEgg>("GachaEgg", gacha.transform, "basePrice", 100, "increaseInterval", 5, "increasePercent", 0.5f);
@@ -136,15 +141,7 @@ public static class Economy
 		var lr = Fill<LongRunBundleScreen>(ctx, "LongRunBundlePanel", "OnCloseButtonClick");
 		Set(lr, "timeLabel", Text(lr.transform, "Timer"), "priceLabel", Loc(Button(lr.transform, lr, "OnPurchaseClick", "BuyButton").transform, "Label"),
 			"originalPriceLabel", Loc(lr.transform, "OriginalPrice"));
-
-		var ft = Fill<FirstTimeBuyerScreen>(ctx, "1stTimeBuyerOfferPanel", "OnCloseButtonClick");
-		var offers = new BundleGoldContainerView[5];
-		for (int i = 0; i < 5; i++)
-		{
-			var o = offers[i] = Go<BundleGoldContainerView>("GoldOffer" + i, ft.transform);
-			Set(o, "firstTimeBuyerScreen", ft, "priceLabel", Text(Button(o.transform, o, "OnBuyButtonClicked", "BuyButton" + i).transform, "Price"));
-		}
-		Set(ft, "timeLabel", Text(ft.transform, "Timer"), "goldContainerView", offers);
+		FirstTimeBuyer(ctx);
 
 		var list = Fill<BundleContainerScreen>(ctx, "BundleWindowPanel", "OnCloseClick");
 		var grid = Go<UIGrid>("Grid", list.transform);
@@ -158,6 +155,19 @@ public static class Economy
 		Set(list, "grid", grid, "bundlelist", new[] { Entry("StarterPackage", "OpenStarterPackage", "Starter Package"),
 			Entry("FirstTimeOffer", "OpenFirstTimeOffer", "First Time Buyer"), Entry("MaxHeartBundle", "OpenMaxHeartBundle", "Gold + Max Hearts"),
 			Entry("LongRunBundle", "OpenLongRunBundle", "Long Run") });
+	}
+
+	// The first-time buyer's five gold offers with their timer.
+	static void FirstTimeBuyer(SceneContext ctx)
+	{
+		var ft = Fill<FirstTimeBuyerScreen>(ctx, "1stTimeBuyerOfferPanel", "OnCloseButtonClick");
+		var offers = new BundleGoldContainerView[5];
+		for (int i = 0; i < 5; i++)
+		{
+			var o = offers[i] = Go<BundleGoldContainerView>("GoldOffer" + i, ft.transform);
+			Set(o, "firstTimeBuyerScreen", ft, "priceLabel", Text(Button(o.transform, o, "OnBuyButtonClicked", "BuyButton" + i).transform, "Price"));
+		}
+		Set(ft, "timeLabel", Text(ft.transform, "Timer"), "goldContainerView", offers);
 	}
 
 	// The reward panel: its enter clip (the particles start 2.14 s in), the title, and one particle

@@ -30,6 +30,7 @@ static class GameMore
 		Button(pause.transform, pause, "OnClickResumeButton", "ResumeButton");
 		OnClick(((UIButton)Get(pause, "adventureMap")).gameObject, pause, "OnClickQuitButton");
 		Button(pause.transform, pause, "OnGoldButtonClicked", "GoldButton");
+		Button(pause.transform, pause, "OnHowToPlayClicked", "HowToPlayButton");
 		OnClick(((ToggleButton)Get(pause, "musicToggle")).gameObject, pause, "OnMusicToggle");
 		OnClick(((ToggleButton)Get(pause, "soundToggle")).gameObject, pause, "OnSoundToggle");
 

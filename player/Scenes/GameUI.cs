@@ -34,13 +34,6 @@ static class GameUI
 				heart.enabled = false;
 				Go<UISprite>("Full", heart.transform, "mSpriteName", "heart");
 			}
-		var gold = Go("GetMoreGoldPanel", ctx.Views, false);
-		Add<UIPanel>(gold);
-		var grid = Go<UIGrid>("Grid", gold.transform);
-		var packs = new List<GoldContainerView>();
-		for (int i = 0; i < 5; i++) packs.Add(Wire(Go<GoldContainerView>("GoldPack" + i, grid.transform)));
-		foreach (var p in packs) ((Component)Get(p, "buyButton")).gameObject.AddComponent<TweenScale>();
-		Wire(Add<GetMoreGoldScreen>(gold, "uiGrid", grid, "goldContainerListView", packs));
 		BootScenes.Dialogs(ctx);
 	}
 

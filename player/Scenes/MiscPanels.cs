@@ -1,6 +1,6 @@
 // The settings, language, rate-us, feedback, coming-soon and help panels of the world map (filled in on the
-// plain panels LevelWorldMap.cs makes), the debug build's cheat entry and CheatsPanel (map and level), the
-// DataCubesPanel that F12 opens (DCTestScreen) and the DebugScreen readout.
+// plain panels LevelWorldMap.cs makes; the help panel in a level too), the debug build's cheat entry and
+// CheatsPanel (map and level), the DataCubesPanel that F12 opens (DCTestScreen) and the DebugScreen readout.
 using UnityEngine;
 using static Build;
 
@@ -16,8 +16,7 @@ static class MiscPanels
 		string[] calls = { "OnEnglishLanguageSelected", "OnTestLanguageSelected", "OnTest2LanguageSelected", "OnTest3LanguageSelected", "OnTest4LanguageSelected", "OnTest5LanguageSelected" };
 		for (int i = 0; i < names.Length; i++) Label(Button(lang.transform, lang, calls[i], names[i]).transform, "Label", names[i]);
 
-		var help = v.Find("HelpPanel");
-		Label(help, "Text", "Drag across three or more cubes of the same colour to clear them.");
+		Help(v.Find("HelpPanel"));
 
 		var rate = v.Find("RateUsPanel").GetComponent<RateUsScreen>();
 		Label(rate.transform, "Text", "Enjoying the game? Rate us!");
@@ -52,8 +51,15 @@ static class MiscPanels
 			"memoryLabel", Label(dbg.transform, "Memory", ""), "loadTimeLabel", Label(dbg.transform, "LoadTime", ""));
 	}
 
+	// In a level: the cheats, and the map's HelpPanel that the pause panel opens.
 	[ScenePart("GameScene")]
-	static void Game(SceneContext ctx) => Cheats(ctx, ctx.Views.Find("GameHUDPanel"));
+	static void Game(SceneContext ctx)
+	{
+		Cheats(ctx, ctx.Views.Find("GameHUDPanel"));
+		Help(LevelWorldMapScene.Plain(ctx, "HelpPanel", typeof(HelpScreen)).transform);
+	}
+
+	static void Help(Transform help) => Label(help, "Text", "Drag across three or more cubes of the same colour to clear them.");
 
 	// The cheat entry (DebugCheatsButton hides it outside a debug build) and the panel it opens, in four tabs.
 	static void Cheats(SceneContext ctx, Transform hud)
