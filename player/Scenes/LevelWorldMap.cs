@@ -73,6 +73,9 @@ static class LevelWorldMapScene
 		Build.OnClick(settings.gameObject, hud, "OnSettingsButtonClick");
 		Build.Set(settings, "onObject", Build.Go("Open", settings.transform), "offObject", Build.Go("Closed", settings.transform));
 		var ext = Build.Go("ExtendedSettings", t);
+		// The drawer slides out on the close event (isHide) and is put away once its animator reaches Exit.
+		Build.Add<Animator>(ext).boolStates["isHide"] = "Exit";
+		Build.Add<ShowSettings>(ext, "levelSelectHud", hud);
 		var grid = Build.Go<UIGrid>("PopupIcons", t);
 		UIButton G(string name, string method) => Build.Button(grid.transform, hud, method, name);
 		var quest = G("QuestButton", "OnDailyQuestsClick");

@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: legacy Animation (states timed over frames, clip events fired, queued clips),
-// Animator (state name and parameters kept, normalizedTime advancing), ParticleSystem (state and particles kept).
-// Nothing is posed or drawn. AnimationClip.AddEvent lets a prefab builder put back the events a clip carries.
+// Animator (state name and parameters kept, normalizedTime advancing, the state a bool leads to), ParticleSystem
+// (state and particles kept). Nothing is posed or drawn. AnimationClip.AddEvent lets a prefab builder put back
+// the events a clip carries.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -155,6 +156,9 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
+		// What the controller does on a bool, as the host gives it: set true, it goes to that state (e.g. isHide ->
+		// Exit). Enabled again, the animator starts over (no state, no parameters set), as Unity's does.
+		[NonSerialized] public readonly Dictionary<string, string> boolStates = new Dictionary<string, string>();
 		[NonSerialized] readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		[NonSerialized] string state;
 		[NonSerialized] float at, spd = 1, norm;
@@ -166,7 +170,12 @@ namespace UnityEngine
 			state = stateName; at = Time.time; norm = float.IsNegativeInfinity(normalizedTime) ? 0 : normalizedTime;
 		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { name = state, normalizedTime = state == null ? 0 : Norm, length = 1 };
-		public void SetBool(string name, bool value) => values[name] = value;
+		public void SetBool(string name, bool value)
+		{
+			values[name] = value;
+			if (value && boolStates.TryGetValue(name, out var to)) Play(to);
+		}
+		internal override void EngineEnable(bool on) { if (on) { values.Clear(); state = null; } }
 		public void SetInteger(string name, int value) => values[name] = value;
 	}
 
