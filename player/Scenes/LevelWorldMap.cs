@@ -29,6 +29,7 @@ static class LevelWorldMapScene
 			("GiveRewardPanel", typeof(GiveRewardScreen)), ("OutofHeartsPanel", typeof(OutOfHeartsScreen)), ("FeedbackPanel", typeof(FeedbackScreen)),
 			("RateUsPanel", typeof(RateUsScreen)), ("SupportFriendPanel", typeof(SupportFriendScreen)) })
 			Plain(ctx, kv.Item1, kv.Item2);
+		BoosterUnlock(ctx);
 		BootScenes.Dialogs(ctx);
 		BootScenes.Overlay(ctx);
 	}
@@ -104,6 +105,15 @@ static class LevelWorldMapScene
 		Build.Wire(hud);
 	}
 
+	// The pre-level booster unlocked in a lesson (level 29's whirlwind): its icon, name and texts; the check the
+	// hand points at takes the free booster, OK goes back to the briefing.
+	static void BoosterUnlock(SceneContext ctx)
+	{
+		var d = Build.Panel<UnlockBoosterDialog>(ctx, "BoosterUnlockPanel");
+		Build.OnClick((GameObject)Build.Get(d, "checkButton"), d, "AssignFreeBooster");
+		Build.Button(d.transform, d, "OnNeutralButtonClicked", "neutralButton");
+	}
+
 	static NewToggleButton Toggle(Transform parent, string name)
 	{
 		var tg = Build.Go<NewToggleButton>(name + "Toggle", parent);
@@ -130,6 +140,10 @@ static class LevelWorldMapScene
 			var b = Build.Go<PreLevelBoosterButton>(names[i] + "Booster", t, "boosterType", (BoosterConstants.PreLevelBoosterType)i);
 			Build.OnClick(b.gameObject, s, "On" + names[i] + "BoosterClicked");
 			boosters[i] = Build.Wire(b);
+			// The lock's opening, played when a lesson unlocks the booster.
+			var lockBox = (GameObject)Build.Get(b, "lockContainer");
+			var opening = Build.Clip(lockBox, "BoosterUnlock", 1f);
+			lockBox.GetComponent<Animation>().clip = opening;
 		}
 		Build.Set(s, "levelLabel", Build.Add<LocalizedLabel>(header.gameObject), "targetViewPopulator", targets,
 			"highScoreLabel", Build.Label(t, "HighScore", ""), "stars", stars, "preBoosterButtons", boosters,
