@@ -7,8 +7,8 @@ using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
-// J9 boss, J12 hints/shuffle/shake, J13 boosters, J14 pause and leave; each from the real start (levels through the
-// game's level-editor hook, or through the map as a player whose saved progress reaches `last`).
+// J9 boss, J11 retry, J12 hints/shuffle/shake, J13 boosters, J14 pause and leave; each from the real start (levels
+// through the game's level-editor hook, or through the map as a player whose saved progress reaches `last`).
 public class GameplayMoreTests
 {
 	static string Level(int n) => "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":" + n + "},\"s\":{}}";
@@ -106,6 +106,54 @@ public class GameplayMoreTests
 		Assert.Contains("panel UI Root/GetMoreGoldPanel", broke);
 		Assert.DoesNotContain("bomb_color", broke);
 		Assert.Contains("\"balance.currency_gold\":\"0\"", wallet);
+		Assert.DoesNotContain("Exception", o);
+	}
+
+	[Fact]
+	public void J11_RetryOpensTheBriefingWhosePlayRestartsTheLevelForAHeart()
+	{
+		const string fail = "wait 3\nclick PlayButton\nwait 8\nclick LevelBriefingScreenPanel/PlayButton\nwait 40\nclick closeButton\nwait 8\nclick retryButton\nscreen\n";
+		string sdk = null;
+		var o = HostRun.Run(fail + "click LevelBriefingScreenPanel/PlayButton\nwait 6\nscreen\nquit\n", Player(4), read: d => sdk = File.ReadAllText(Path.Combine(d, "pplsdk.json")));
+		Assert.Contains("panel UI Root/LevelBriefingScreenPanel\n  label \"Level 4\"", HostRun.After(o, "screen", 0));
+		var again = HostRun.After(o, "screen");
+		Assert.Contains("panel UI Root/GameHUDPanel", again);
+		Assert.DoesNotContain("ResultsUIPanel", again);
+		Assert.Equal(2, Regex.Matches(o, "Event Funnel - Ready:4").Count);
+		// A heart for the failed try and one for the retry.
+		Assert.Contains("\"hearts\":\"3\"", sdk);
+		Assert.DoesNotContain("Exception", o);
+
+		// With no heart left, Retry opens the out-of-hearts panel instead.
+		o = HostRun.Run(fail, d => HostRun.Played(d, 4, saves: new Dictionary<string, string> { ["hearts"] = "1" }));
+		var none = HostRun.After(o, "screen");
+		Assert.Contains("panel UI Root/OutofHeartsPanel", none);
+		Assert.DoesNotContain("LevelBriefingScreenPanel", none);
+	}
+
+	[Fact]
+	public void J13_AnOwnedBoosterShowsItsCountAndIsUsedFromItsButton()
+	{
+		string saved = null;
+		var o = HostRun.Run("wait 10\nscreen\nclick AxeBooster\npress 1.20 -1.20\nrelease\nwait 2\nscreen\nclick WhirlwindBooster\nscreen\nquit\n", d =>
+		{
+			HostRun.PlayerPrefs(d, Level(15));
+			Directory.CreateDirectory(Path.Combine(d, "DataCenter"));
+			File.WriteAllText(Path.Combine(d, "DataCenter", "DNCBoosterData.json"),
+				"{\"inGameBoosterList\":[{\"name\":\"InGameBoosterDestroyObstacle\",\"count\":2}],\"preGameBoosterList\":[]}");
+		}, read: d => saved = File.ReadAllText(Path.Combine(d, "DataCenter", "DNCBoosterData.json")));
+		Assert.Contains("button AxeBooster\n  sprite AxeBooster booster_Destroy\n  label \"2\"", HostRun.After(o, "screen", 0));
+		// One of the two axes breaks the box, with no gold (none is owned) and no move.
+		var used = HostRun.After(o, "screen", 1);
+		Assert.Contains("button AxeBooster\n  sprite AxeBooster booster_Destroy\n  label \"1\"", used);
+		Assert.DoesNotContain("obs_box_wood_1 1.20,-1.20", used);
+		Assert.DoesNotContain("GetMoreGoldPanel", used);
+		Assert.Contains("label \"20\"", used);
+		Assert.Contains("\"count\":1", saved);
+		// A locked booster shows the level that unlocks it and, tapped, its hint.
+		var hint = HostRun.After(o, "screen");
+		Assert.Contains("button WhirlwindBooster\n  sprite WhirlwindBooster booster_Area\n  label \"22\"", hint);
+		Assert.Contains("panel UI Root/SpecialHintPanel\n  sprite boosterIcon booster_Area", hint);
 		Assert.DoesNotContain("Exception", o);
 	}
 
