@@ -1,6 +1,6 @@
 // GameScene, more of the level (J9, J12-J14): the HUD's pause and shake buttons, the hint timer, the shake
-// elements on the cubes, the shuffle grid, the pause and leave-level panels; the map's booster panel; the
-// boss prefab the boss level names.
+// elements on the cubes, the shuffle grid, the pause and leave-level panels; the booster panel of the map's
+// and the level's briefing; the boss prefab the boss level names.
 using UnityEngine;
 using static Build;
 
@@ -30,6 +30,7 @@ static class GameMore
 		Button(pause.transform, pause, "OnClickResumeButton", "ResumeButton");
 		OnClick(((UIButton)Get(pause, "adventureMap")).gameObject, pause, "OnClickQuitButton");
 		Button(pause.transform, pause, "OnGoldButtonClicked", "GoldButton");
+		Button(pause.transform, pause, "OnHowToPlayClicked", "HowToPlayButton");
 		OnClick(((ToggleButton)Get(pause, "musicToggle")).gameObject, pause, "OnMusicToggle");
 		OnClick(((ToggleButton)Get(pause, "soundToggle")).gameObject, pause, "OnSoundToggle");
 
@@ -40,9 +41,10 @@ static class GameMore
 		Button(leave.transform, leave, "OnContinueButtonClick", "ContinueButton");
 	}
 
-	// The map's side of the pre-level boosters (J13): the briefing keeps its booster buttons in
-	// MainView/BoostersContainer (where the booster panel looks for them) and BoosterInfoPanel activates one.
+	// The pre-level boosters (J13) on the map and on GameScene's briefing (Retry): the briefing keeps its booster
+	// buttons in MainView/BoostersContainer (where the booster panel looks for them) and BoosterInfoPanel activates one.
 	[ScenePart("LevelWorldMap")]
+	[ScenePart("GameScene")]
 	static void Map(SceneContext ctx)
 	{
 		var briefing = ctx.Views.Find("LevelBriefingScreenPanel");

@@ -17,10 +17,7 @@ static class LevelWorldMapScene
 		Build.Go<LoadSemaphore>("LoadSemaphore");
 		Build.Go<GravityCore.GravityLevelsPreview>("GravityLevelsPreview");
 		Build.Go<NetworkChecker>("NetworkChecker");
-		var tut = Build.Go<TutorialPrelevel>("TutorialPrelevel", root);
-		var hand = Build.Go("Hand", tut.transform, false);
-		Build.Add<UISprite>(hand, "mSpriteName", "tutorial_hand");
-		Build.Set(tut, "handObject", hand, "tutorialTimer", Build.Go<CountdownTimer>("TutorialTimer", tut.transform));
+		Prelevel(root);
 		Hud(ctx);
 		Briefing(ctx);
 		var soon = Build.Panel<ComingSoonScreen>(ctx, "ComingSoonPanel");
@@ -32,8 +29,18 @@ static class LevelWorldMapScene
 			("GiveRewardPanel", typeof(GiveRewardScreen)), ("OutofHeartsPanel", typeof(OutOfHeartsScreen)), ("FeedbackPanel", typeof(FeedbackScreen)),
 			("RateUsPanel", typeof(RateUsScreen)), ("SupportFriendPanel", typeof(SupportFriendScreen)) })
 			Plain(ctx, kv.Item1, kv.Item2);
+		BoosterUnlock(ctx);
 		BootScenes.Dialogs(ctx);
 		BootScenes.Overlay(ctx);
+	}
+
+	// The map's lessons (TutorialPrelevel) with their pointing hand; GameScene's briefing reads it too.
+	public static TutorialPrelevel Prelevel(Transform root)
+	{
+		var tut = Build.Go<TutorialPrelevel>("TutorialPrelevel", root);
+		var hand = Build.Go("Hand", tut.transform, false);
+		Build.Add<UISprite>(hand, "mSpriteName", "tutorial_hand");
+		return Build.Set(tut, "handObject", hand, "tutorialTimer", Build.Go<CountdownTimer>("TutorialTimer", tut.transform));
 	}
 
 	// A panel with its View, fields left for the caller to set before wiring the rest.
@@ -67,6 +74,9 @@ static class LevelWorldMapScene
 		Build.OnClick(settings.gameObject, hud, "OnSettingsButtonClick");
 		Build.Set(settings, "onObject", Build.Go("Open", settings.transform), "offObject", Build.Go("Closed", settings.transform));
 		var ext = Build.Go("ExtendedSettings", t);
+		// The drawer slides out on the close event (isHide) and is put away once its animator reaches Exit.
+		Build.Add<Animator>(ext).boolStates["isHide"] = "Exit";
+		Build.Add<ShowSettings>(ext, "levelSelectHud", hud);
 		var grid = Build.Go<UIGrid>("PopupIcons", t);
 		UIButton G(string name, string method) => Build.Button(grid.transform, hud, method, name);
 		var quest = G("QuestButton", "OnDailyQuestsClick");
@@ -95,6 +105,15 @@ static class LevelWorldMapScene
 		Build.Wire(hud);
 	}
 
+	// The pre-level booster unlocked in a lesson (level 29's whirlwind): its icon, name and texts; the check the
+	// hand points at takes the free booster, OK goes back to the briefing.
+	static void BoosterUnlock(SceneContext ctx)
+	{
+		var d = Build.Panel<UnlockBoosterDialog>(ctx, "BoosterUnlockPanel");
+		Build.OnClick((GameObject)Build.Get(d, "checkButton"), d, "AssignFreeBooster");
+		Build.Button(d.transform, d, "OnNeutralButtonClicked", "neutralButton");
+	}
+
 	static NewToggleButton Toggle(Transform parent, string name)
 	{
 		var tg = Build.Go<NewToggleButton>(name + "Toggle", parent);
@@ -102,8 +121,8 @@ static class LevelWorldMapScene
 	}
 
 	// The level briefing: the level's header, high score and stars, its objective icons, the pre-level
-	// boosters, the friends pane and Play.
-	static void Briefing(SceneContext ctx)
+	// boosters, the friends pane and Play. GameScene's results open it too (Retry).
+	public static void Briefing(SceneContext ctx)
 	{
 		var s = View<LevelObjectiveScreen>(ctx, "LevelBriefingScreenPanel", false);
 		var t = s.transform;
@@ -121,6 +140,10 @@ static class LevelWorldMapScene
 			var b = Build.Go<PreLevelBoosterButton>(names[i] + "Booster", t, "boosterType", (BoosterConstants.PreLevelBoosterType)i);
 			Build.OnClick(b.gameObject, s, "On" + names[i] + "BoosterClicked");
 			boosters[i] = Build.Wire(b);
+			// The lock's opening, played when a lesson unlocks the booster.
+			var lockBox = (GameObject)Build.Get(b, "lockContainer");
+			var opening = Build.Clip(lockBox, "BoosterUnlock", 1f);
+			lockBox.GetComponent<Animation>().clip = opening;
 		}
 		Build.Set(s, "levelLabel", Build.Add<LocalizedLabel>(header.gameObject), "targetViewPopulator", targets,
 			"highScoreLabel", Build.Label(t, "HighScore", ""), "stars", stars, "preBoosterButtons", boosters,
