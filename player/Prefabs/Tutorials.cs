@@ -10,7 +10,7 @@ using static Build;
 static class TutorialPrefabs
 {
 	// Levels with an in-game tutorial (a tutorialdisplay<level> below) and the map's mascot displays.
-	static readonly int[] Levels = { 1 };
+	static readonly int[] Levels = { 1, 2 };
 	static readonly int[] MascotLevels = { 2, 3, 9, 12, 16, 29, 10002 };
 
 	[ScenePart("GameScene")]
@@ -79,7 +79,11 @@ static class TutorialPrefabs
 	[Prefab("Prefabs/Tutorials")]
 	static GameObject Display(string name)
 	{
-		if (name == "tutorialdisplay1") return Level1();
+		switch (name)
+		{
+			case "tutorialdisplay1": return Level1();
+			case "tutorialdisplay2": return Level2();
+		}
 		return name.StartsWith("displayprelevel") && int.TryParse(name.Substring(15), out int n) && MascotLevels.Contains(n) ? Prelevel(name) : null;
 	}
 
@@ -95,6 +99,16 @@ static class TutorialPrefabs
 		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES });
 		var controller = Add<TutorialController1>(d, "uiAnimObject", hud);
 		Add<ContentElement>(hud, "controller", controller);
+		return d;
+	}
+
+	// Level 2, the area bomb: link the six focused cubes (a bomb at the chain's end, the hand moves onto it), tap
+	// it (TutorialController2).
+	static GameObject Level2()
+	{
+		var d = Go("tutorialdisplay2");
+		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.BOMB_CREATED_AREA, TutorialEvent.BOMB_EXPLODED_AREA });
+		Add<TutorialController2>(d);
 		return d;
 	}
 
