@@ -10,7 +10,7 @@ using static Build;
 static class TutorialPrefabs
 {
 	// Levels with an in-game tutorial (a tutorialdisplay<level> below) and the map's mascot displays.
-	static readonly int[] Levels = { 1, 2 };
+	static readonly int[] Levels = { 1, 2, 3 };
 	static readonly int[] MascotLevels = { 2, 3, 9, 12, 16, 29, 10002 };
 
 	[ScenePart("GameScene")]
@@ -83,6 +83,7 @@ static class TutorialPrefabs
 		{
 			case "tutorialdisplay1": return Level1();
 			case "tutorialdisplay2": return Level2();
+			case "tutorialdisplay3": return Level3();
 		}
 		return name.StartsWith("displayprelevel") && int.TryParse(name.Substring(15), out int n) && MascotLevels.Contains(n) ? Prelevel(name) : null;
 	}
@@ -92,13 +93,9 @@ static class TutorialPrefabs
 	static GameObject Level1()
 	{
 		var d = Go("tutorialdisplay1");
-		var hud = Go("uianim", d.transform, false);
-		GameScene.Art(hud, "hand", "tutorial_hand");
-		var clip = Clip(hud, "tutorial1_hud", 2.5f, 2.5f, "NotifyControllerAnimEnded");
-		hud.GetComponent<Animation>().clip = clip;
 		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES });
-		var controller = Add<TutorialController1>(d, "uiAnimObject", hud);
-		Add<ContentElement>(hud, "controller", controller);
+		var controller = Add<TutorialController1>(d);
+		Set(controller, "uiAnimObject", HudHand(d, controller, "tutorial1_hud", "NotifyControllerAnimEnded"));
 		return d;
 	}
 
@@ -110,6 +107,29 @@ static class TutorialPrefabs
 		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.BOMB_CREATED_AREA, TutorialEvent.BOMB_EXPLODED_AREA });
 		Add<TutorialController2>(d);
 		return d;
+	}
+
+	// Level 3, the goals: link the focused waters, then a hand over the goals tray; its clip's end ends the
+	// lesson a second later (TutorialController3, ContentElement).
+	static GameObject Level3()
+	{
+		var d = Go("tutorialdisplay3");
+		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES });
+		var controller = Add<TutorialController3>(d);
+		Set(controller, "uiAnimObject", HudHand(d, controller, "tutorial3_hud", "TutorialAnimationEnded"));
+		return d;
+	}
+
+	// A hand over a HUD part (placed by the controller), inactive until shown; its clip plays as it shows and
+	// calls the ContentElement at its end.
+	static GameObject HudHand(GameObject display, TutorialController controller, string clip, string atEnd)
+	{
+		var hud = Go("uianim", display.transform, false);
+		GameScene.Art(hud, "hand", "tutorial_hand");
+		var anim = Clip(hud, clip, 2.5f, 2.5f, atEnd);
+		hud.GetComponent<Animation>().clip = anim;
+		Add<ContentElement>(hud, "controller", controller);
+		return hud;
 	}
 
 	// The map mascot: the display of a level jumps in (its clip's end shows the first line and calls the
