@@ -10,7 +10,7 @@ using static Build;
 static class TutorialPrefabs
 {
 	// Levels with an in-game tutorial (a tutorialdisplay<level> below) and the map's mascot displays.
-	static readonly int[] Levels = { 1, 2, 3 };
+	static readonly int[] Levels = { 1, 2, 3, 6 };
 	static readonly int[] MascotLevels = { 2, 3, 9, 12, 16, 29, 10002 };
 
 	[ScenePart("GameScene")]
@@ -84,6 +84,7 @@ static class TutorialPrefabs
 			case "tutorialdisplay1": return Level1();
 			case "tutorialdisplay2": return Level2();
 			case "tutorialdisplay3": return Level3();
+			case "tutorialdisplay6": return Level6();
 		}
 		return name.StartsWith("displayprelevel") && int.TryParse(name.Substring(15), out int n) && MascotLevels.Contains(n) ? Prelevel(name) : null;
 	}
@@ -117,6 +118,18 @@ static class TutorialPrefabs
 		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES });
 		var controller = Add<TutorialController3>(d);
 		Set(controller, "uiAnimObject", HudHand(d, controller, "tutorial3_hud", "TutorialAnimationEnded"));
+		return d;
+	}
+
+	// Level 6, the shake: the hand on the shake button, then (its timer) on the focused cubes; linking them fills
+	// the shortened charge, the hand goes back to the button; the shake takes the second step and the timer ends
+	// the lesson 5 s later (TutorialController6).
+	static GameObject Level6()
+	{
+		var d = Go("tutorialdisplay6");
+		d.AddComponent<CountdownTimer>();
+		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.DELAY_EVENT });
+		Add<TutorialController6>(d);
 		return d;
 	}
 
