@@ -39,8 +39,8 @@ public class GameplayMoreTests
 		var start = HostRun.After(o, "screen", 0);
 		Assert.Contains("sprite blocker boss_1 0.17,-2.63", start);
 		// Level 20 unlocks the axe only (whirlwind 22, limestone 25, magic dust 28).
-		Assert.Contains("button AxeBooster", start);
-		Assert.DoesNotContain("WhirlwindBooster", start);
+		Assert.Contains("button DestroyObsBooster", start);
+		Assert.DoesNotContain("AreaBombBooster", start);
 		// Hits left / hits: 3/3, then one hit per chain beside the boss, down to 0.
 		var bar = Regex.Matches(o, "SetProgressBar value: ([0-9.]+)").Select(m => m.Groups[1].Value).Distinct().ToArray();
 		Assert.Equal(new[] { "1", "0.6666667", "0.33333334", "0" }, bar);
@@ -87,15 +87,15 @@ public class GameplayMoreTests
 		string wallet = null;
 		var o = HostRun.Run("wait 3\nclick PlayButton\nwait 8\nclick AreaBombBooster\nscreen\nclick ActivateButton\n" +
 			"click LevelBriefingScreenPanel/PlayButton\nwait 10\nscreen\n" +
-			"click WhirlwindBooster\npress 1.69 -0.25\nrelease\nwait 2\nclick AxeBooster\npress 1.20 -1.20\nrelease\nwait 2\n" +
-			"click LimestoneBooster\npress -0.65 0.24\nrelease\nwait 2\nscreen\nclick MagicdustBooster\npress 0.71 -0.21\nrelease\nwait 2\nscreen\n",
+			"click AreaBombBooster\npress 1.69 -0.25\nrelease\nwait 2\nclick DestroyObsBooster\npress 1.20 -1.20\nrelease\nwait 2\n" +
+			"click LineBombBooster\npress -0.65 0.24\nrelease\nwait 2\nscreen\nclick ColorBombBooster\npress 0.71 -0.21\nrelease\nwait 2\nscreen\n",
 			Player(36, 40), read: d => wallet = Gold(d));
 		Assert.Contains("panel UI Root/BoosterInfoPanel\n  label \"Whirlwind\"", HostRun.After(o, "screen", 0));
 		// The activated whirlwind is paid at the level's start: two cubes become area bombs.
 		var start = HostRun.After(o, "screen", 1);
 		Assert.Contains("Creating bomb with: PreLevelBoosterWhirlwind, 2", o);
 		Assert.Equal(2, Regex.Matches(start, "sprite bomb bomb_area").Count);
-		Assert.Contains("button MagicdustBooster", start);
+		Assert.Contains("button ColorBombBooster", start);
 		// Whirlwind, axe and limestone: 10 gold each; the axe breaks a stone box outright.
 		var used = HostRun.After(o, "screen", 2);
 		Assert.Contains("sprite bomb bomb_area 1.69,-0.25", used);

@@ -10,7 +10,7 @@ using static Build;
 static class TutorialPrefabs
 {
 	// Levels with an in-game tutorial (a tutorialdisplay<level> below) and the map's mascot displays.
-	static readonly int[] Levels = { 1, 2, 3, 6 };
+	static readonly int[] Levels = { 1, 2, 3, 6, 7 };
 	static readonly int[] MascotLevels = { 2, 3, 9, 12, 16, 29, 10002 };
 
 	[ScenePart("GameScene")]
@@ -85,6 +85,7 @@ static class TutorialPrefabs
 			case "tutorialdisplay2": return Level2();
 			case "tutorialdisplay3": return Level3();
 			case "tutorialdisplay6": return Level6();
+			case "tutorialdisplay7": return Level7();
 		}
 		return name.StartsWith("displayprelevel") && int.TryParse(name.Substring(15), out int n) && MascotLevels.Contains(n) ? Prelevel(name) : null;
 	}
@@ -130,6 +131,16 @@ static class TutorialPrefabs
 		d.AddComponent<CountdownTimer>();
 		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.DELAY_EVENT });
 		Add<TutorialController6>(d);
+		return d;
+	}
+
+	// Level 7, the line bomb: link the seven focused cubes, tap the line bomb (TutorialController7, the booster
+	// controller: it looks for a cross bomb to point at, and points at the axe button after the explosion).
+	static GameObject Level7()
+	{
+		var d = Go("tutorialdisplay7");
+		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.BOMB_CREATED_LINE, TutorialEvent.BOMB_EXPLODED_LINE });
+		Add<TutorialController7>(d);
 		return d;
 	}
 

@@ -53,7 +53,7 @@ static class GameUI
 		var limits = Go("LeftPartContainer", Go("TopRightAnchor", hud.transform).transform);
 		var boosters = Go("NewBoosterContainer", Go("BottomCenterAnchor", hud.transform).transform);
 		var buttons = new List<GameBoosterButton>();
-		foreach (var name in new[] { "AxeBooster", "WhirlwindBooster", "LimestoneBooster", "MagicdustBooster" })
+		foreach (var name in new[] { "DestroyObsBooster", "AreaBombBooster", "LineBombBooster", "ColorBombBooster" })
 		{
 			var b = Go<GameBoosterButton>(name, boosters.transform);
 			b.gameObject.AddComponent<BoxCollider>();
