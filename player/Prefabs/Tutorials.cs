@@ -10,7 +10,7 @@ using static Build;
 static class TutorialPrefabs
 {
 	// Levels with an in-game tutorial (a tutorialdisplay<level> below) and the map's mascot displays.
-	static readonly int[] Levels = { 1, 2, 3, 6, 7 };
+	static readonly int[] Levels = { 1, 2, 3, 6, 7, 10 };
 	static readonly int[] MascotLevels = { 2, 3, 9, 12, 16, 29, 10002 };
 
 	[ScenePart("GameScene")]
@@ -86,6 +86,7 @@ static class TutorialPrefabs
 			case "tutorialdisplay3": return Level3();
 			case "tutorialdisplay6": return Level6();
 			case "tutorialdisplay7": return Level7();
+			case "tutorialdisplay10": return Level10();
 		}
 		return name.StartsWith("displayprelevel") && int.TryParse(name.Substring(15), out int n) && MascotLevels.Contains(n) ? Prelevel(name) : null;
 	}
@@ -142,6 +143,25 @@ static class TutorialPrefabs
 		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.BOMB_CREATED_LINE, TutorialEvent.BOMB_EXPLODED_LINE });
 		Add<TutorialController7>(d);
 		return d;
+	}
+
+	// Level 10, the tower: the panel comes 3.5 s late (the handler), a second later the arrow and the hand on the
+	// focused cubes; two links, the second group in its turn (TutorialController10 and its timer).
+	static GameObject Level10()
+	{
+		var d = Go("tutorialdisplay10");
+		d.AddComponent<CountdownTimer>();
+		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES });
+		Add<TutorialController10>(d, "arrowObject", Arrow(d));
+		return d;
+	}
+
+	// The arrow a lesson shows (inactive until then).
+	static GameObject Arrow(GameObject display)
+	{
+		var arrow = Go("arrow", display.transform, false);
+		GameScene.Art(arrow, "sprite", "tutorial_arrow");
+		return arrow;
 	}
 
 	// A hand over a HUD part (placed by the controller), inactive until shown; its clip plays as it shows and
