@@ -10,7 +10,7 @@ using static Build;
 static class TutorialPrefabs
 {
 	// Levels with an in-game tutorial (a tutorialdisplay<level> below) and the map's mascot displays.
-	static readonly int[] Levels = { 1, 2, 3, 6, 7, 10 };
+	static readonly int[] Levels = { 1, 2, 3, 6, 7, 10, 14 };
 	static readonly int[] MascotLevels = { 2, 3, 9, 12, 16, 29, 10002 };
 
 	[ScenePart("GameScene")]
@@ -87,6 +87,7 @@ static class TutorialPrefabs
 			case "tutorialdisplay6": return Level6();
 			case "tutorialdisplay7": return Level7();
 			case "tutorialdisplay10": return Level10();
+			case "tutorialdisplay14": return Level14();
 		}
 		return name.StartsWith("displayprelevel") && int.TryParse(name.Substring(15), out int n) && MascotLevels.Contains(n) ? Prelevel(name) : null;
 	}
@@ -153,6 +154,19 @@ static class TutorialPrefabs
 		d.AddComponent<CountdownTimer>();
 		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES });
 		Add<TutorialController10>(d, "arrowObject", Arrow(d));
+		return d;
+	}
+
+	// Level 14, the wooden box: 4 s in, the arrow over the focused box and the hand on the cubes beside it; two
+	// links beside it, the second group in its turn, break it (TutorialController14 and its timer).
+	static GameObject Level14()
+	{
+		var d = Go("tutorialdisplay14");
+		d.AddComponent<CountdownTimer>();
+		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES });
+		var arrow = Arrow(d);
+		arrow.transform.localPosition = new Vector3(0, -0.4f, 0);
+		Add<TutorialController14>(d, "arrowObject", arrow);
 		return d;
 	}
 
