@@ -10,7 +10,7 @@ using static Build;
 static class TutorialPrefabs
 {
 	// Levels with an in-game tutorial (a tutorialdisplay<level> below) and the map's mascot displays.
-	static readonly int[] Levels = { 1, 2, 3, 6, 7, 10, 14 };
+	static readonly int[] Levels = { 1, 2, 3, 6, 7, 10, 13, 14 };
 	static readonly int[] MascotLevels = { 2, 3, 9, 12, 16, 29, 10002 };
 
 	[ScenePart("GameScene")]
@@ -55,9 +55,10 @@ static class TutorialPrefabs
 		Add<UIPanel>(p);
 		var mover = Go("Mover", p.transform);
 		var mascot = Go<UISprite>("Mascot", mover.transform, "mSpriteName", "tutorial_mascot");
-		Clip(mascot.gameObject, "tw_enter", 0.5f);
+		Clip(mascot.gameObject, "tw_enter", 0.5f, 0.5f, "PanelMascotEntered");
 		Clip(mascot.gameObject, "tw_exit", 0.5f);
 		mascot.GetComponent<Animation>().playAutomatically = false;
+		mascot.gameObject.AddComponent<ContentElement>();
 		var text = Go("Text", mover.transform);
 		TutorialTextMover Line(string name)
 		{
@@ -87,6 +88,8 @@ static class TutorialPrefabs
 			case "tutorialdisplay6": return Level6();
 			case "tutorialdisplay7": return Level7();
 			case "tutorialdisplay10": return Level10();
+			case "tutorialdisplay13": return Booster<TutorialControllerAxe>(13, TutorialEvent.BOOSTER_CLICKED, TutorialEvent.OBS_BLOCKER_DESTROYED,
+				TutorialEvent.COMBINED_CUBES, TutorialEvent.BOOSTER_CLICKED, TutorialEvent.OBS_BLOCKER_DESTROYED);
 			case "tutorialdisplay14": return Level14();
 		}
 		return name.StartsWith("displayprelevel") && int.TryParse(name.Substring(15), out int n) && MascotLevels.Contains(n) ? Prelevel(name) : null;
@@ -167,6 +170,20 @@ static class TutorialPrefabs
 		var arrow = Arrow(d);
 		arrow.transform.localPosition = new Vector3(0, -0.4f, 0);
 		Add<TutorialController14>(d, "arrowObject", arrow);
+		return d;
+	}
+
+	// A booster lesson (13, 22, 25, 28): once the panel's mascot is in, the booster flies from it to its button
+	// (the flier, one flight per free booster), then the hand on the button; the controller takes it from there.
+	static GameObject Booster<T>(int level, params TutorialEvent[] events) where T : TutorialControllerBoosters
+	{
+		var d = Go("tutorialdisplay" + level);
+		d.AddComponent<CountdownTimer>();
+		Add<DisplayElement>(d, "requiredEvents", events);
+		Add<T>(d);
+		var flier = Go("boosterFlier", d.transform);
+		var art = GameScene.Art(flier, "booster", "tutorial_booster");
+		Add<BoosterFlier>(flier, "scaler", Add<QuickScale>(art.gameObject), "moveTime", 0.6f, "xOffset", 0.5f);
 		return d;
 	}
 

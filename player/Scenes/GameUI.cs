@@ -58,6 +58,8 @@ static class GameUI
 			var b = Go<GameBoosterButton>(name, boosters.transform);
 			b.gameObject.AddComponent<BoxCollider>();
 			b.gameObject.AddComponent<UIButton>();
+			// The amount and the price each sit in a container of their own, which the button shows or hides.
+			Set(b, "amountLabel", Go<UILabel>("amountLabel", Go("Amount", b.transform).transform), "goldAmountLabel", Go<UILabel>("goldAmountLabel", Go("Price", b.transform).transform));
 			Wire(b);
 			b.gameObject.AddComponent<CountdownTimer>();
 			((UISprite)Get(b, "whiteOverlay")).gameObject.AddComponent<TweenAlpha>();
