@@ -10,7 +10,7 @@ using static Build;
 static class TutorialPrefabs
 {
 	// Levels with an in-game tutorial (a tutorialdisplay<level> below) and the map's mascot displays.
-	static readonly int[] Levels = { 1, 2, 3, 6, 7, 10, 13, 14 };
+	static readonly int[] Levels = { 1, 2, 3, 6, 7, 10, 13, 14, 22, 25, 28 };
 	static readonly int[] MascotLevels = { 2, 3, 9, 12, 16, 29, 10002 };
 
 	[ScenePart("GameScene")]
@@ -91,6 +91,12 @@ static class TutorialPrefabs
 			case "tutorialdisplay13": return Booster<TutorialControllerAxe>(13, TutorialEvent.BOOSTER_CLICKED, TutorialEvent.OBS_BLOCKER_DESTROYED,
 				TutorialEvent.COMBINED_CUBES, TutorialEvent.BOOSTER_CLICKED, TutorialEvent.OBS_BLOCKER_DESTROYED);
 			case "tutorialdisplay14": return Level14();
+			case "tutorialdisplay22": return Booster<TutorialControllerBoosters>(22, BoosterRound(TutorialEvent.BOMB_CREATED_AREA, TutorialEvent.BOMB_EXPLODED_AREA));
+			case "tutorialdisplay25": return Booster<TutorialControllerBoosters>(25, BoosterRound(TutorialEvent.BOMB_CREATED_LINE, TutorialEvent.BOMB_EXPLODED_LINE));
+			// The magic dust's blast starts the controller's 4 s finale (its timer ends the lesson); the last step
+			// only holds it open until then.
+			case "tutorialdisplay28": return Booster<TutorialControllerMagicdust>(28, TutorialEvent.BOOSTER_CLICKED, TutorialEvent.BOMB_CREATED_COLOR,
+				TutorialEvent.BOMB_EXPLODED_COLOR, TutorialEvent.DELAY_EVENT);
 		}
 		return name.StartsWith("displayprelevel") && int.TryParse(name.Substring(15), out int n) && MascotLevels.Contains(n) ? Prelevel(name) : null;
 	}
@@ -186,6 +192,11 @@ static class TutorialPrefabs
 		Add<BoosterFlier>(flier, "scaler", Add<QuickScale>(art.gameObject), "moveTime", 0.6f, "xOffset", 0.5f);
 		return d;
 	}
+
+	// A bomb booster's steps: click it, tap the focused cube (it becomes a bomb), tap the bomb. One use: a second
+	// round would start with the booster still selected from the first, and the click that should select it
+	// deselects it (with two free boosters the button's own tutorial state ends at that click).
+	static TutorialEvent[] BoosterRound(TutorialEvent created, TutorialEvent exploded) => new[] { TutorialEvent.BOOSTER_CLICKED, created, exploded };
 
 	// The arrow a lesson shows (inactive until then).
 	static GameObject Arrow(GameObject display)
