@@ -10,7 +10,7 @@ using static Build;
 static class TutorialPrefabs
 {
 	// Levels with an in-game tutorial (a tutorialdisplay<level> below) and the map's mascot displays.
-	static readonly int[] Levels = { 1, 2, 3, 6, 7, 10, 13, 14, 22, 25, 28 };
+	static readonly int[] Levels = { 1, 2, 3, 6, 7, 10, 13, 14, 22, 25, 28, 29 };
 	static readonly int[] MascotLevels = { 2, 3, 9, 12, 16, 29, 10002 };
 
 	[ScenePart("GameScene")]
@@ -91,6 +91,7 @@ static class TutorialPrefabs
 			case "tutorialdisplay13": return Booster<TutorialControllerAxe>(13, TutorialEvent.BOOSTER_CLICKED, TutorialEvent.OBS_BLOCKER_DESTROYED,
 				TutorialEvent.COMBINED_CUBES, TutorialEvent.BOOSTER_CLICKED, TutorialEvent.OBS_BLOCKER_DESTROYED);
 			case "tutorialdisplay14": return Level14();
+			case "tutorialdisplay29": return Level29();
 			case "tutorialdisplay22": return Booster<TutorialControllerBoosters>(22, BoosterRound(TutorialEvent.BOMB_CREATED_AREA, TutorialEvent.BOMB_EXPLODED_AREA));
 			case "tutorialdisplay25": return Booster<TutorialControllerBoosters>(25, BoosterRound(TutorialEvent.BOMB_CREATED_LINE, TutorialEvent.BOMB_EXPLODED_LINE));
 			// The magic dust's blast starts the controller's 4 s finale (its timer ends the lesson); the last step
@@ -197,6 +198,23 @@ static class TutorialPrefabs
 	// round would start with the booster still selected from the first, and the click that should select it
 	// deselects it (with two free boosters the button's own tutorial state ends at that click).
 	static TutorialEvent[] BoosterRound(TutorialEvent created, TutorialEvent exploded) => new[] { TutorialEvent.BOOSTER_CLICKED, created, exploded };
+
+	// Level 29, the pre-level whirlwind (after the map's lesson): a hand on each area bomb it made, for 4 s (the
+	// timer); no step to take, so a tap ends it too (TutorialControllerPrelevelBooster).
+	static GameObject Level29()
+	{
+		var d = Go("tutorialdisplay29");
+		d.AddComponent<CountdownTimer>();
+		Add<DisplayElement>(d, "requiredEvents", new TutorialEvent[0]);
+		var hands = new GameObject[2];
+		for (int i = 0; i < hands.Length; i++)
+		{
+			hands[i] = Go("hand" + i, d.transform, false);
+			GameScene.Art(hands[i], "hand", "tutorial_hand");
+		}
+		Add<TutorialControllerPrelevelBooster>(d, "hands", hands);
+		return d;
+	}
 
 	// The arrow a lesson shows (inactive until then).
 	static GameObject Arrow(GameObject display)
