@@ -56,7 +56,8 @@ static class LevelWorldMapScene
 	}
 
 	// The level-select HUD (shown at start): gold, hearts with their timer, torches, mail and quest counts, the
-	// store, shop, mail and quest buttons, and the settings drawer (music, sound, help, languages, Facebook).
+	// store, shop (in TopCenterAnchor/ShopContainer, where the dragon-shop tutorial points), mail and quest
+	// buttons, and the settings drawer (music, sound, help, languages, Facebook).
 	static void Hud(SceneContext ctx)
 	{
 		var hud = View<LevelSelectHudScreen>(ctx, "LevelSelectHUDPanel", true);
@@ -71,7 +72,7 @@ static class LevelWorldMapScene
 		UIButton G(string name, string method) => Build.Button(grid.transform, hud, method, name);
 		var quest = G("QuestButton", "OnDailyQuestsClick");
 		Build.Set(hud, "addLifeButton", life, "addLifeActiveButton", Build.Go("Active", life.transform), "addLifeDisabledButton", Build.Go("Full", life.transform),
-			"addGoldButton", B("AddGoldButton", "OnAddGoldButtonClick"), "shopButton", B("ShopButton", "OnShopClick"), "mailButton", B("MailButton", "OnMailClick"),
+			"addGoldButton", B("AddGoldButton", "OnAddGoldButtonClick"), "shopButton", Build.Button(Build.Go("ShopContainer", Build.Go("TopCenterAnchor", t).transform).transform, hud, "OnShopClick", "ShopButton"), "mailButton", B("MailButton", "OnMailClick"),
 			"dailyQuestsButton", quest, "dailyQuestsNumber", Build.Label(quest.transform, "Count", ""), "questCompleteIndicator", Build.Go("Complete", quest.transform),
 			"settingsButton", settings, "extendedSettings", ext,
 			"musicToggle", Toggle(ext.transform, "Music"), "soundToggle", Toggle(ext.transform, "Sound"),
