@@ -10,7 +10,7 @@ using static Build;
 static class TutorialPrefabs
 {
 	// Levels with an in-game tutorial (a tutorialdisplay<level> below) and the map's mascot displays.
-	static readonly int[] Levels = { 1, 2, 3, 6, 7, 10, 13, 14, 22, 25, 28, 29 };
+	static readonly int[] Levels = { 1, 2, 3, 6, 7, 10, 13, 14, 22, 25, 28, 29, 48 };
 	static readonly int[] MascotLevels = { 2, 3, 9, 12, 16, 29, 10002 };
 
 	[ScenePart("GameScene")]
@@ -92,6 +92,7 @@ static class TutorialPrefabs
 				TutorialEvent.COMBINED_CUBES, TutorialEvent.BOOSTER_CLICKED, TutorialEvent.OBS_BLOCKER_DESTROYED);
 			case "tutorialdisplay14": return Level14();
 			case "tutorialdisplay29": return Level29();
+			case "tutorialdisplay48": return Level48();
 			case "tutorialdisplay22": return Booster<TutorialControllerBoosters>(22, BoosterRound(TutorialEvent.BOMB_CREATED_AREA, TutorialEvent.BOMB_EXPLODED_AREA));
 			case "tutorialdisplay25": return Booster<TutorialControllerBoosters>(25, BoosterRound(TutorialEvent.BOMB_CREATED_LINE, TutorialEvent.BOMB_EXPLODED_LINE));
 			// The magic dust's blast starts the controller's 4 s finale (its timer ends the lesson); the last step
@@ -213,6 +214,19 @@ static class TutorialPrefabs
 			GameScene.Art(hands[i], "hand", "tutorial_hand");
 		}
 		Add<TutorialControllerPrelevelBooster>(d, "hands", hands);
+		return d;
+	}
+
+	// Level 48, the tower's TNT: the panel 5 s late (the handler), 4.2 s later the arrow over the focused TNT and
+	// the hand on the cubes beside it; linking them blows it up (TutorialController48 and its timer).
+	static GameObject Level48()
+	{
+		var d = Go("tutorialdisplay48");
+		d.AddComponent<CountdownTimer>();
+		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.OBS_BLOCKER_DESTROYED });
+		var arrow = Arrow(d);
+		arrow.transform.localPosition = new Vector3(0, -0.4f, 0);
+		Add<TutorialController48>(d, "arrowObject", arrow);
 		return d;
 	}
 
