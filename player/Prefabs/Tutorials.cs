@@ -10,7 +10,7 @@ using static Build;
 static class TutorialPrefabs
 {
 	// Levels with an in-game tutorial (a tutorialdisplay<level> below) and the map's mascot displays.
-	static readonly int[] Levels = { 1, 2, 3, 6, 7, 10, 13, 14, 22, 25, 28, 29, 48 };
+	static readonly int[] Levels = { 1, 2, 3, 6, 7, 10, 13, 14, 22, 25, 28, 29, 48, 49 };
 	static readonly int[] MascotLevels = { 2, 3, 9, 12, 16, 29, 10002 };
 
 	[ScenePart("GameScene")]
@@ -93,6 +93,7 @@ static class TutorialPrefabs
 			case "tutorialdisplay14": return Level14();
 			case "tutorialdisplay29": return Level29();
 			case "tutorialdisplay48": return Level48();
+			case "tutorialdisplay49": return Level49();
 			case "tutorialdisplay22": return Booster<TutorialControllerBoosters>(22, BoosterRound(TutorialEvent.BOMB_CREATED_AREA, TutorialEvent.BOMB_EXPLODED_AREA));
 			case "tutorialdisplay25": return Booster<TutorialControllerBoosters>(25, BoosterRound(TutorialEvent.BOMB_CREATED_LINE, TutorialEvent.BOMB_EXPLODED_LINE));
 			// The magic dust's blast starts the controller's 4 s finale (its timer ends the lesson); the last step
@@ -227,6 +228,16 @@ static class TutorialPrefabs
 		var arrow = Arrow(d);
 		arrow.transform.localPosition = new Vector3(0, -0.4f, 0);
 		Add<TutorialController48>(d, "arrowObject", arrow);
+		return d;
+	}
+
+	// Level 49, the rotten meat: link the focused cubes beside it, it spreads sickness over the cubes around it
+	// (the second group, dimmed until then, lights up with the hand on it); link them (TutorialController49).
+	static GameObject Level49()
+	{
+		var d = Go("tutorialdisplay49");
+		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.ROTTENMEAT_DESTROYED, TutorialEvent.COMBINED_CUBES });
+		Add<TutorialController49>(d);
 		return d;
 	}
 
