@@ -31,23 +31,21 @@ public class GameplayMoreTests
 	public void J9_BossAttacksEverySecondTurnAndTheObjectiveFollowsItsHitPoints()
 	{
 		var o = HostRun.Run("wait 10\nscreen\n" +
-			"drag -0.06 0.65 0.55 -0.30 0.65 -0.73 0.03 -0.94 -0.68 -1.36 -1.55 -1.39\nwait 3\ndrag 1.53 -1.63 0.48 -1.47 1.04 -1.50\nwait 3\n" +
-			"drag 0.39 0.35 -0.65 0.74 -0.89 1.08 -1.95 1.13 -2.26 0.07 -2.29 0.08 -1.99 -0.49 -1.03 -0.87\nwait 3\n" +
-			"drag -2.26 0.07 -1.95 1.13 -2.29 0.08 -1.99 -0.49 -1.03 -0.87\nwait 3\nscreen\n" +
-			"drag 1.43 1.03 0.71 0.45 -0.09 -0.18 0.21 -0.79 -0.52 -0.73 -0.79 -1.57\nwait 3\n" +
-			"drag 0.85 -1.05 1.79 -0.46 2.34 -0.38 1.69 0.43 2.32 1.21\nwait 3\ndrag -0.65 -1.59 -0.55 -1.43 0.16 -1.39\nwait 30\nscreen\n", d => HostRun.PlayerPrefs(d, Level(20)));
+			"drag -2 -1.4 -1 -1.4 0 -1.4\nwait 3\ndrag -3 1.4 -2 1.4 -1 1.4\nwait 3\ndrag 0 1.4 1 1.4 2 1.4\nwait 3\n" +
+			"drag 2 -1.4 1 -1.4 1 -0.6\nwait 3\nscreen\ndrag -3 0.4 -2 0.4 -1 0.4\nwait 3\ndrag 3 1.4 3 0.4 3 -0.6\nwait 3\n" +
+			"drag -2.5 -3.2 -2.5 -2.2 -1.5 -2.2\nwait 30\nscreen\n",
+			d => HostRun.PlayerPrefs(d, "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":20,\"tutorialCompleted_20\":1},\"s\":{}}"));
 		var start = HostRun.After(o, "screen", 0);
 		Assert.Contains("sprite blocker boss_1 0.17,-2.63", start);
-		// Level 20 unlocks the axe only (whirlwind 22, limestone 25, magic dust 28).
-		Assert.Contains("button DestroyObsBooster", start);
-		Assert.DoesNotContain("AreaBombBooster", start);
+		// Level 20 unlocks the axe only (its price shows); the others show the level that unlocks them.
+		Assert.Contains("button DestroyObsBooster\n  label \"10\"\n  button AreaBombBooster\n  label \"22\"\n", start);
 		// Hits left / hits: 3/3, then one hit per chain beside the boss, down to 0.
 		var bar = Regex.Matches(o, "SetProgressBar value: ([0-9.]+)").Select(m => m.Groups[1].Value).Distinct().ToArray();
 		Assert.Equal(new[] { "1", "0.6666667", "0.33333334", "0" }, bar);
-		// Turns 2, 4 and 6: a box dropped, then cubes locked in ice; chaining a locked cube frees it.
+		// Turns 2, 4 and 6: a box dropped, a cube locked in ice, another box.
 		Assert.Equal(3, Regex.Matches(o, "SFX boss_attack").Count);
 		Assert.Contains("CreateBossBlocker()", o);
-		Assert.Contains("sprite blocker obs_box_ice_1 -0.09,-0.18", HostRun.After(o, "screen", 1));
+		Assert.Contains("sprite blocker obs_box_ice_1 2.08,-1.12", HostRun.After(o, "screen", 1));
 		Assert.Contains("EndGameHandler - Goals Achieved", o);
 		Assert.Contains("panel UI Root/ResultsUIPanel", HostRun.After(o, "screen"));
 		Assert.DoesNotContain("Exception", o);

@@ -10,7 +10,7 @@ using static Build;
 static class TutorialPrefabs
 {
 	// Levels with an in-game tutorial (a tutorialdisplay<level> below) and the map's mascot displays.
-	static readonly int[] Levels = { 1, 2, 3, 6, 7, 10, 13, 14, 22, 25, 28, 29, 48, 49 };
+	static readonly int[] Levels = { 1, 2, 3, 6, 7, 10, 13, 14, 20, 22, 25, 28, 29, 48, 49 };
 	static readonly int[] MascotLevels = { 2, 3, 9, 12, 16, 29, 10002 };
 
 	[ScenePart("GameScene")]
@@ -94,6 +94,7 @@ static class TutorialPrefabs
 			case "tutorialdisplay29": return Level29();
 			case "tutorialdisplay48": return Level48();
 			case "tutorialdisplay49": return Level49();
+			case "tutorialdisplay20": return Level20();
 			case "tutorialdisplay22": return Booster<TutorialControllerBoosters>(22, BoosterRound(TutorialEvent.BOMB_CREATED_AREA, TutorialEvent.BOMB_EXPLODED_AREA));
 			case "tutorialdisplay25": return Booster<TutorialControllerBoosters>(25, BoosterRound(TutorialEvent.BOMB_CREATED_LINE, TutorialEvent.BOMB_EXPLODED_LINE));
 			// The magic dust's blast starts the controller's 4 s finale (its timer ends the lesson); the last step
@@ -238,6 +239,20 @@ static class TutorialPrefabs
 		var d = Go("tutorialdisplay49");
 		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.ROTTENMEAT_DESTROYED, TutorialEvent.COMBINED_CUBES });
 		Add<TutorialController49>(d);
+		return d;
+	}
+
+	// Level 20, the boss: link the focused cubes beside him; the hit hides the hand, a hand over the goals (his
+	// life bar) and, on the controller's timer, the boss starts (0.5 s) and the lesson ends (2.5 s later); the
+	// last step only holds it open until then (TutorialController20).
+	static GameObject Level20()
+	{
+		var d = Go("tutorialdisplay20");
+		d.AddComponent<CountdownTimer>();
+		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.BOSS_HIT, TutorialEvent.DELAY_EVENT });
+		var hud = Go("uianim", d.transform, false);
+		GameScene.Art(hud, "hand", "tutorial_hand");
+		Add<TutorialController20>(d, "uiAnimObject", hud);
 		return d;
 	}
 

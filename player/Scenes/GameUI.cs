@@ -58,8 +58,13 @@ static class GameUI
 			var b = Go<GameBoosterButton>(name, boosters.transform);
 			b.gameObject.AddComponent<BoxCollider>();
 			b.gameObject.AddComponent<UIButton>();
-			// The amount and the price each sit in a container of their own, which the button shows or hides.
-			Set(b, "amountLabel", Go<UILabel>("amountLabel", Go("Amount", b.transform).transform), "goldAmountLabel", Go<UILabel>("goldAmountLabel", Go("Price", b.transform).transform));
+			// The amount and the price each sit in a container of their own, which the button shows or hides, under
+			// the part an unlocked button shows; the unlock level under the part a locked one shows.
+			var unlocked = Go("unlockContainer", b.transform);
+			var locked = Go("lockContainer", b.transform);
+			Set(b, "unlockContainer", unlocked, "amountLabel", Go<UILabel>("amountLabel", Go("Amount", unlocked.transform).transform),
+				"goldAmountLabel", Go<UILabel>("goldAmountLabel", Go("Price", unlocked.transform).transform),
+				"lockContainer", locked, "lockNumLabel", Go<UILabel>("lockNumLabel", locked.transform));
 			Wire(b);
 			b.gameObject.AddComponent<CountdownTimer>();
 			((UISprite)Get(b, "whiteOverlay")).gameObject.AddComponent<TweenAlpha>();
