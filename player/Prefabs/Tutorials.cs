@@ -10,7 +10,7 @@ using static Build;
 static class TutorialPrefabs
 {
 	// Levels with an in-game tutorial (a tutorialdisplay<level> below) and the map's mascot displays.
-	static readonly int[] Levels = { 1, 2, 3, 6, 7, 10, 13, 14, 20, 22, 25, 28, 29, 48, 49 };
+	static readonly int[] Levels = { 1, 2, 3, 6, 7, 8, 10, 12, 13, 14, 20, 22, 25, 28, 29, 48, 49 };
 	static readonly int[] MascotLevels = { 2, 3, 9, 12, 16, 29, 10002 };
 
 	[ScenePart("GameScene")]
@@ -83,11 +83,13 @@ static class TutorialPrefabs
 		switch (name)
 		{
 			case "tutorialdisplay1": return Level1();
-			case "tutorialdisplay2": return Level2();
+			case "tutorialdisplay2": return Bomb(2, TutorialEvent.BOMB_CREATED_AREA, TutorialEvent.BOMB_EXPLODED_AREA);
 			case "tutorialdisplay3": return Level3();
 			case "tutorialdisplay6": return Level6();
 			case "tutorialdisplay7": return Level7();
+			case "tutorialdisplay8": return Bomb(8, TutorialEvent.BOMB_CREATED_DOUBLEAREA, TutorialEvent.BOMB_TRIGGERED);
 			case "tutorialdisplay10": return Level10();
+			case "tutorialdisplay12": return Bomb(12, TutorialEvent.BOMB_CREATED_COLOR, TutorialEvent.BOMB_EXPLODED_COLOR);
 			case "tutorialdisplay13": return Booster<TutorialControllerAxe>(13, TutorialEvent.BOOSTER_CLICKED, TutorialEvent.OBS_BLOCKER_DESTROYED,
 				TutorialEvent.COMBINED_CUBES, TutorialEvent.BOOSTER_CLICKED, TutorialEvent.OBS_BLOCKER_DESTROYED);
 			case "tutorialdisplay14": return Level14();
@@ -116,12 +118,13 @@ static class TutorialPrefabs
 		return d;
 	}
 
-	// Level 2, the area bomb: link the six focused cubes (a bomb at the chain's end, the hand moves onto it), tap
-	// it (TutorialController2).
-	static GameObject Level2()
+	// The bomb lessons (TutorialController2): link the focused cubes (a bomb at the chain's end, the hand moves onto
+	// it), tap it. Level 2 the area bomb (6 cubes), 8 the double area bomb (8; the tap ends it, its blast comes a
+	// second later), 12 the colour bomb (8; the cubes of its colour light up).
+	static GameObject Bomb(int level, params TutorialEvent[] events)
 	{
-		var d = Go("tutorialdisplay2");
-		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.BOMB_CREATED_AREA, TutorialEvent.BOMB_EXPLODED_AREA });
+		var d = Go("tutorialdisplay" + level);
+		Add<DisplayElement>(d, "requiredEvents", events);
 		Add<TutorialController2>(d);
 		return d;
 	}
