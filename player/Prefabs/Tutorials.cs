@@ -10,7 +10,7 @@ using static Build;
 static class TutorialPrefabs
 {
 	// Levels with an in-game tutorial (a tutorialdisplay<level> below) and the map's mascot displays.
-	static readonly int[] Levels = { 1, 2, 3, 6, 7, 8, 10, 12, 13, 14, 20, 22, 25, 28, 29, 48, 49 };
+	static readonly int[] Levels = { 1, 2, 3, 6, 7, 8, 10, 12, 13, 14, 20, 22, 25, 28, 29, 41, 48, 49 };
 	static readonly int[] MascotLevels = { 2, 3, 9, 12, 16, 29, 10002 };
 
 	[ScenePart("GameScene")]
@@ -84,7 +84,7 @@ static class TutorialPrefabs
 		{
 			case "tutorialdisplay1": return Level1();
 			case "tutorialdisplay2": return Bomb(2, TutorialEvent.BOMB_CREATED_AREA, TutorialEvent.BOMB_EXPLODED_AREA);
-			case "tutorialdisplay3": return Level3();
+			case "tutorialdisplay3": return Goals(3);
 			case "tutorialdisplay6": return Level6();
 			case "tutorialdisplay7": return Level7();
 			case "tutorialdisplay8": return Bomb(8, TutorialEvent.BOMB_CREATED_DOUBLEAREA, TutorialEvent.BOMB_TRIGGERED);
@@ -94,6 +94,7 @@ static class TutorialPrefabs
 				TutorialEvent.COMBINED_CUBES, TutorialEvent.BOOSTER_CLICKED, TutorialEvent.OBS_BLOCKER_DESTROYED);
 			case "tutorialdisplay14": return Level14();
 			case "tutorialdisplay29": return Level29();
+			case "tutorialdisplay41": return Goals(41);
 			case "tutorialdisplay48": return Level48();
 			case "tutorialdisplay49": return Level49();
 			case "tutorialdisplay20": return Level20();
@@ -129,14 +130,15 @@ static class TutorialPrefabs
 		return d;
 	}
 
-	// Level 3, the goals: link the focused waters, then a hand over the goals tray; its clip's end ends the
-	// lesson a second later (TutorialController3, ContentElement).
-	static GameObject Level3()
+	// The goals (TutorialController3): link the focused cubes, then a hand over the goals tray; its clip's end ends
+	// the lesson a second later (ContentElement). Level 3 collects cubes; on 41, the meat, the link under the
+	// focused meat also moves it down (the controller's scripted move) and shows the arrow.
+	static GameObject Goals(int level)
 	{
-		var d = Go("tutorialdisplay3");
+		var d = Go("tutorialdisplay" + level);
 		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES });
-		var controller = Add<TutorialController3>(d);
-		Set(controller, "uiAnimObject", HudHand(d, controller, "tutorial3_hud", "TutorialAnimationEnded"));
+		var controller = Add<TutorialController3>(d, "arrowObject", Arrow(d));
+		Set(controller, "uiAnimObject", HudHand(d, controller, "tutorial" + level + "_hud", "TutorialAnimationEnded"));
 		return d;
 	}
 
