@@ -4,7 +4,8 @@ using LandaRen;
 using UnityEngine;
 using Xunit;
 
-// J15 tutorials from the real start: level 1's tutorial, its skip, a map tutorial; the step rules in-process.
+// J15 tutorials from the real start: level 1's tutorial, its skip, a map tutorial, the lessons beyond level 1 (a bomb
+// lesson, a booster lesson, the dragon shop on the map); the step rules in-process.
 public class TutorialTests
 {
 	const string Waters = "drag -1.55 -3.11 -0.68 -3.06 0.03 -2.40\n", Fires = "drag -1.85 1.25 -1.75 0.25 -0.94 0.58\n";
@@ -12,6 +13,8 @@ public class TutorialTests
 	static string Prefs(string data) => File.ReadAllText(Path.Combine(data, "PlayerPrefs.json"));
 
 	static string Run(string script, string data) => HostRun.Run(script, data: data);
+
+	static void Level(string data, int n) => HostRun.PlayerPrefs(data, "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":" + n + "},\"s\":{}}");
 
 	[Fact]
 	public void J15_NewPlayerIsGuidedThroughLevel1ThenPlaysOnAndMeetsTheLevel2Preview()
@@ -89,6 +92,80 @@ public class TutorialTests
 			o = Run(ToMap, data);
 			Assert.DoesNotContain("LoadMascot", o);
 			Assert.Contains("panel UI Root/LevelBriefingScreenPanel", HostRun.After(o, "screen"));
+		}
+		finally { Directory.Delete(data, true); }
+	}
+
+	// Level 2's bomb lesson: the hand on the six focused fires; linking them leaves an area bomb the hand moves onto;
+	// tapping it ends the lesson, which is saved, and the level goes on.
+	[Fact]
+	public void J15_Level2TeachesTheAreaBombAndIsSaved()
+	{
+		var data = HostRun.NewData();
+		try
+		{
+			Level(data, 2);
+			var o = Run("wait 6\nscreen\ndrag -2 -1.2 -1 -1.2 0 -1.2 1 -1.2 2 -1.2 2 -2.2\nwait 1\nscreen\npress 2 -2.2\nrelease\nwait 5\n" +
+				"drag -2 0.8 -1 0.8 0 0.8\nwait 1\nscreen\nquit\n", data);
+			var intro = HostRun.After(o, "screen", 0);
+			Assert.Contains("label \"Link the six glowing fire cubes to make a bomb.\"", intro);
+			Assert.Equal(6, intro.Split('\n').Count(l => l.StartsWith("sprite body01 cube_fire")));
+			Assert.Matches("sprite (pointed|pressed)Hand \\S+ -2\\.00,", intro);
+			var bomb = HostRun.After(o, "screen", 1);
+			Assert.Contains("sprite bomb bomb_area 2.00,-2.20", bomb);
+			Assert.Contains("label \"Tap the bomb to blow it up!\"", bomb);
+			Assert.Matches("sprite (pointed|pressed)Hand \\S+ 2\\.0", bomb);
+			Assert.Contains("420_Tutorial [LevelNumber, 2],[Skipped, False]", o);
+			Assert.Contains("label \"18\"", HostRun.After(o, "screen", 2));
+			Assert.Contains("\"tutorialCompleted_2\": 1", Prefs(data));
+		}
+		finally { Directory.Delete(data, true); }
+	}
+
+	// The axe's lesson takes the booster path: three free axes fly from the panel's mascot to the button (no skip),
+	// the hand then on the button; clicking it points at the focused box, the axe chops it, the next group of cubes
+	// lights up; linking them sends the hand back to the button; chopping the second box ends it.
+	[Fact]
+	public void J15_Level13TeachesTheAxeThroughItsButton()
+	{
+		var data = HostRun.NewData();
+		try
+		{
+			Level(data, 13);
+			var o = Run("wait 10\nscreen\nclick DestroyObsBooster\nwait 1\nscreen\npress -1 -2.2\nrelease\nwait 2\nscreen\n" +
+				"drag -2 0.8 -1 0.8 0 0.8\nwait 1\nclick DestroyObsBooster\npress 1 -2.2\nrelease\nwait 2\nscreen\nquit\n", data);
+			var flown = HostRun.After(o, "screen", 0);
+			Assert.Contains("button DestroyObsBooster\n  label \"3\"", flown);
+			Assert.DoesNotContain("SkipButton", flown);
+			Assert.Matches("sprite (pointed|pressed)Hand ", flown);
+			Assert.Contains("label \"Tap the glowing box to chop it.\"", HostRun.After(o, "screen", 1));
+			var chopped = HostRun.After(o, "screen", 2);
+			Assert.DoesNotContain("obs_box_wood_2 -1.00,-2.20", chopped);
+			Assert.Contains("label \"Now link the glowing water cubes.\"", chopped);
+			var end = HostRun.After(o, "screen", 3);
+			Assert.DoesNotContain("obs_box_wood", end);
+			Assert.Contains("420_Tutorial [LevelNumber, 13],[Skipped, False]", o);
+			Assert.Contains("\"tutorialCompleted_13\": 1", Prefs(data));
+		}
+		finally { Directory.Delete(data, true); }
+	}
+
+	// The map's dragon-shop lesson at 16: the mascot speaks, the hand is on the shop (TopCenterAnchor/ShopContainer);
+	// opening the shop ends it and saves it.
+	[Fact]
+	public void J15_TheMapPointsAtTheDragonShopOnLevel16()
+	{
+		var data = HostRun.NewData();
+		try
+		{
+			HostRun.Played(data, 16);
+			var o = Run("wait 3\nclick PlayButton\nwait 10\nscreen\nclick ShopButton\nwait 1\nscreen\nquit\n", data);
+			var shown = HostRun.After(o, "screen", 0);
+			Assert.Contains("panel UI Root\n  sprite Hand tutorial_hand", shown);
+			Assert.Contains("sprite D text_D", shown);
+			Assert.DoesNotContain("LevelBriefingScreenPanel", shown);
+			Assert.Contains("panel UI Root/ShoppingPanel", HostRun.After(o, "screen", 1));
+			Assert.Contains("\"tutorialprelevelCompleted_16\": 1", Prefs(data));
 		}
 		finally { Directory.Delete(data, true); }
 	}
