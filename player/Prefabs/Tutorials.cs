@@ -1,7 +1,8 @@
 // The tutorials: the prefabs under Resources/Prefabs/Tutorials (the level displays with their expected events,
-// the pointing hands, the NGUI text panel with its skip button, the map mascot and its displays) and the scene
-// objects the tutorial code looks up (GameScene: the handler's level list, camera and crosshairs, the
-// IngameUIRoot/UIBase the text panel goes under). Blank art named after what it shows.
+// controllers and the hands, arrows, HUD hands and booster flier the controllers look up; the pointing hands, the
+// NGUI text panel with its skip button, the map mascot and its displays) and the scene objects the tutorial code
+// looks up (GameScene: the handler's level list, camera and crosshairs, the IngameUIRoot/UIBase the text panel goes
+// under). Blank art named after what it shows.
 using System.Linq;
 using LandaRen;
 using UnityEngine;
@@ -93,10 +94,6 @@ static class TutorialPrefabs
 			case "tutorialdisplay13": return Booster<TutorialControllerAxe>(13, TutorialEvent.BOOSTER_CLICKED, TutorialEvent.OBS_BLOCKER_DESTROYED,
 				TutorialEvent.COMBINED_CUBES, TutorialEvent.BOOSTER_CLICKED, TutorialEvent.OBS_BLOCKER_DESTROYED);
 			case "tutorialdisplay14": return Level14();
-			case "tutorialdisplay29": return Level29();
-			case "tutorialdisplay41": return Goals(41);
-			case "tutorialdisplay48": return Level48();
-			case "tutorialdisplay49": return Level49();
 			case "tutorialdisplay20": return Level20();
 			case "tutorialdisplay22": return Booster<TutorialControllerBoosters>(22, BoosterRound(TutorialEvent.BOMB_CREATED_AREA, TutorialEvent.BOMB_EXPLODED_AREA));
 			case "tutorialdisplay25": return Booster<TutorialControllerBoosters>(25, BoosterRound(TutorialEvent.BOMB_CREATED_LINE, TutorialEvent.BOMB_EXPLODED_LINE));
@@ -104,6 +101,10 @@ static class TutorialPrefabs
 			// only holds it open until then.
 			case "tutorialdisplay28": return Booster<TutorialControllerMagicdust>(28, TutorialEvent.BOOSTER_CLICKED, TutorialEvent.BOMB_CREATED_COLOR,
 				TutorialEvent.BOMB_EXPLODED_COLOR, TutorialEvent.DELAY_EVENT);
+			case "tutorialdisplay29": return Level29();
+			case "tutorialdisplay41": return Goals(41);
+			case "tutorialdisplay48": return Level48();
+			case "tutorialdisplay49": return Level49();
 		}
 		return name.StartsWith("displayprelevel") && int.TryParse(name.Substring(15), out int n) && MascotLevels.Contains(n) ? Prelevel(name) : null;
 	}
@@ -137,7 +138,7 @@ static class TutorialPrefabs
 	{
 		var d = Go("tutorialdisplay" + level);
 		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES });
-		var controller = Add<TutorialController3>(d, "arrowObject", Arrow(d));
+		var controller = Add<TutorialController3>(d, "arrowObject", level == 41 ? Arrow(d) : null);
 		Set(controller, "uiAnimObject", HudHand(d, controller, "tutorial" + level + "_hud", "TutorialAnimationEnded"));
 		return d;
 	}
@@ -185,6 +186,20 @@ static class TutorialPrefabs
 		var arrow = Arrow(d);
 		arrow.transform.localPosition = new Vector3(0, -0.4f, 0);
 		Add<TutorialController14>(d, "arrowObject", arrow);
+		return d;
+	}
+
+	// Level 20, the boss: link the focused cubes beside him; the hit hides the hand, a hand over the goals (his
+	// life bar) and, on the controller's timer, the boss starts (0.5 s) and the lesson ends (2.5 s later); the
+	// last step only holds it open until then (TutorialController20).
+	static GameObject Level20()
+	{
+		var d = Go("tutorialdisplay20");
+		d.AddComponent<CountdownTimer>();
+		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.BOSS_HIT, TutorialEvent.DELAY_EVENT });
+		var hud = Go("uianim", d.transform, false);
+		GameScene.Art(hud, "hand", "tutorial_hand");
+		Add<TutorialController20>(d, "uiAnimObject", hud);
 		return d;
 	}
 
@@ -244,20 +259,6 @@ static class TutorialPrefabs
 		var d = Go("tutorialdisplay49");
 		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.ROTTENMEAT_DESTROYED, TutorialEvent.COMBINED_CUBES });
 		Add<TutorialController49>(d);
-		return d;
-	}
-
-	// Level 20, the boss: link the focused cubes beside him; the hit hides the hand, a hand over the goals (his
-	// life bar) and, on the controller's timer, the boss starts (0.5 s) and the lesson ends (2.5 s later); the
-	// last step only holds it open until then (TutorialController20).
-	static GameObject Level20()
-	{
-		var d = Go("tutorialdisplay20");
-		d.AddComponent<CountdownTimer>();
-		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.BOSS_HIT, TutorialEvent.DELAY_EVENT });
-		var hud = Go("uianim", d.transform, false);
-		GameScene.Art(hud, "hand", "tutorial_hand");
-		Add<TutorialController20>(d, "uiAnimObject", hud);
 		return d;
 	}
 
