@@ -54,7 +54,7 @@ static class GameUI
 		var limits = Go("LeftPartContainer", Go("TopRightAnchor", hud.transform).transform);
 		var boosters = Go("NewBoosterContainer", Go("BottomCenterAnchor", hud.transform).transform);
 		var buttons = new List<GameBoosterButton>();
-		string[] names = { "AxeBooster", "WhirlwindBooster", "LimestoneBooster", "MagicdustBooster" };
+		string[] names = { "DestroyObsBooster", "AreaBombBooster", "LineBombBooster", "ColorBombBooster" };
 		string[] icons = { "booster_Destroy", "booster_Area", "booster_Line", "booster_Color" };
 		for (int i = 0; i < names.Length; i++)
 		{
