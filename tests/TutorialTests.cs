@@ -135,7 +135,7 @@ public class TutorialTests
 			var o = Run("wait 10\nscreen\nclick DestroyObsBooster\nwait 1\nscreen\npress -1 -2.2\nrelease\nwait 2\nscreen\n" +
 				"drag -2 0.8 -1 0.8 0 0.8\nwait 1\nclick DestroyObsBooster\npress 1 -2.2\nrelease\nwait 2\nscreen\nquit\n", data);
 			var flown = HostRun.After(o, "screen", 0);
-			Assert.Contains("button DestroyObsBooster\n  label \"3\"", flown);
+			Assert.Contains("button DestroyObsBooster\n  sprite DestroyObsBooster booster_Destroy\n  label \"3\"", flown);
 			Assert.DoesNotContain("SkipButton", flown);
 			Assert.Matches("sprite (pointed|pressed)Hand ", flown);
 			Assert.Contains("label \"Tap the glowing box to chop it.\"", HostRun.After(o, "screen", 1));
