@@ -109,12 +109,20 @@ static class TutorialPrefabs
 		return name.StartsWith("displayprelevel") && int.TryParse(name.Substring(15), out int n) && MascotLevels.Contains(n) ? Prelevel(name) : null;
 	}
 
+	// A level's display: the steps it waits for, and the timer its controller keeps time with.
+	static GameObject Display(int level, bool timer, params TutorialEvent[] events)
+	{
+		var d = Go("tutorialdisplay" + level);
+		if (timer) d.AddComponent<CountdownTimer>();
+		Add<DisplayElement>(d, "requiredEvents", events);
+		return d;
+	}
+
 	// Level 1: link the focused cubes, see the moves counter (a hand over the HUD until its clip ends), link any
 	// cubes. Three steps, the middle one ended by the HUD clip (TutorialController1).
 	static GameObject Level1()
 	{
-		var d = Go("tutorialdisplay1");
-		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES });
+		var d = Display(1, false, TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES);
 		var controller = Add<TutorialController1>(d);
 		Set(controller, "uiAnimObject", HudHand(d, controller, "tutorial1_hud", "NotifyControllerAnimEnded"));
 		return d;
@@ -125,8 +133,7 @@ static class TutorialPrefabs
 	// second later), 12 the colour bomb (8; the cubes of its colour light up).
 	static GameObject Bomb(int level, params TutorialEvent[] events)
 	{
-		var d = Go("tutorialdisplay" + level);
-		Add<DisplayElement>(d, "requiredEvents", events);
+		var d = Display(level, false, events);
 		Add<TutorialController2>(d);
 		return d;
 	}
@@ -136,8 +143,7 @@ static class TutorialPrefabs
 	// focused meat also moves it down (the controller's scripted move) and shows the arrow.
 	static GameObject Goals(int level)
 	{
-		var d = Go("tutorialdisplay" + level);
-		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES });
+		var d = Display(level, false, TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES);
 		var controller = Add<TutorialController3>(d, "arrowObject", level == 41 ? Arrow(d) : null);
 		Set(controller, "uiAnimObject", HudHand(d, controller, "tutorial" + level + "_hud", "TutorialAnimationEnded"));
 		return d;
@@ -148,9 +154,7 @@ static class TutorialPrefabs
 	// the lesson 5 s later (TutorialController6).
 	static GameObject Level6()
 	{
-		var d = Go("tutorialdisplay6");
-		d.AddComponent<CountdownTimer>();
-		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.DELAY_EVENT });
+		var d = Display(6, true, TutorialEvent.COMBINED_CUBES, TutorialEvent.DELAY_EVENT);
 		Add<TutorialController6>(d);
 		return d;
 	}
@@ -159,8 +163,7 @@ static class TutorialPrefabs
 	// controller: it looks for a cross bomb to point at, and points at the axe button after the explosion).
 	static GameObject Level7()
 	{
-		var d = Go("tutorialdisplay7");
-		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.BOMB_CREATED_LINE, TutorialEvent.BOMB_EXPLODED_LINE });
+		var d = Display(7, false, TutorialEvent.BOMB_CREATED_LINE, TutorialEvent.BOMB_EXPLODED_LINE);
 		Add<TutorialController7>(d);
 		return d;
 	}
@@ -169,9 +172,7 @@ static class TutorialPrefabs
 	// focused cubes; two links, the second group in its turn (TutorialController10 and its timer).
 	static GameObject Level10()
 	{
-		var d = Go("tutorialdisplay10");
-		d.AddComponent<CountdownTimer>();
-		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES });
+		var d = Display(10, true, TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES);
 		Add<TutorialController10>(d, "arrowObject", Arrow(d));
 		return d;
 	}
@@ -180,9 +181,7 @@ static class TutorialPrefabs
 	// links beside it, the second group in its turn, break it (TutorialController14 and its timer).
 	static GameObject Level14()
 	{
-		var d = Go("tutorialdisplay14");
-		d.AddComponent<CountdownTimer>();
-		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES });
+		var d = Display(14, true, TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES);
 		var arrow = Arrow(d);
 		arrow.transform.localPosition = new Vector3(0, -0.4f, 0);
 		Add<TutorialController14>(d, "arrowObject", arrow);
@@ -194,9 +193,7 @@ static class TutorialPrefabs
 	// last step only holds it open until then (TutorialController20).
 	static GameObject Level20()
 	{
-		var d = Go("tutorialdisplay20");
-		d.AddComponent<CountdownTimer>();
-		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.BOSS_HIT, TutorialEvent.DELAY_EVENT });
+		var d = Display(20, true, TutorialEvent.COMBINED_CUBES, TutorialEvent.BOSS_HIT, TutorialEvent.DELAY_EVENT);
 		var hud = Go("uianim", d.transform, false);
 		GameScene.Art(hud, "hand", "tutorial_hand");
 		Add<TutorialController20>(d, "uiAnimObject", hud);
@@ -207,9 +204,7 @@ static class TutorialPrefabs
 	// (the flier, one flight per free booster), then the hand on the button; the controller takes it from there.
 	static GameObject Booster<T>(int level, params TutorialEvent[] events) where T : TutorialControllerBoosters
 	{
-		var d = Go("tutorialdisplay" + level);
-		d.AddComponent<CountdownTimer>();
-		Add<DisplayElement>(d, "requiredEvents", events);
+		var d = Display(level, true, events);
 		Add<T>(d);
 		var flier = Go("boosterFlier", d.transform);
 		var art = GameScene.Art(flier, "booster", "tutorial_booster");
@@ -226,9 +221,7 @@ static class TutorialPrefabs
 	// timer); no step to take, so a tap ends it too (TutorialControllerPrelevelBooster).
 	static GameObject Level29()
 	{
-		var d = Go("tutorialdisplay29");
-		d.AddComponent<CountdownTimer>();
-		Add<DisplayElement>(d, "requiredEvents", new TutorialEvent[0]);
+		var d = Display(29, true);
 		var hands = new GameObject[2];
 		for (int i = 0; i < hands.Length; i++)
 		{
@@ -243,9 +236,7 @@ static class TutorialPrefabs
 	// the hand on the cubes beside it; linking them blows it up (TutorialController48 and its timer).
 	static GameObject Level48()
 	{
-		var d = Go("tutorialdisplay48");
-		d.AddComponent<CountdownTimer>();
-		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.OBS_BLOCKER_DESTROYED });
+		var d = Display(48, true, TutorialEvent.COMBINED_CUBES, TutorialEvent.OBS_BLOCKER_DESTROYED);
 		var arrow = Arrow(d);
 		arrow.transform.localPosition = new Vector3(0, -0.4f, 0);
 		Add<TutorialController48>(d, "arrowObject", arrow);
@@ -256,8 +247,7 @@ static class TutorialPrefabs
 	// (the second group, dimmed until then, lights up with the hand on it); link them (TutorialController49).
 	static GameObject Level49()
 	{
-		var d = Go("tutorialdisplay49");
-		Add<DisplayElement>(d, "requiredEvents", new[] { TutorialEvent.COMBINED_CUBES, TutorialEvent.ROTTENMEAT_DESTROYED, TutorialEvent.COMBINED_CUBES });
+		var d = Display(49, false, TutorialEvent.COMBINED_CUBES, TutorialEvent.ROTTENMEAT_DESTROYED, TutorialEvent.COMBINED_CUBES);
 		Add<TutorialController49>(d);
 		return d;
 	}
