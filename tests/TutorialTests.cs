@@ -150,6 +150,37 @@ public class TutorialTests
 		finally { Directory.Delete(data, true); }
 	}
 
+	// Level 6's shake lesson on its preset board: once charged, the shake button shakes the board's cubes.
+	[Fact]
+	public void J15_Level6sShakeShakesThePresetCubes()
+	{
+		var data = HostRun.NewData();
+		try
+		{
+			Level(data, 6);
+			var o = Run("wait 10\ndrag -1 -1.2 0 -1.2 1 -1.2\nwait 18\nclick shakeButton\nwait 6\nquit\n", data);
+			Assert.Contains("SFX CubeShake", HostRun.After(o, "click shakeButton"));
+			Assert.DoesNotContain("no shake elements", o);
+			Assert.Contains("420_Tutorial [LevelNumber, 6],[Skipped, False]", o);
+		}
+		finally { Directory.Delete(data, true); }
+	}
+
+	// Level 41's lesson moves the meat (kinematic) down onto the detector, which collects it: the goal goes to 1.
+	[Fact]
+	public void J15_Level41sMeatIsCollectedOnTheDetector()
+	{
+		var data = HostRun.NewData();
+		try
+		{
+			Level(data, 41);
+			var o = Run("wait 6\ndrag -1 -3.2 0 -3.2 1 -3.2\nwait 6\nscreen\nquit\n", data);
+			Assert.Contains("sprite cubeIcon collectmeat\n  label \"1\"", HostRun.After(o, "screen"));
+			Assert.Contains("420_Tutorial [LevelNumber, 41],[Skipped, False]", o);
+		}
+		finally { Directory.Delete(data, true); }
+	}
+
 	// The map's dragon-shop lesson at 16: the mascot speaks, the hand is on the shop (TopCenterAnchor/ShopContainer);
 	// opening the shop ends it and saves it.
 	[Fact]

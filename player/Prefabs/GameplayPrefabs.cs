@@ -82,7 +82,7 @@ static class GameplayPrefabs
 		return g;
 	}
 
-	// A cube: body, round collider, "sprite" and "outline" children.
+	// A cube: body, round collider, "sprite" and "outline" children, the shake's element.
 	public static GameObject Tile(GameObject g)
 	{
 		Element(g);
@@ -90,6 +90,7 @@ static class GameplayPrefabs
 		GameScene.Art(g, "outline", "outline").gameObject.SetActive(false);
 		g.AddComponent<SpriteGroup>();
 		Add<GravityTile>(g);
+		g.AddComponent<GravityShakeElement>();
 		return g;
 	}
 

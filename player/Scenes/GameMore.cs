@@ -1,6 +1,6 @@
-// GameScene, more of the level (J9, J12-J14): the HUD's pause and shake buttons, the hint timer, the shake
-// elements on the cubes, the shuffle grid, the pause and leave-level panels; the booster panel of the map's
-// and the level's briefing; the boss prefab the boss level names.
+// GameScene, more of the level (J9, J12-J14): the HUD's pause and shake buttons, the hint timer, the shuffle grid,
+// the pause and leave-level panels; the booster panel of the map's and the level's briefing; the boss prefab the
+// boss level names.
 using UnityEngine;
 using static Build;
 
@@ -11,7 +11,6 @@ static class GameMore
 	{
 		// The hint handler takes its hint time from its timer (4 s shown, 4 s hidden).
 		GameObject.Find("HintHandler").GetComponent<CountdownTimer>().SetupTimer(4f);
-		((GameObject)Get(GameObject.Find("TileHandler").GetComponent<GravityTileHandler>(), "referenceTile")).AddComponent<GravityShakeElement>();
 
 		// The shuffle's grid over the board (10 x 10 cells): the cubes it reaches from its top-left cell are redropped.
 		Go<GridHandler>("GridHandler", null, "gridSpacing", new Vector2(3.2f, 4.4f), "column", 10, "row", 10).gameObject.layer = 12;

@@ -66,20 +66,20 @@ namespace UnityEngine
 			return hits.OrderBy(h => h.fraction).ToArray();
 		}
 
-		// Trigger pairs: enter/stay/exit, once a frame.
+		// Trigger pairs: enter/stay/exit, once a frame; a pair counts when either collider has a Rigidbody2D (kinematic too).
 		internal static void Step()
 		{
 			var all = All(AllLayers, true);
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			var shapes = new Dictionary<Collider2D, Shape>();
-			var dyn = new Dictionary<Collider2D, bool>();
+			var bodied = new Dictionary<Collider2D, bool>();
 			Shape S(Collider2D c) => shapes.TryGetValue(c, out var r) ? r : shapes[c] = c.Shape();
-			bool D(Collider2D c) => dyn.TryGetValue(c, out var r) ? r : dyn[c] = Dynamic(c);
+			bool B(Collider2D c) => bodied.TryGetValue(c, out var r) ? r : bodied[c] = c.attachedRigidbody != null;
 			foreach (var t in all.Where(c => c.isTrigger).ToList())
 				foreach (var o in all)
 				{
 					if (ReferenceEquals(o, t) || o.isTrigger && o.GetInstanceID() < t.GetInstanceID()) continue;
-					if (!D(t) && !D(o)) continue;
+					if (!B(t) && !B(o)) continue;
 					if (S(t).Overlaps(S(o))) now.Add(Key(t, o));
 				}
 			foreach (var p in now) Tell(p, touching.Contains(p) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
@@ -89,7 +89,6 @@ namespace UnityEngine
 			touching.UnionWith(now);
 		}
 		static (Collider2D, Collider2D) Key(Collider2D a, Collider2D b) => a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
-		static bool Dynamic(Collider2D c) { var r = c.attachedRigidbody; return r != null && !r.isKinematic; }
 		static void Tell((Collider2D a, Collider2D b) p, string msg)
 		{
 			Send(p.a, p.b, msg);
