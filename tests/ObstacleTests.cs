@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 // J8's remainder from the real start: level 24 (mud over a box, a rope holding a box, a trap; one goal each) and
-// level 26 (meat dropped every two moves); then the rules they rest on, in-process on the same levels.
+// level 26 (meat dropped every two moves); J31's tower (level 10); then the rules they rest on, in-process on the same levels.
 public class ObstacleTests
 {
 	static string Level(int n) => "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":" + n + "},\"s\":{}}";
@@ -47,6 +47,23 @@ public class ObstacleTests
 		var end = HostRun.After(o, "screen");
 		Assert.Equal(3, Regex.Matches(end, "collectible_meat").Count);
 		Assert.Equal("3", Left(end, "collectmeat"));
+		Assert.DoesNotContain("Exception", o);
+	}
+
+	// J31, tower level 10 (lesson done): the opening scroll from the last area to the first; five waters break area 1's
+	// two boxes, its divider goes and the board scrolls to area 2 (its boxes come up ten units); three links there win.
+	[Fact]
+	public void J31_ClearingTheFirstAreasBlockersScrollsTheTowerToArea2()
+	{
+		var o = HostRun.Run("wait 14\ndrag -1 -1.2 -1 -2.2 0 -2.2 1 -2.2 1 -1.2\nwait 4\nscreen\ndrag 0 -0.2 0 -1.2 0 -2.2\nwait 1\n" +
+			"drag -2 -0.2 -1 -0.2 -1 0.8\nwait 1\ndrag 1 -0.2 2 -0.2 2 0.8\nwait 1\n",
+			d => HostRun.PlayerPrefs(d, "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":10,\"tutorialCompleted_10\":1},\"s\":{}}"));
+		Assert.Contains("StartInitialMovement", HostRun.After(o, "wait 14"));
+		Assert.Contains("area_divider_destroyed\nNextArea 2", HostRun.After(o, "wait 4"));
+		var area2 = HostRun.After(o, "screen");
+		Assert.Contains("sprite blocker obs_box_wood_2 -1.00,-1.20\nsprite blocker obs_box_wood_2 1.00,-1.20\n", area2);
+		Assert.DoesNotContain("obs_divider", area2);
+		Assert.Contains("EndGameHandler - Goals Achieved", o);
 		Assert.DoesNotContain("Exception", o);
 	}
 

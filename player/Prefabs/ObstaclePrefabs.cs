@@ -57,11 +57,12 @@ static class ObstaclePrefabs
 		return g;
 	}
 
-	// The trigger along the bottom of the board that collects a collectible reaching it.
+	// The trigger along the bottom of the board that collects a collectible reaching it; it sits on the board (the
+	// GamePlayManager), so on a tower its own scroll (INGAME_TRIGGER_BLOCKERSCROLL) keeps it at the screen's bottom.
 	[ScenePart("GameScene")]
 	static void Detector(SceneContext ctx)
 	{
-		var d = Go("CollectibleDetector");
+		var d = Go("CollectibleDetector", GameObject.Find("GamePlayManager").transform);
 		d.transform.position = new Vector3(0, -4.2f, 0);
 		Add<BoxCollider2D>(d, "size", new Vector2(7.2f, 0.4f), "isTrigger", true);
 		d.AddComponent<GravityCollectibleDetector>();

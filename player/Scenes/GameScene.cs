@@ -64,7 +64,8 @@ static class GameScene
 		var collectibleHint = Add<CollectibleHintHandler>(Timer(Go("CollectibleHintHandler", gm.transform)), "collectibleHandler", collectibleHandler);
 		Add<GravityElementHandler>(Timer(Go("ElementHandler", gm.transform)));
 
-		var fx = Go("Effects", gm.transform);
+		// The effects and their camera stay off the board: a tower's scroll moves the GamePlayManager and all under it.
+		var fx = Go("Effects");
 		Go<Camera>("CameraGoalEffects", fx.transform, "orthographic", true, "orthographicSize", 5.12f);
 		var effects = Go("EffectsHandler", fx.transform);
 		foreach (var name in new[] { "levelcomplete", "bonus_texteffect", "few_moves_texteffects", "shuffle_texteffect" })
