@@ -60,13 +60,16 @@ public class GameplayMoreTests
 		var o = HostRun.Run("wait 20\n", d => HostRun.PlayerPrefs(d, Level(11)));
 		Assert.Single(Regex.Matches(o, "SFX dragon_hint"));
 
-		// Level 5: eight cubes of six colours, no chain of three: the board is redropped in rows.
-		o = HostRun.Run("wait 10\nscreen\nwait 10\nscreen\n", d => HostRun.PlayerPrefs(d, Level(5)));
+		// The shuffle board (level 101): nine cubes, fires and waters in a checkerboard, no chain of three: the board is
+		// redropped in rows, where three waters now touch and clear.
+		o = HostRun.Run("wait 10\nscreen\nwait 10\nscreen\ndrag -0.8 -3.6 0 -3.6 0.8 -3.6\nwait 1\nscreen\n", d => HostRun.PlayerPrefs(d, Level(101)));
 		Assert.DoesNotContain("SFX shuffle", HostRun.After(o, "screen", 0));
-		var after = HostRun.After(o, "screen");
+		var after = HostRun.After(o, "screen", 1);
 		Assert.Contains("SFX shuffle", HostRun.After(o, "wait 10"));
 		Assert.Contains("sprite shuffle_texteffect", after);
 		Assert.All(Regex.Matches(after, "sprite body01 cube_\\w+ (\\S+)").Select(m => m.Groups[1].Value), p => Assert.Matches(",-(3|2)\\.60$", p));
+		Assert.Contains("CubeHPY", HostRun.After(o, "drag -0.8 -3.6 0 -3.6 0.8 -3.6"));
+		Assert.Contains("label \"19\"", HostRun.After(o, "screen"));
 
 		// Level 11: the shake button does nothing until 30 cleared cubes charge it.
 		o = HostRun.Run("wait 10\nclick shakeButton\n" +

@@ -122,6 +122,30 @@ public class TutorialTests
 		finally { Directory.Delete(data, true); }
 	}
 
+	// Level 5's goals lesson: the hand on the three focused fires; linking them stops the display's effects and puts
+	// a hand over the goals with the score to reach; its clip's end ends the lesson, which is saved.
+	[Fact]
+	public void J15_Level5PointsAtTheScoreGoalAndIsSaved()
+	{
+		var data = HostRun.NewData();
+		try
+		{
+			Level(data, 5);
+			var o = Run("wait 6\nscreen\ndrag -2 -3.2 -1 -3.2 0 -3.2\nwait 1\nscreen\nwait 5\nquit\n", data);
+			var intro = HostRun.After(o, "screen", 0);
+			Assert.Contains("label \"Link the glowing fire cubes.\"", intro);
+			Assert.Equal(3, intro.Split('\n').Count(l => l.StartsWith("sprite body01 cube_fire")));
+			Assert.Matches("sprite (pointed|pressed)Hand \\S+ -2\\.00,", intro);
+			var goals = HostRun.After(o, "screen", 1);
+			Assert.Contains("label \"Your goal is up here: score 1000 points to win.\"", goals);
+			Assert.Contains("label \"19\"", goals);
+			Assert.Contains("sprite hand tutorial_hand", goals);
+			Assert.Contains("420_Tutorial [LevelNumber, 5],[Skipped, False]", o);
+			Assert.Contains("\"tutorialCompleted_5\": 1", Prefs(data));
+		}
+		finally { Directory.Delete(data, true); }
+	}
+
 	// The axe's lesson takes the booster path: three free axes fly from the panel's mascot to the button (no skip),
 	// the hand then on the button; clicking it points at the focused box, the axe chops it, the next group of cubes
 	// lights up; linking them sends the hand back to the button; chopping the second box ends it.

@@ -11,7 +11,7 @@ using static Build;
 static class TutorialPrefabs
 {
 	// Levels with an in-game tutorial (a tutorialdisplay<level> below) and the map's mascot displays.
-	static readonly int[] Levels = { 1, 2, 3, 6, 7, 8, 10, 12, 13, 14, 20, 22, 25, 28, 29, 41, 48, 49 };
+	static readonly int[] Levels = { 1, 2, 3, 5, 6, 7, 8, 10, 12, 13, 14, 20, 22, 25, 28, 29, 41, 48, 49 };
 	static readonly int[] MascotLevels = { 2, 3, 9, 12, 16, 29, 10002 };
 
 	[ScenePart("GameScene")]
@@ -86,6 +86,7 @@ static class TutorialPrefabs
 			case "tutorialdisplay1": return Level1();
 			case "tutorialdisplay2": return Bomb(2, TutorialEvent.BOMB_CREATED_AREA, TutorialEvent.BOMB_EXPLODED_AREA);
 			case "tutorialdisplay3": return Goals(3);
+			case "tutorialdisplay5": return Goals(5);
 			case "tutorialdisplay6": return Level6();
 			case "tutorialdisplay7": return Level7();
 			case "tutorialdisplay8": return Bomb(8, TutorialEvent.BOMB_CREATED_DOUBLEAREA, TutorialEvent.BOMB_TRIGGERED);
@@ -139,11 +140,19 @@ static class TutorialPrefabs
 	}
 
 	// The goals (TutorialController3): link the focused cubes, then a hand over the goals tray; its clip's end ends
-	// the lesson a second later (ContentElement). Level 3 collects cubes; on 41, the meat, the link under the
+	// the lesson a second later (ContentElement). Level 3 collects cubes; level 5 scores, its display's looping
+	// effects (`tutorialeffects`, looked up by name) stopped by that link; on 41, the meat, the link under the
 	// focused meat also moves it down (the controller's scripted move) and shows the arrow.
 	static GameObject Goals(int level)
 	{
 		var d = Display(level, false, TutorialEvent.COMBINED_CUBES, TutorialEvent.COMBINED_CUBES);
+		if (level == 5)
+		{
+			var effects = Go("tutorialeffects", d.transform);
+			var loop = Clip(effects, "tutorial5_effects", 1f);
+			loop.wrapMode = WrapMode.Loop;
+			effects.GetComponent<Animation>().clip = loop;
+		}
 		var controller = Add<TutorialController3>(d, "arrowObject", level == 41 ? Arrow(d) : null);
 		Set(controller, "uiAnimObject", HudHand(d, controller, "tutorial" + level + "_hud", "TutorialAnimationEnded"));
 		return d;
