@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace Balancing
@@ -31,7 +32,7 @@ namespace Balancing
 				{
 					int id = Int32.Parse( values[0] );
 					int level = Int32.Parse( values[1] );
-					float metric = Single.Parse( values[2] );
+					float metric = Single.Parse( values[2], CultureInfo.InvariantCulture );
 					
 					if( !metricList.ContainsKey( id ) )
 					{
@@ -72,7 +73,7 @@ namespace Balancing
 				
 				string dataSet
 					= data.id + "_" + data.level + "_"
-					+ data.data;
+					+ data.data.ToString( CultureInfo.InvariantCulture );
 				
 				if( dataString.Length > 0 )
 				{
