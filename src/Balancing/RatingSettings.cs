@@ -66,7 +66,7 @@ namespace Balancing
                 {
                     streakRating = BalanceRating.HIGHEST_RATING;
                 }
-                else if (winStreak >= (streak2 * 2)) // medium streak
+                else if (winStreak >= streak2) // medium streak
                 {
                     streakRating = 2;
                 }
