@@ -48,6 +48,7 @@ public class BoosterScreen : View {
 	/// </summary>
 	public void UpdateDisplay(string boosterName) {
 		this.boosterName = boosterName;
+		boosterMoreMoves = false;
 		bool hasFreeBooster = PlayerInventory.HasFreeBooster(boosterName);
 		//Tutorial
 		TutorialPrelevel.Instance.HideHand(TutorialPrelevel.TutorialHandTarget.BOOSTERBUTTON);
@@ -95,8 +96,8 @@ public class BoosterScreen : View {
 			descriptionLabel.FormatText("MORE_MOVES_BOOSTER_DESCRIPTION_STRING");
 			currentPrice = 0;
 			goldPriceLabel.text = Localization.Get(string.Empty);
-			// Once set, this flag is never cleared in this class, so a reused screen that showed
-			// more-moves keeps treating later boosters as more-moves.
+			// This flag is cleared at the start of each display update, so a reused screen
+			// treats only the more-moves booster as more-moves.
 			boosterMoreMoves = true;
 			IsBoosterActivatedByGold(false);
 		}
