@@ -138,6 +138,7 @@ public class BubbleElement : MonoBehaviour {
 		// Empty text hides the bubble; no text is created for it.
 		if (string.IsNullOrEmpty(newText)) {
 			nextText = newText;
+			currentText = string.Empty;
 			Hide();
 			return;
 		}
