@@ -66,11 +66,12 @@ public static class CamUtils
 		{
 			camera = camObj.GetComponent<Camera>();
 		}
-		origOrthoSize = camera.orthographicSize;
+		if( camera != null )
+			origOrthoSize = camera.orthographicSize;
 		screenHeight = Screen.height;
-		// Multiplies the stored value, so each Setup call compounds it: 1080x1920 gives
-		// 0.75/0.5625 = 1.333, and a second call gives 1.778.
-		rootScale = rootScale*0.75f / ( (float)Screen.width / (float)Screen.height );
+		// Derived from the screen aspect alone: 1080x1920 gives
+		// 0.75/0.5625 = 1.333.
+		rootScale = 0.75f / ( (float)Screen.width / (float)Screen.height );
 		// Maps screen pixels onto the 768-wide base, and the offsets centre the 768x1024 area. For
 		// 1080x1920: scale 0.711, y offset (1365.3-1024)/2 = 170.7.
 		screenScale = BASE_WIDTH / Screen.width;
