@@ -21,6 +21,7 @@ public class ChapterHandler : MonoBehaviour
 	
 	[SerializeField] private List<GameObject> chapterPool = new List<GameObject>();
 	private Dictionary<int, ChapterHolder> chapterList = new Dictionary<int, ChapterHolder>();
+	private HashSet<int> loadingChapters = new HashSet<int>();
 	[SerializeField] private Transform objectPool = null;
 	private Transform viewContainer = null;
 	private int MAX_CHAPTER = 5;
@@ -155,15 +156,27 @@ public class ChapterHandler : MonoBehaviour
 	
 	/// <summary>
 	/// The chapter is registered in chapterList only once the async load finishes, so a second
-	/// request for it made during the load still passes the ContainsKey check.
+	/// request for it made during the load still passes LoadChapter's ContainsKey check; the
+	/// loadingChapters check here turns it away.
 	/// </summary>
 	private IEnumerator LoadChapterEnumerator(int chapterNumber, bool fastLoad, System.Action<bool> loadCallback, bool preLoad = false)
 	{
+		if(loadingChapters.Contains(chapterNumber) || chapterList.ContainsKey(chapterNumber))
+		{
+			if(loadCallback != null)
+				loadCallback(false);
+
+			Debug.LogWarning("Failed to load chapter " + chapterNumber + "! Chapter might already be loading or in the list!");
+			yield break;
+		}
+		loadingChapters.Add(chapterNumber);
+
 		ResourceRequest request = Resources.LoadAsync(CHAPTER_PATH + chapterNumber.ToString());
 		while(!request.isDone)
 		{
 			yield return null;
 		}
+		loadingChapters.Remove(chapterNumber);
 		
 		// Prefab names must match CHAPTER_NAME plus the number (for example "Chapter3"), because
 		// the pool is looked up by object name.
