@@ -33,11 +33,15 @@ public class CloudHandler : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Keys are 1-based. cloudHolder[0] covers chapter 1. More than five holders overflow the
-	/// trigger array.
+	/// Keys are 1-based. cloudHolder[0] covers chapter 1. The trigger array grows to fit
+	/// all holders.
 	/// </summary>
 	public void Initialise()
 	{
+		if(trigger.Length < cloudHolder.Length)
+		{
+			trigger = new bool[cloudHolder.Length];
+		}
 		for(int i = 0; i < cloudHolder.Length; i++)
 		{
 			int key = i+1;
