@@ -99,7 +99,7 @@ public class ColorBombTrigger : GravityBombTrigger {
 			GravityBomb newBomb = newBombs[i];
 			// The bomb itself and bombs already destroyed are left out, so a chain does not come
 			// back to them.
-			if( newBomb != this && !newBomb.Destroyed ) {
+			if( newBomb != bomb && !newBomb.Destroyed ) {
 				GOList.Add( newBomb );
 			}
 		}
