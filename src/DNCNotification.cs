@@ -24,9 +24,10 @@ public class DNCNotification : LocalNotificationManager
 		largeIcon = "large_icon";
 		string os = SystemInfo.operatingSystem;
 		// Assumes an OS string such as "Android OS x - API-21 ..." and takes the two digits after
-		// the first '-'. Any other format throws here. API level 21 and above get the custom
-		// icons.
-		string osMajorVersion = os.Split ('-') [1].Substring (0, 2);
+		// the first '-'. A string with no '-', or under two characters after it, leaves the default
+		// icons; non-digits there still throw. API level 21 and above get the custom icons.
+		string[] osParts = os.Split ('-');
+		string osMajorVersion = (osParts.Length > 1 && osParts [1].Length >= 2) ? osParts [1].Substring (0, 2) : null;
 		if (! String.IsNullOrEmpty (osMajorVersion) && osMajorVersion.Length <= 2) {
 			int version = Int32.Parse (osMajorVersion);
 			if (version >= 21)
