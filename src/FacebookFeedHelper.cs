@@ -115,8 +115,10 @@ public class FacebookFeedHelper
         if (!PPLSDK.IsLoggedIn)
             return;
 
-        // For a non-boss level the name is null and getBossLevelCompleteParam throws on ToLower.
+        // For a non-boss level the name is null and nothing is posted.
         string bossName = GetBossNameByLevel(levelNo);
+        if (bossName == null)
+            return;
         Dictionary<string, string> param = getBossLevelCompleteParam(levelNo, bossName);
         PPLSDK.SocialHelper.PostActivityFeed("dragoncubes:complete", param);
     }
