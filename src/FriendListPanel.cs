@@ -238,7 +238,9 @@ public class FriendListPanel : MonoBehaviour {
 	void CheckIfBeatHighScore()
 	{
 		int currentLevel = LevelProgressionManager.Instance.GetCurrentLevel();
-		// Index 0 is the top scorer; this throws when the rank list is empty.
+		// Index 0 is the top scorer; an empty rank list has none to compare against.
+		if(friendRankList.Count == 0)
+			return;
 		SampleRankData topScorer = friendRankList[0];
 
 		if(!PPLSDK.IsLoggedIn 
