@@ -158,6 +158,8 @@ public class GameHudScreen : View {
 
 		EventBroadcaster.Instance.RemoveObserver( EventNames.UI_ON_ENABLE_GAMEHUD_OPTIONS);
 		EventBroadcaster.Instance.RemoveObserver( EventNames.UI_ON_DISABLE_ADD_MOVES_ON_SHUFFLE);
+		EventBroadcaster.Instance.RemoveObserver( EventNames.BOOSTER_SHOW_HINT);
+		EventBroadcaster.Instance.RemoveObserver( EventNames.BOOSTER_HIDE_HINT);
 		EventBroadcaster.Instance.RemoveObserver( EventNames.GAME_HUD_SHOW);
 		EventBroadcaster.Instance.RemoveObserver( EventNames.GAME_HUD_HIDE);
 		EventBroadcaster.Instance.RemoveObserver( EventNames.INGAME_BOOSTER_PAUSE);
@@ -298,7 +300,9 @@ public class GameHudScreen : View {
 	/// OnPauseButtonClicked stops it.
 	/// </summary>
 	void OnApplicationPause(bool pauseState) {
-		OnPauseButtonClicked();
+		if(pauseState) {
+			OnPauseButtonClicked();
+		}
 	}
 	
 	public void OnMoveCountChanged(Parameters parameters) {
@@ -421,11 +425,12 @@ public class GameHudScreen : View {
 
 		if( boostersUIobj != null ){
 			boostersUIobj.SetActive(true);
-			// The flag is never cleared, so every later ShowBoosters call adds another 500 units.
+			// The flag is cleared after moving back, so the 500 units are only added once per hide.
 			if( boostersHiddenForTutorial ){
 				Vector3 pos = boostersUIobj.transform.position;
 				pos.y += 500f;
 				boostersUIobj.transform.position = pos;
+				boostersHiddenForTutorial = false;
 			}
 		}
 	}
