@@ -54,11 +54,16 @@ public class GameObjectives : MonoBehaviour
     }
 
     /// <summary>
-    /// Marks each listed objective type as present and clears the completion flags. Flags are never
-    /// set back to false, so types left from an earlier list stay marked.
+    /// Marks each listed objective type as present and clears the completion flags. Types not in
+    /// the current list are unmarked.
     /// </summary>
     private void Reset()
     {
+        foreach (var key in new List<ObjectiveType>(checkList.Keys))
+        {
+            checkList[key] = false;
+        }
+
         if (objectiveList != null)
         {
             for (var i = 0; i < objectiveList.Count; ++i)
