@@ -85,6 +85,7 @@ public class GenericDialog : View, IChoiceDialog, IPopupDialog, ITimedDialog {
 		// Timing is only armed in OnShowEvent, so this has to be called before the dialog is shown
 		// for the timer to start.
 		dialogType = DialogType.TIMED;
+		this.finishedEventAction = null;
         
         this.showingTime = showingTime;
         
@@ -164,6 +165,7 @@ public class GenericDialog : View, IChoiceDialog, IPopupDialog, ITimedDialog {
 		dialogType = DialogType.NEUTRAL;
 		
 		this.neutralAction = neutralAction;
+		this.finishedEventAction = null;
 
 		UpdateDialogButtons();
 
@@ -172,6 +174,8 @@ public class GenericDialog : View, IChoiceDialog, IPopupDialog, ITimedDialog {
 	public void SetPositiveNegativeActions(Action acceptAction, Action declineAction)
 	{
 		dialogType = DialogType.POSITIVE_NEGATIVE;
+		this.neutralAction = null;
+		this.finishedEventAction = null;
 
 		// Refresh the buttons
 		UpdateDialogButtons();
@@ -196,6 +200,8 @@ public class GenericDialog : View, IChoiceDialog, IPopupDialog, ITimedDialog {
 
 		UILabel positiveLabel = positiveButton.transform.GetComponentInChildren<UILabel>();
 		UILabel negativeLabel = negativeButton.transform.GetComponentInChildren<UILabel>();
+		this.neutralAction = null;
+		this.finishedEventAction = null;
         Debug.LogWarning("Positive Label: " + positiveLabel);
 		if ( positiveLabel != null )
 		{
