@@ -76,7 +76,7 @@ public class GetMoreGoldScreen : View {
 
 		// Custom grid sorting is only used for players who have bought before and when no prelevel
 		// tutorial is running.
-		if( PersistentStorage.Exists( "PLAYER_GOLD_BUYER_KEY" ) && !TutorialPrelevel.IsUseable && TutorialPrelevel.Instance.TutorialType == TutorialPrelevel.TutorialPreLevelType.NONE) {
+		if( PersistentStorage.Exists( "PLAYER_GOLD_BUYER_KEY" ) && TutorialPrelevel.IsUseable && TutorialPrelevel.Instance.TutorialType == TutorialPrelevel.TutorialPreLevelType.NONE) {
 			uiGrid.sorting = UIGrid.Sorting.Custom;
 		}
 
