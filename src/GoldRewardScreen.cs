@@ -17,9 +17,9 @@ public class GoldRewardScreen : ConcretePopupDialog
     #endregion inspector members
 
     /// <summary>
-    /// Set through SetRewardBounty, but the chest animation on hide always passes 8.
+    /// Set through SetRewardBounty and passed to the chest animation on hide.
     /// </summary>
-    int GOLD_REWARD = 20;
+    int GOLD_REWARD = 8;
     bool hasTutorial;
 
     void Start()
@@ -41,7 +41,7 @@ public class GoldRewardScreen : ConcretePopupDialog
         // animation is skipped.
         if (!hasTutorial)
         {
-            ShowGoldChestAnimation(8);
+            ShowGoldChestAnimation(GOLD_REWARD);
         }
     }
 
