@@ -87,7 +87,10 @@ namespace GravityAnimatedEffects
 					if(delayTimer >= delayStart)
 					{
 						if(spriteRenderer != null)
+						{
+							spriteRenderer.enabled = true;
 							spriteRenderer.gameObject.SetActive(true);
+						}
 					}
 
 					return;
@@ -152,7 +155,12 @@ namespace GravityAnimatedEffects
 			delayTimer = 0;
 
 			if(delayStart > 0 && spriteRenderer != null)
-				spriteRenderer.gameObject.SetActive(false);
+			{
+				if(spriteRenderer.gameObject == gameObject)
+					spriteRenderer.enabled = false;
+				else
+					spriteRenderer.gameObject.SetActive(false);
+			}
 			
 			// Play while paused only records the intent, so UnPause starts playback.
 			if(this.IsPaused)
