@@ -42,7 +42,7 @@ namespace GravityAnimatedEffects
 				if(colorIdx >= colors.Length)
 					colorIdx = 0;
 
-				if(colors != null && colors.Length > 0)
+				if(spriteRenderer != null && colors != null && colors.Length > 0)
 					spriteRenderer.color = colors[colorIdx];
 			}
 		}
