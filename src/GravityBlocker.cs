@@ -305,6 +305,8 @@ public class GravityBlocker : GravityElement
             {
                 attachedObject.AllowTouch = false;
                 attachedObject.collider2D.enabled = false;
+
+                cubeXform = transform;
             }
         }
     }
@@ -319,8 +321,8 @@ public class GravityBlocker : GravityElement
     //if set as parent, won't work with 2d physics links. manually make it follow attachedObject
     void Update()
     {
-        // This needs cubeXform, which is set only for impurities; a non-impurity holding a tile
-        // would fail here.
+        // This follows cubeXform, which is the cube sprite for impurities and the blocker itself
+        // otherwise.
         if (attachedObject != null && !Destroyed)
         {
             Vector2 xPos = cubeXform.position;
