@@ -362,7 +362,7 @@ public static class GravityBlockerUtils
 				blocker.gameObject.animation.Stop();
 				SpriteRenderer sr=blocker.gameObject.GetComponentInChildren<SpriteRenderer>();
 				if(sr!=null && !sr.name.Contains("darkened")){
-					sr.color=Color.black;
+					sr.color=Color.white;
 				}
 			}
 		}
