@@ -170,7 +170,7 @@ public class GravityBomb : GravityTouchElement
     /// </summary>
     public void ShowState2()
     {
-        if(stateEffect2 == null)
+        if(stateEffect2 == null || animatedObject == null)
             return;
 
         Transform headMain = null;
@@ -416,10 +416,10 @@ public class GravityBomb : GravityTouchElement
 				if(element != null && element.IsBomb() && !bombsToSearch.Contains(element.collider2D))
 				{
 					GravityBomb bomb = element.GetComponent<GravityBomb>();
-					bombsSoFar.AddRange(bomb.GetUniqueAdjacentColliders(bombsSoFar, bomb.bombType));
+					bomb.GetUniqueAdjacentColliders(bombsSoFar, bomb.bombType);
 					bombsToSearch.Add(bomb.collider2D);
 					allRelevantBombsFound = true;
-					// The break restarts the scan after each expansion, because AddRange has just
+					// The break restarts the scan after each expansion, because the call has just
 					// grown the list being walked.
 					break;
 				}
