@@ -314,7 +314,7 @@ public class GravityBombHandler : MonoBehaviour
 		if(btype < 0 || btype > 2){
 			return false;
 		}
-		return tileCount <= GetBombCubeRequirement((BombType)btype);
+		return tileCount >= GetBombCubeRequirement((BombType)btype);
 	}
 
 	// This is an optional call.
@@ -712,7 +712,7 @@ public class GravityBombHandler : MonoBehaviour
 		int amount = bParams.GetIntExtra("bombAmount", 1);
 		for(int i = 0; i < amount; ++i){
 			GravityTile tile = GravityTileUtils.GetRandomFreeTile();
-			Vector3 position = tile.transform.position;
+			Vector3 position = tile.transform.localPosition;
 			TileType tileType = tile.GravityTileType;
 
 			tile.DestroyTile();
