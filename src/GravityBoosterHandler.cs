@@ -213,7 +213,7 @@ public class GravityBoosterHandler : MonoBehaviour
 		if(tracker != null)
 		{
 			tracker.UseBooster();
-			DeactivateBooster();
+			DeactivateBooster(activeBoosterType);
 			EventBroadcaster.Instance.PostEvent(EventNames.BOOSTER_HIDE_HINT);
 		}
 	}
