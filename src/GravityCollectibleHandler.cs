@@ -240,9 +240,9 @@ public class GravityCollectibleHandler : MonoBehaviour {
 					ParticleHandler.Instance.AddCollectibleParticle(curCollectible.Type, curCollectible.GravityParticleName);
 				}
 			}
-			// Example: 2 placed collectibles give a limit of 3 alive at once in single-drop mode.
-			defaultCollectibleCount = (collectibleCounter + 1);
 		}
+		// Example: 2 placed collectibles give a limit of 3 alive at once in single-drop mode.
+		defaultCollectibleCount = (collectibleCounter + 1);
 	}
 
 	public void CollectibleClicked(GravityCollectible collObject) {
@@ -379,9 +379,9 @@ public class GravityCollectibleHandler : MonoBehaviour {
 						break;
 					}
 
-					// Stops the whole scan at the first collectible with real support.
-					// Collectibles later in the list are not checked for speed.
-					if (foundValid) { break; } 
+					// A supported collectible is still checked for speed below. The scan stops
+					// early only once a fall has already been detected.
+					if (foundValid && detectFall) { break; } 
 				}
 
 				if (!detectFall) {
