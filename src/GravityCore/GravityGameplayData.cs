@@ -144,6 +144,8 @@ namespace GravityCore
             data.obstaclesID = obstaclesID;
             data.presetTileGroupID = presetTileGroupID;
             data.impurityID = impurityID;
+            data.collectiblesID = collectiblesID;
+            data.chapter = chapter;
             data.cubesList = (string[])cubesList.Clone();
             // scoreReq must be non-null; LoadData and the constructor both guarantee this.
             data.scoreReq = scoreReq.Clone();
@@ -166,7 +168,7 @@ namespace GravityCore
         }
 
         /// <summary>
-        /// Overwrites this instance field by field; source arrays, scoreReq and impurityID must be
+        /// Overwrites this instance field by field; source arrays and scoreReq must be
         /// non-null or a call on them throws.
         /// </summary>
         public void CopyFrom(GravityGameplayData data)
@@ -183,8 +185,10 @@ namespace GravityCore
             presetTileGroupID = data.presetTileGroupID;
             cubesList = (string[])data.cubesList.Clone();
             scoreReq = data.scoreReq.Clone();
-            // Calls Clone on impurityID, so a level with no impurity id set throws here.
-            impurityID = (string)data.impurityID.Clone();
+            // impurityID may be null when the level has no impurity id set.
+            impurityID = data.impurityID;
+            collectiblesID = data.collectiblesID;
+            chapter = data.chapter;
             chanceWeights = (int[])data.chanceWeights.Clone();
             bossId = data.bossId;
             collectibleName = data.collectibleName;
