@@ -178,8 +178,8 @@ namespace GravityCore
                 impurityNew.transform.parent = transformImpurities;
 
                 impurityNew.name = impurityData[i].prefabName;
-                // The world position and rotation are restored while the parent is at unit scale,
-                // then the parent's saved scale is put back.
+                // The world position and rotation are restored while the parent is at unit scale;
+                // the world position is set again once the parent's saved scale is put back.
                 impurityNew.transform.position = GravityDataUtils.Float3ToVector3(impurityData[i].worldPosition);
                 impurityNew.transform.rotation = GravityDataUtils.Float4ToQuaternion(impurityData[i].worldRotation);
                 impurityNew.transform.localScale = GravityDataUtils.Float3ToVector3(impurityData[i].localScale);
@@ -194,6 +194,11 @@ namespace GravityCore
 
             // re-add the local scale
             transformImpurities.transform.localScale = scaleImpurities;
+
+            for (int i = 0; i < impurityData.Length; i++)
+            {
+                transformImpurities.GetChild(i).position = GravityDataUtils.Float3ToVector3(impurityData[i].worldPosition);
+            }
         }
 
         /// <summary>
