@@ -172,6 +172,7 @@ namespace GravityCore
 			// gameplayData only after all parts are written. Writing gameplayData last means it
 			// references the fresh file names.
 			string baseId = gameplayData.id;
+			string[] objectiveIds = new string[objectivesData.Length];
 
 			for (int iter = 0 ; iter < objectivesData.Length ; iter++) {
 				GravityObjectivesData item = objectivesData [iter];
@@ -183,6 +184,7 @@ namespace GravityCore
 				// Objective files are named by array position, so reordering or removing
 				// objectives changes their ids.
 				item.SaveData (baseId, iter.ToString ());
+				objectiveIds [iter] = item.id;
 			}
 
 			physicalData.SaveData (baseId);
@@ -198,6 +200,7 @@ namespace GravityCore
 			gameplayData.presetTileGroupID = tilesData.id;
 			gameplayData.impurityID = impurityData.id;
 			gameplayData.collectiblesID = collectiblesData.id;
+			gameplayData.objectivesIDList = objectiveIds;
 			gameplayData.SaveData ();
 		}
 
@@ -251,6 +254,16 @@ namespace GravityCore
 			impurityData = levelData.impurityData.Clone ();
 
 			collectiblesData = levelData.collectiblesData.Clone ();
+
+			loadedGameplayData = levelData.loadedGameplayData;
+			loadedObjectivesData = levelData.loadedObjectivesData;
+			loadedContainerData = levelData.loadedContainerData;
+			loadedLimitsData = levelData.loadedLimitsData;
+			loadedObstacleData = levelData.loadedObstacleData;
+			loadedTileData = levelData.loadedTileData;
+			loadedImpurityData = levelData.loadedImpurityData;
+			loadedCollectibleData = levelData.loadedCollectibleData;
+			objectivesShow = levelData.objectivesShow;
 		}
 
 		#region IGravityDataItem implementation
