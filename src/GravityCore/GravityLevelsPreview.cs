@@ -223,6 +223,11 @@ namespace GravityCore
 				        objective.type == (int)ObjectiveType.DESTROY_BLOCKER ||
 				        objective.type == (int)ObjectiveType.REMOVE_DISEASE)
 				{
+					if(objective.neededIcons == null)
+					{
+						return new string[]{icon};
+					}
+
 					string[] iconList = new string[objective.neededIcons.Length];
 
 					for(int iter = 0 ; iter < objective.neededIcons.Length ; iter ++)
