@@ -88,10 +88,10 @@ namespace GravityCore
 
 		public GravityLimitsData Clone ()
 		{
-			// The array is cloned shallowly, so the LimitData entries are shared with the source.
+			// The array is cloned deeply, so each LimitData entry is copied from the source.
 			return new GravityLimitsData () {
 				id = (string)this.id.Clone (),
-				limitData = (LimitData[])this.limitData.Clone ()
+				limitData = Array.ConvertAll (this.limitData, l => l == null ? null : (LimitData)l.Clone ())
 			};
 		}
 	}
