@@ -181,7 +181,7 @@ namespace GravityCore
                     {
                         name = transformWall.gameObject.name,
                         worldPosition = GravityDataUtils.Vector3ToFloat3(polyCol.transform.position),
-                        textureName = (sr == null) ? string.Empty : sr.sprite.name,
+                        textureName = (sr == null || sr.sprite == null) ? string.Empty : sr.sprite.name,
                         orderInLayer = (sr == null) ? 0 : sr.sortingOrder,
                         worldRotation = GravityDataUtils.QuaternionToFloat4(polyCol.transform.rotation),
                         localScale = GravityDataUtils.Vector3ToFloat3(polyCol.transform.localScale),
@@ -197,7 +197,7 @@ namespace GravityCore
                     {
                         name = transformWall.gameObject.name,
                         worldPosition = GravityDataUtils.Vector3ToFloat3(sr.transform.position),
-                        textureName = (sr == null) ? string.Empty : sr.sprite.name,
+                        textureName = (sr == null || sr.sprite == null) ? string.Empty : sr.sprite.name,
                         layerName = (sr == null) ? BG_SORTINGLAYER : sr.sortingLayerName,
                         orderInLayer = (sr == null) ? 0 : sr.sortingOrder,
                         worldRotation = GravityDataUtils.QuaternionToFloat4(sr.transform.rotation),
@@ -478,7 +478,8 @@ namespace GravityCore
                 wallData = (WallData[])this.wallData.Clone(),
                 spawnArea = (SpawnArea[])this.spawnArea.Clone(),
                 polygonData = (PolygonData[])this.polygonData.Clone(),
-                spriteData = (SpriteData[])this.spriteData.Clone()
+                spriteData = (SpriteData[])this.spriteData.Clone(),
+                objectData = (ObjectData[])this.objectData.Clone()
             };
             return containerData;
         }
@@ -528,6 +529,7 @@ namespace GravityCore
                 WallData data = new WallData()
                 {
                     name = (string)this.name.Clone(),
+                    textureName = this.textureName,
                     orderInLayer = this.orderInLayer,
                     worldPosition = (float[])this.worldPosition.Clone(),
                     worldRotation = (float[])this.worldRotation.Clone(),
@@ -563,6 +565,7 @@ namespace GravityCore
                 PolygonData data = new PolygonData()
                 {
                     name = (string)this.name.Clone(),
+                    textureName = this.textureName,
                     orderInLayer = this.orderInLayer,
                     worldPosition = (float[])this.worldPosition.Clone(),
                     worldRotation = (float[])this.worldRotation.Clone(),
