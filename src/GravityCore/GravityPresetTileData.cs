@@ -445,8 +445,7 @@ namespace GravityCore
             /// </summary>
             public object Clone()
             {
-                // isTutorialObject and tutorialHandIndex are not copied, so the clone has them
-                // false and 0; a null array or name throws.
+                // A null array or name throws.
                 return new PresetTileData
                 {
                     tileDataName = (string)this.tileDataName.Clone(),
@@ -454,8 +453,10 @@ namespace GravityCore
                     worldRotation = (float[])this.worldRotation.Clone(),
                     localScale = (float[])this.localScale.Clone(),
                     kinematic = this.kinematic,
+                    isTutorialObject = this.isTutorialObject,
                     randomize = this.randomize,
                     tutorialTag = this.tutorialTag,
+                    tutorialHandIndex = this.tutorialHandIndex,
                     balanceControlled = this.balanceControlled
                 };
             }
