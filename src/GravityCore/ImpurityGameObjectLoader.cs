@@ -7,9 +7,9 @@ namespace GravityCore
         /// </summary>
         private ImpurityGameObjectLoader() : base("ImpuritiesHandler") { }
 
-        private ImpurityGameObjectLoader instance;
+        private static ImpurityGameObjectLoader instance;
 
-        private ImpurityGameObjectLoader Instance
+        private static ImpurityGameObjectLoader Instance
         {
             get
             {
