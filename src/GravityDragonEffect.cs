@@ -102,9 +102,8 @@ public class GravityDragonEffect : GravityFX {
 			
 			if(t >= 1f)
 			{
-				// The next leg lerps from this point into localPosition, so the world position
-				// matches only when the parent has no offset.
-				prevPosition = this.transform.position;
+				// The next leg lerps from this local point into localPosition.
+				prevPosition = this.transform.localPosition;
 				posTimer = 0f;
 				posIdx++;
 				if(posIdx >= positionSet.Length)
