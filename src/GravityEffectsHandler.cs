@@ -113,6 +113,7 @@ public class GravityEffectsHandler : MonoBehaviour {
 				// Fires on the single frame the countdown crosses zero; ShowLevelCompleteFX then
 				// sees delayForNextText at or below zero and shows the banner immediately.
 				if (showVictoryNeeded) {
+					showVictoryNeeded = false;
 					ShowLevelCompleteFX(levelVictoryAction);
 				}
 			}
