@@ -212,7 +212,7 @@ public class GravityFX : PausableObject {
 		
 		// Update when we reach the destination point
 		if (normalizedTime >= 1) {
-			prevPosition = transform.position;
+			prevPosition = transform.localPosition;
 			posTimer = 0;
 			posIdx++;
 			
@@ -257,7 +257,7 @@ public class GravityFX : PausableObject {
 
 		// Gives the first position step its starting point, so call this after the object is
 		// placed.
-		prevPosition = transform.position;
+		prevPosition = transform.localPosition;
 	}
 
 	// Shows the GravityFX
