@@ -87,7 +87,7 @@ public class GravityFlipper : MonoBehaviour {
 		}
 
 		isFlipping = true;
-
+		timer = 0f;
 		
 		Vector3 newScale = transform.localScale;
 		startX = newScale.x;
