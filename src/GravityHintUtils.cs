@@ -97,7 +97,7 @@ public static class GravityHintUtils
             for (int j = 0; j < allCubes.Count; j++)
             {
                 GravityTouchElement currentElement = allCubes[j];
-                if (clonedElements.Contains(currentElement))
+                if (clonedElements.Contains(currentElement) || nearbyElements.Contains(currentElement))
                 {
                     continue;
                 }
@@ -375,7 +375,7 @@ public static class GravityHintUtils
                     }
                 }
 
-                if (finalList.Count >= minGroupCount && finalList.Count < searchValue)
+                if (finalList.Count >= minGroupCount && finalList.Count < searchValue && CheckHintGroup(finalList))
                 {
                     searchValue = finalList.Count;
                     returnList = finalList;
