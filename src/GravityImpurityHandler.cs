@@ -103,6 +103,10 @@ public class GravityImpurityHandler : MonoBehaviour
 				{
 					// Removes the hit colliders so the same elements are not counted again on
 					// later checks.
+					if(hitElements[k] == null)
+					{
+						continue;
+					}
 					imp.RemoveFromList(hitElements[k].gameObject.GetComponent<Collider2D>());
 				}
 
