@@ -18,7 +18,7 @@ public class GravityMud : GravityBlocker {
 
         // A mudified object assigned in the scene is attached on load, so it is frozen before any
         // physics step runs.
-        if( mudifiedObject != null ) {
+        if( mudifiedObject != null && mudifiedObject.enabled ) {
             SetAttachedObject(mudifiedObject);
         }
     }
@@ -200,6 +200,9 @@ public class GravityMud : GravityBlocker {
     public void SetMudifiedObject(List<GravityBlocker> blockerList) {
         mudifiedObject = blockerList.Find(b => { return b.InstanceId == mudifiedObjectId; });
 
+        bool savedKinematic = Kinematic;
         SetAttachedObject(mudifiedObject);
+        Kinematic = savedKinematic;
+        Body.isKinematic = savedKinematic;
     }
 }
