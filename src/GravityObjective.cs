@@ -60,13 +60,13 @@ public class GravityObjective : GravityItemCounter
 		description = data.id;
 
 		GravityCore.GravityObjectivesData.RequireCubesData[] dataCubeArray = data.requiredCubes;
-		// With no required cubes the old counters are left in place. removeItemCounters is never
-		// cleared here, so calling Setup twice would add the same key again and Add would throw.
+		// All counters are cleared first, so calling Setup again starts from an empty set.
+		tileCounters.Clear ();
+		obstacleCounters.Clear ();
+		collectibleCounters.Clear ();
+		removeItemCounters.Clear ();
 		if (dataCubeArray != null && dataCubeArray.Length > 0)
 		{
-			tileCounters.Clear ();
-			obstacleCounters.Clear ();
-			collectibleCounters.Clear ();
 
 			List<int> dataCollectTypeList = new List<int> ();
 			List<int> dataCollectQuantityList = new List<int> ();
@@ -93,11 +93,12 @@ public class GravityObjective : GravityItemCounter
 		description = data.GetLevel().ToString();
 
 		string[] objectiveCollectTypeArray = data.objectiveCollectType;
+		tileCounters.Clear ();
+		obstacleCounters.Clear ();
+		collectibleCounters.Clear ();
+		removeItemCounters.Clear ();
 		if (objectiveCollectTypeArray != null && objectiveCollectTypeArray.Length > 0)
 		{
-			tileCounters.Clear ();
-			obstacleCounters.Clear ();
-			collectibleCounters.Clear ();
 
 			List<int> dataCollectTypeList = new List<int> ();
 			List<int> dataCollectQuantityList = new List<int> ();
