@@ -51,10 +51,10 @@ public class GravityPreloadedEffects : MonoBehaviour {
 		List<GameObject> newConnectors = new List<GameObject>();
 		
 		if (colorConnectors != null) {
-			// Only the first amount slots are checked, so fewer objects can come back than asked
-			// for if some of them are in use.
+			// The whole pool is scanned for free slots, so fewer objects come back than asked
+			// for only if not enough of them are free.
 			int size = Mathf.Min(amount, colorConnectors.Length);
-			for (int i = 0; i < size; i++) {
+			for (int i = 0; i < colorConnectors.Length && newConnectors.Count < size; i++) {
 				if (colorConnectorAvailability[i]) {
 					newConnectors.Add(colorConnectors[i]);
 					colorConnectorAvailability[i] = false;
@@ -87,7 +87,7 @@ public class GravityPreloadedEffects : MonoBehaviour {
 		
 		if (colorExplosions != null) {
 			int size = Mathf.Min(amount, colorExplosions.Length);
-			for (int i = 0; i < size; i++) {
+			for (int i = 0; i < colorExplosions.Length && newExplosions.Count < size; i++) {
 				if (colorExplosionsAvailability[i]) {
 					newExplosions.Add(colorExplosions[i]);
 					colorExplosionsAvailability[i] = false;
