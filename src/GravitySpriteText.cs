@@ -70,7 +70,7 @@ public class GravitySpriteText : MonoBehaviour {
 		List<Transform> line = new List<Transform>();
 		List<float> linewidths = new List<float>();
 		
-		// Only the first newline is found, so later newlines are skipped as unknown characters.
+		// Index of the next newline; it advances after each line break.
 		int linebreakidx = text.IndexOf('\n');
 		
 		for(int i=0; i<text.Length; i++) {
@@ -86,6 +86,7 @@ public class GravitySpriteText : MonoBehaviour {
 				line = new List<Transform>();
 				x = 0f;
 				goToNewLine = false;
+				linebreakidx = text.IndexOf('\n', i + 1);
 			}
 			else if(textSprites.ContainsKey(c)) {
 				
