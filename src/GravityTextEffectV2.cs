@@ -143,7 +143,7 @@ public class GravityTextEffectV2 : MonoBehaviour
             transform.position = Vector3.SmoothDamp(transform.position, targetPosition, ref moveVelocity, moveDampTime);
 
             // hook in fading 
-            if (fadeEnable && ((currentTime > FADE_OUT_THRESHOLD) && fadeState != FadeState.OUT))
+            if (fadeEnable && ((currentTime > displayTime * FADE_OUT_THRESHOLD) && fadeState != FadeState.OUT))
             {
                 StartCoroutine(Fade(FadeState.OUT));
             }
@@ -163,7 +163,7 @@ public class GravityTextEffectV2 : MonoBehaviour
     /// </summary>
     private void PopulateContainers()
     {
-        textReference = new Dictionary<int, GameObject>();
+        textReference = null;
         textList = new List<GameObject>();
         Transform ntr = GetChildRecursively(transform, "Number References");
 
@@ -535,7 +535,8 @@ public class GravityTextEffectV2 : MonoBehaviour
             GetChildRecursively(tr, objName);
         }
 
-        return GameObject.Find(objName).transform;
+        GameObject found = GameObject.Find(objName);
+        return found != null ? found.transform : null;
     }
 
     public void SetTextSize(float size)
