@@ -457,7 +457,7 @@ public class GravityTile : GravityTouchElement
         {
             if (renderer != null)
             {
-                renderer.color = Color.black;
+                renderer.color = Color.white;
             }
         }
     }
