@@ -549,8 +549,8 @@ public static class GravityTileDifficultyControl
 			bool considerBalancing = BalanceManager.Instance != null && BalanceManager.BalancingActive;
 			LevelRating rating = LevelDifficultyHandler.Instance.DifficultyRating;
 
-			bool presetCubeActive = BalanceManager.Instance.GetDifficultyHandler().CheckActive(DifficultyControlType.PRESET_CUBES_CONTROL);
-			DC_CubesControl presetCubeControl = (DC_CubesControl)BalanceManager.Instance.GetDifficultyHandler().GetActiveLevel(DifficultyControlType.PRESET_CUBES_CONTROL);
+			bool presetCubeActive = considerBalancing && BalanceManager.Instance.GetDifficultyHandler().CheckActive(DifficultyControlType.PRESET_CUBES_CONTROL);
+			DC_CubesControl presetCubeControl = BalanceManager.Instance != null ? (DC_CubesControl)BalanceManager.Instance.GetDifficultyHandler().GetActiveLevel(DifficultyControlType.PRESET_CUBES_CONTROL) : DC_CubesControl.RANDOM;
 
 			bool randomized = false;
 			Debug.Log("rating: " + rating.ToString() + ", considerBalancing : " + considerBalancing + ", diffCubeControl " + presetCubeControl.ToString());
@@ -647,8 +647,9 @@ public static class GravityTileDifficultyControl
 		float height = 1f;
 		float width = (maxX - minX) / ColumnsPerRow;
 
-		// One extra row leaves room for the edge columns that stay empty of non-tile elements.
-		int predictedRowCount = Mathf.CeilToInt((float)elementCount / (float)ColumnsPerRow) + 1;
+		// Rows are counted at four elements each, since the edge columns stay empty of non-tile
+		// elements, plus one extra row.
+		int predictedRowCount = Mathf.CeilToInt((float)elementCount / (float)(ColumnsPerRow - 2)) + 1;
 		// The share of non-tiles, as a percentage that is compared against a roll from 0 to 100.
 		float impurityPercent = (100f * shuffleableElements.Count) / elementCount;
 		// Example: 0.3 slow landing with 20 tiles gives 6 slow tiles; tiles after that are given a
