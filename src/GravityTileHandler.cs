@@ -924,7 +924,10 @@ public class GravityTileHandler : MonoBehaviour
                 }
 
                 bool successful = AddElementOnHitlist(hitElement);
-                AnimationOnConnect(lastTouchedElement as GravityTile);
+                if (lastTouchedElement is GravityTile)
+                {
+                    AnimationOnConnect(lastTouchedElement as GravityTile);
+                }
                 PlayConnectSound();
                 return successful;
             }
@@ -1708,7 +1711,7 @@ public class GravityTileHandler : MonoBehaviour
 
                     foreach (GravityTouchElement element in this.nearbyElementStorage)
                     {
-                        if (element == thisHintedElements[i])
+                        if (element == thisHintedElements[i] && tile != null)
                         {
                             element.gameObject.GetComponent<GravityTile>().SetAnimationActive(true);
                             gTileAnim = ((Component)element).GetComponentInChildren<GravityTileAnimation>();
@@ -1738,7 +1741,7 @@ public class GravityTileHandler : MonoBehaviour
                 {
                     foreach (GravityTouchElement element in this.nearbyElementStorage)
                     {
-                        if (element == this.touchedElements[i])
+                        if (element == this.touchedElements[i] && element is GravityTile)
                         {
                             element.gameObject.GetComponent<GravityTile>().SetAnimationActive(true);
                             gTileAnim = ((Component)this.touchedElements[i]).GetComponentInChildren<GravityTileAnimation>();
@@ -1751,7 +1754,10 @@ public class GravityTileHandler : MonoBehaviour
                 }
 
                 GravityTile tile = this.touchedElements[i] as GravityTile;
-                tile.LightenTile();
+                if (tile != null)
+                {
+                    tile.LightenTile();
+                }
             }
         }
 
@@ -2032,10 +2038,13 @@ public class GravityTileHandler : MonoBehaviour
             tile.StartTileHitEffects(false, 0, 0, 0);
         }
 
-        // At least one tile must be returned here, because the last one is read to place the
+        // When any tile is returned, the last one is read to place the
         // score. cubeScore is multiplied by the requested cubeAmount, not by the number of tiles
         // actually found.
-        GravityInGame.GamePlayVariables.UpdateLastPosition(elements[elements.Count - 1].gameObject);
+        if (elements.Count > 0)
+        {
+            GravityInGame.GamePlayVariables.UpdateLastPosition(elements[elements.Count - 1].gameObject);
+        }
         GamePlayManager.Instance.CheckHitObjects(elements);
         GamePlayMetrics.Instance.LogTilesCollected(elements);
         GravityUtils.DestroyTiles(elements);
