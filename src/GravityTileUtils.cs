@@ -1771,13 +1771,13 @@ public static class GravityTileUtils
 
             tilePos.x = min.x;
 
-            // This loop runs within a single frame. It ends only when the raycast neighbourhood
-            // holds at most one same-type tile.
-            while (surrounds > desiredCount)
+            // This loop runs within a single frame. It ends when the raycast neighbourhood
+            // holds at most one same-type tile, or the tile reaches the far edge of the spawn span.
+            while (surrounds > desiredCount && tile.transform.position.x < max.x)
 
             {
 
-                tile.transform.position += Vector3.MoveTowards(tile.transform.position, Vector3.right, speed * Time.deltaTime);
+                tile.transform.position = Vector3.MoveTowards(tile.transform.position, tile.transform.position + Vector3.right, speed * Time.deltaTime);
 
                 surrounds = CheckSurroundingTypes(tile, checkRadius);
 
@@ -1791,11 +1791,11 @@ public static class GravityTileUtils
 
             tilePos.x = max.x;
 
-            while (surrounds > desiredCount)
+            while (surrounds > desiredCount && tile.transform.position.x > min.x)
 
             {
 
-                tile.transform.position += Vector3.MoveTowards(tile.transform.position, -Vector3.right, speed * Time.deltaTime);
+                tile.transform.position = Vector3.MoveTowards(tile.transform.position, tile.transform.position - Vector3.right, speed * Time.deltaTime);
 
                 surrounds = CheckSurroundingTypes(tile, checkRadius);
 
