@@ -160,7 +160,7 @@ public class GravityTouchElement : GravityElement
 			}
 		}else{
 			GravityTile gt = gameObject.GetComponent<GravityTile>();
-			if (gt != null && !gt.IsAttachedToObstacle())
+			if (!IsPaused && GamePlayManager.WithMoves && AllowTouch && gt != null && !gt.IsAttachedToObstacle())
 			{
 				GameInput.Instance.NothingPressed = false;
 				bool added = GamePlayManager.Instance.AddHitElement(this);
