@@ -174,7 +174,7 @@ public static class GravityUtils
             direction = direction.normalized * force;
             Vector2 linearVel = new Vector2(direction.x, direction.y);
             // Play the direction vel to the ball
-            rbody.AddRelativeForce(linearVel, ForceMode2D.Impulse);
+            rbody.AddForce(linearVel, ForceMode2D.Impulse);
         }
     }
 
