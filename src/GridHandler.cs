@@ -197,14 +197,14 @@ public class GridHandler : MonoBehaviour
 
         bool isDone = false;
         // A limit of 300 steps caps the loop even if the open list keeps growing.
-        for (int i = 300; !isDone && i > 0; i--) {
+        for (int i = 300; !isDone && openList.Count > 0 && i > 0; i--) {
 
             Grid grid = openList[0];
             if(grid != null) {
                 List<Grid> adjacentGrids = grid.GetPassableAdjacentGrids();
                 if(adjacentGrids.Count > 0) {
                     foreach (Grid g1 in adjacentGrids) {
-                        if(!openList.Contains(g1)) {
+                        if(!openList.Contains(g1) && !filledList.Contains(g1)) {
                             openList.Add(g1);
                         }
                     }
