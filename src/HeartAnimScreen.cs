@@ -25,9 +25,11 @@ public class HeartAnimScreen : View
 
     void Start()
     {
-        // Hides after delayBackTime (2s) no matter what; SetupHeartView is never called within
-        // this class.
-        StartCoroutine(PlayHideWithDelay(delayBackTime));
+        // Collects the heart animators, then sets up and animates the lost heart before hiding.
+        defaultHeartList = defaultHeartContainer.GetComponentsInChildren<Animator>(true);
+        maxHeartList = maxHeartContainer.GetComponentsInChildren<Animator>(true);
+        heartAnimScreen = this;
+        SetupHeartView();
     }
 
     private void ChangeContainerView(bool hasMaxHeart)
