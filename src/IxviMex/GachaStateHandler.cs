@@ -70,8 +70,10 @@ namespace IxviMex
 		}
 		
 		private void OnDestroy() {
-			// Assumes Initialize ran; otherwise the dictionary is null here.
-			gMgrStates.Clear();
+			// The dictionary is null here if Initialize never ran.
+			if (gMgrStates != null) {
+				gMgrStates.Clear();
+			}
 			EventBroadcaster.Instance.RemoveObserver(EventNames.GACHASTATE_INIT_COMPLETE);
 		}
 		
