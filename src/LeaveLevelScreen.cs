@@ -10,6 +10,7 @@ public class LeaveLevelScreen : View
 
     private void OnEnable()
     {
+        isPressed = false;
         SoundManager.Instance.PlaySFX("popup_in");
     }
 
