@@ -34,7 +34,10 @@ namespace LevelDifficulty
 
 		public void Initialize(GravityGameplayData gameplayData)
 		{
-			Initialize(gameplayData, 0);
+			// Without an amount, the balancing control's adjustment is used, as LevelDifficultyHandler
+			// passes it.
+			Balancing.DiffControlLimitAdjustment limitAdjust = (Balancing.DiffControlLimitAdjustment)Balancing.BalanceManager.Instance.GetDifficultyHandler().GetControl(Balancing.DifficultyControlType.LIMIT_ADJUSTMENT);
+			Initialize(gameplayData, limitAdjust != null ? limitAdjust.AdjustmentAmount : 0);
 		}
 
 		public void Initialize(GravityGameplayData gameplayData, int amount)
