@@ -38,9 +38,9 @@ namespace LevelDifficulty
         {
             if (isInitialized)
                 return;
-            // The one-argument Initialize passes a null creator, which throws here. Use the
-            // two-argument overload.
-            List<GravityObjectivesData> objectiveList = levelCreator.GameObjectivesList;
+            // The one-argument Initialize passes a null creator, which leaves no objective list,
+            // so only adding a tile type is possible then.
+            List<GravityObjectivesData> objectiveList = levelCreator != null ? levelCreator.GameObjectivesList : null;
 
             isInitialized = true;
 			bool decreaseAllowed = false;
@@ -73,8 +73,11 @@ namespace LevelDifficulty
 						obstacleTiles.Add(obsInfo.tileName);
 					}
 				}
-				// removalIndexes starts empty, so this loop and the check below always return
-				// before any tile is removed.
+				// Every tile type is a removal candidate except those used by obstacles.
+				for (int i = 0; i < gameplayData.cubesList.Length; i++)
+				{
+					removalIndexes.Add(i);
+				}
 				for (int i = 0; i < obstacleTiles.Count; i++)
 				{
 					int tileType = GetTileType(obstacleTiles[i], gameplayData);
