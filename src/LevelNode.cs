@@ -34,11 +34,11 @@ public class LevelNode : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns the inverse of the stored flag.
+	/// Returns the stored flag.
 	/// </summary>
 	public bool UnLocked
 	{
-		get { return !unlocked; }
+		get { return unlocked; }
 	}
 
 	public static LevelNode Create(GameObject refObject, int newChapter, int newLevel, LevelNodeType newType = LevelNodeType.LEVEL)
