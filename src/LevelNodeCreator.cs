@@ -201,6 +201,11 @@ public class LevelNodeCreator : MonoBehaviour
 		}
 
 		LevelNodePositionData posData = GetPositionData(focusedChapter);
+		if (posData == null)
+		{
+			state = NodeCreationState.IDLE;
+			return;
+		}
 		if (posData != null && focusedLevelIndex < LEVELS_PER_CHAPTER)
 		{
 			// Chapter 2 at index 4 gives level id 25.
