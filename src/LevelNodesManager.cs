@@ -126,7 +126,10 @@ public class LevelNodesManager : MonoBehaviour {
 	/// Clearing the static reference lets the next Instance access build a fresh manager.
 	/// </summary>
 	void OnDestroy() {
-		instance = null;
+		if(instance == this)
+			instance = null;
+		if(!initialized)
+			return;
 		initialized = false;
 		buttonList.Clear();
 		loadedChapters.Clear();
