@@ -647,9 +647,8 @@ public class LevelSelectHudScreen : View {
         if (!ViewHandler.Instance.IsUIActionsPermitted() || !TutorialPrelevel.Instance.IsNoTutorialOrIsAssignedTutorial(TutorialPrelevel.TutorialPreLevelType.QUESTBUTTON)) {
 			return;
 		}
-		// This check is always true here, since the guard above already returned when it was
-		// false.
-		if (TutorialPrelevel.Instance.IsNoTutorialOrIsAssignedTutorial(TutorialPrelevel.TutorialPreLevelType.QUESTBUTTON)) {
+		// The tutorial steps below run only while the quest button tutorial is the active one.
+		if (TutorialPrelevel.Instance.TutorialType == TutorialPrelevel.TutorialPreLevelType.QUESTBUTTON) {
             int lastlevelUnlocked = LevelProgressionManager.Instance.GetLastUnlockedLevel ();
 			TutorialPrelevel.Instance.HideHand (TutorialPrelevel.TutorialHandTarget.QUEST_BUTTON);
 
