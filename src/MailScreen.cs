@@ -179,15 +179,16 @@ public class MailScreen : View
         }
         if(AnalyticsManager.IsReleaseBuild) AnalyticsManager.Instance.ViralityAcceptMessages(toggleMainController.value);
 
+        int pendingCallbacks = (sendRequest.Count != 0 ? 1 : 0) + (askRequest.Count != 0 ? 1 : 0);
         LoadingOverlay.Show();
-        // Send and Ask batches are accepted separately, and each one's callback reloads the inbox
+        // Send and Ask batches are accepted separately; the last callback to return reloads the inbox
         // and hides the overlay.
         if(sendRequest.Count != 0)
         {
             PPLSDK.RequestCenter.AcceptSendRequest(sendRequest, (bool success) =>{
                 // Items are granted whatever the success flag says.
                 GiveItemsToUser(sendRequest);
-                OnAcceptRequestCallback(true);
+                if(--pendingCallbacks == 0) OnAcceptRequestCallback(true);
             });
         }
 
@@ -216,7 +217,9 @@ public class MailScreen : View
             for(int i = 0; i < moveCount; ++i)
                 if(AnalyticsManager.IsReleaseBuild) AppsFlyerUtil.TrackSendMove();
 
-            PPLSDK.RequestCenter.AcceptAskRequest(askRequest, OnAcceptRequestCallback);
+            PPLSDK.RequestCenter.AcceptAskRequest(askRequest, (bool success) =>{
+                if(--pendingCallbacks == 0) OnAcceptRequestCallback(success);
+            });
         }
     }
 
