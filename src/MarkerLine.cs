@@ -20,6 +20,8 @@ public class MarkerLine : MonoBehaviour {
     public Vector3 startPos, endPos;
 
     private bool simulationActive;
+
+    private Vector3 lastStartPos;
     #endregion
 
     #region LINEMETHODS
@@ -50,9 +52,12 @@ public class MarkerLine : MonoBehaviour {
 			// Only x and y are compared, so calls that change only z do nothing; this also skips
 			// the rotation and scale work when nothing has moved.
 			if (newEnd.x != this.endPos.x || 
-                newEnd.y != this.endPos.y)
+                newEnd.y != this.endPos.y ||
+                startPos.x != lastStartPos.x ||
+                startPos.y != lastStartPos.y)
 			{
 				this.endPos = newEnd;
+				lastStartPos = startPos;
                 // Rotates the sprite along the start-to-end vector, e.g. a line from (0,0) to
                 // (1,1) is turned 45 degrees.
                 float lookAtAng = Mathf.Atan2( endPos.y-startPos.y, endPos.x-startPos.x );
