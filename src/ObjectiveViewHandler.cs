@@ -152,10 +152,12 @@ public class ObjectiveViewHandler : MonoBehaviour
 			}
 			else
 			{
-				// A single timer is shared, so each pass sets it up again. Only the last
-				// implementor's delay and MarkComplete stay in effect.
+				// A single timer is shared, so it is set up only for the implementor of the
+				// objective last shown.
 				foreach(IObjectiveImplementor implementor in objectiveViewMap.Values)
 				{
+					if(implementor != objectiveViewMap[latestObjectiveType])
+						continue;
 					countDownTimer.SetupTimer(implementor.GetCompleteDelay());
 					countDownTimer.onTimerEnded = implementor.MarkComplete;
 					countDownTimer.StartTimer();
@@ -691,8 +693,7 @@ public class DestroyObsImplementor : IObjectiveImplementor
 		// animation.
 		hasDiamondObjective = hasDiamonWoodObjective || hasDiamonStoneObjective ? true : false;
 
-		// The merged slot sums the amount left over every key, not only the diamond keys. Its
-		// limit is the limit of the last key in the loop.
+		// The merged slot sums the amount left and the limits of the two diamond keys only.
 		if(hasDiamonWoodObjective && hasDiamonStoneObjective)
 		{
 			Debug.Log("updating view - stone n wood");
@@ -700,9 +701,11 @@ public class DestroyObsImplementor : IObjectiveImplementor
 			string icon = GamePlayManager.Instance.GetBlockerHandler().GetIcon(BlockerType.DIAMOND_WOOD);
 			foreach(BlockerType key in obstacleCounterDict.Keys)
 			{
+				if(key != BlockerType.DIAMOND_WOOD && key != BlockerType.DIAMOND_STONE)
+					continue;
 				ObstacleCounter counter = obstacleCounterDict[key];
 				leftOver += counter.GetAmountLeft();
-				limit = counter.limit;
+				limit += counter.limit;
 			}
 			collectCubeListView[collectCubeIdx].SetVisible(true);
 			if(!isInOutOfMoves)
@@ -742,9 +745,8 @@ public class DestroyObsImplementor : IObjectiveImplementor
 			}
 			else
 			{
-				// The instant path passes the shared limit, which stays 0 unless the diamond merge
-				// ran, not counter.limit.
-				collectCubeListView[collectCubeIdx].SetupObjectivesInstantly(limit,counter.GetAmountLeft());
+				// The instant path passes the counter's own limit, as the sequential path does.
+				collectCubeListView[collectCubeIdx].SetupObjectivesInstantly(counter.limit,counter.GetAmountLeft());
 			}
 			
 			string icon = GamePlayManager.Instance.GetBlockerHandler().GetIcon(key);
