@@ -307,6 +307,7 @@ public class OutOfMovesScreen : View
 		Debug.Log("Out of moves : OnShowEvent");
         base.OnShowEvent();
         addButton.gameObject.SetActive(true);
+        closeButton.isEnabled = true;
         SetCancelable(false);
 		countdownTimer.UnPause();
         // Pauses the game without the pause panel while the popup is open; every branch in
