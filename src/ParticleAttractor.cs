@@ -139,7 +139,7 @@ public class ParticleAttractor : MonoBehaviour {
 		particleList = new ParticleSystem.Particle[particleSystem.particleCount];
 		particleSystem.GetParticles(particleList);
 
-		for(int i = 0; i < particleIndex; i++)
+		for(int i = 0; i < Mathf.Min(particleIndex, particleList.Length); i++)
 		{
 			float distance = Vector2.Distance(particleList[i].position, targetAttractor.position);
 			
@@ -155,7 +155,7 @@ public class ParticleAttractor : MonoBehaviour {
 
 			// Only the last particle reaching within 0.2 units ends the run. Leaving
 			// ATTRACT_PARTICLE makes the callback fire once.
-			if(i == particleCount - 1 && distance < 0.2f)
+			if(i == Mathf.Min(particleCount, particleList.Length) - 1 && distance < 0.2f)
 			{
 				onAttractEnded();
 				ChangeState(AttractorState.FINISH);
