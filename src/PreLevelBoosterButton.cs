@@ -119,9 +119,8 @@ public class PreLevelBoosterButton : MonoBehaviour
 	/// This function is called when the behaviour becomes disabled () or inactive.
 	private void OnDisable()
 	{
-		// TutorialPrelevel.Instance is dereferenced here without the null check that OnEnable
-		// makes.
-		if(TutorialPrelevel.Instance.IsFocusedOnBooster(boosterName))
+		// TutorialPrelevel.Instance is checked for null here, as in OnEnable.
+		if(TutorialPrelevel.Instance != null && TutorialPrelevel.Instance.IsFocusedOnBooster(boosterName))
 		{
 			TutorialPrelevel.Instance.HideHand(TutorialPrelevel.TutorialHandTarget.BOOSTERBUTTON);
 		}
