@@ -198,11 +198,11 @@ public class ProfileLevelMetric {
 	/// <param name="scoreReq">Score req</param>
 	private void DetermineNumStarsEarned( int roundScoreEarned, GravityScoreReqData scoreReq ){
 		if(roundScoreEarned >= scoreReq.threeStar) {
-			PutMetric("NumStarsEarned", 3);
+			PutMetric("NumStarsEarned", Mathf.Max(GetIntMetric("NumStarsEarned"), 3));
 		} else if(roundScoreEarned >= scoreReq.twoStar) {
-			PutMetric("NumStarsEarned", 2);
+			PutMetric("NumStarsEarned", Mathf.Max(GetIntMetric("NumStarsEarned"), 2));
 		} else if(roundScoreEarned >= scoreReq.oneStar) {
-			PutMetric("NumStarsEarned", 1);
+			PutMetric("NumStarsEarned", Mathf.Max(GetIntMetric("NumStarsEarned"), 1));
 		}
 	}
 
