@@ -155,13 +155,17 @@ public class QuestsManager
                 sideQuest = questTableDir.GetSideQuestWithID(sideQuestDrawPool[randomDraw]);
             }
         
-            // After 20 failed draws, skip marks are cleared and the roll restarts; this recursion
-            // repeats as long as every draw fails.
+            // After 20 failed draws, skip marks are cleared and the roll restarts while a preset
+            // quest or a suitable draw is left; else the slot stays empty.
             if(tryCount == tryLimit)
             {
                 sideQuest = null;
                 MarkAsUnSkippedAllSideQuest();
-                RollNewSideQuest(index);
+                if(CheckIfPresetSideQuestAvailable() != null
+                   || Array.Exists(sideQuestDrawPool, key => !IsSideQuestSuitableForReroll(questTableDir.GetSideQuestWithID(key))))
+                {
+                    RollNewSideQuest(index);
+                }
                 return;
             }
         }
