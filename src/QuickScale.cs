@@ -17,10 +17,13 @@ public class QuickScale : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        isScaling = false;
-		currentTime = 0.0f;
-		// Only x is read, so a non-uniform start scale is flattened to x.
-		startScale = transform.localScale.x;
+        if (!isScaling)
+        {
+            isScaling = false;
+            currentTime = 0.0f;
+            // Only x is read, so a non-uniform start scale is flattened to x.
+            startScale = transform.localScale.x;
+        }
 	}
 	
 	// Update is called once per frame
