@@ -51,8 +51,8 @@ public class RotatingCharger : MonoBehaviour
 	
 	public void SetValue(float newValue)
 	{
-		// ResetCharger relies on this guard, so it sets maxValue first, which also lets a full
-		// charger restart when the new max is larger.
+		// ResetCharger clears currentValue before calling, so this guard does not stop a full
+		// charger from restarting.
 		if (currentValue >= maxValue)
 		{
 			return; // already full, don't allow to set to another value
@@ -109,8 +109,9 @@ public class RotatingCharger : MonoBehaviour
 	public void ResetCharger(float newMaxValue = 10f)
 	{
 		maxValue = newMaxValue;
-		// On a full charger SetValue returns before anything else, so the rotation is reset to
-		// minRotation directly below.
+		currentValue = 0f;
+		// SetValue starts a tweened rotation, so the rotation is reset to minRotation directly
+		// below.
 		SetValue(0f);
 		rotator.Reset(new Vector3(0, 0, minRotation));
 		glower.SetAlpha (0f);
