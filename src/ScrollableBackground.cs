@@ -68,6 +68,8 @@ public class ScrollableBackground : PausableObject
         EventBroadcaster.Instance.RemoveObserver(EventNames.INGAME_TRIGGER_BACKGROUNDSCROLL);
         EventBroadcaster.Instance.RemoveObserver(EventNames.INGAME_INITIALIZATION_DONE);
         EventBroadcaster.Instance.RemoveObserver(EventNames.INGAME_TRIGGER_TUTORIALSCROLL);
+        EventBroadcaster.Instance.RemoveObserver(EventNames.INGAME_BOOSTER_PAUSE);
+        EventBroadcaster.Instance.RemoveObserver(EventNames.INGAME_BOOSTER_UNPAUSE);
     }
 
     public void Update()
@@ -230,8 +232,8 @@ public class ScrollableBackground : PausableObject
 
     public void OnTutorialDelayEnd()
     {
-        // The tutorial variant passes one sixteenth of the speed to the blocker scroll only; the
-        // background mover itself still moves at full speed.
+        // The tutorial variant passes one sixteenth of the speed to both the blocker scroll and
+        // the background mover.
         StartInitialMovement(speed / 16f);
     }
 
@@ -256,7 +258,7 @@ public class ScrollableBackground : PausableObject
         Physics2D.gravity = new Vector2(GamePlayVariables.gravity.x, GamePlayVariables.gravity.y / 2);
 
         // Start movement
-        scrollArea.StartMoving(scrollPos, speed);
+        scrollArea.StartMoving(scrollPos, initialSpeed);
         // The handler is assigned after StartMoving, which works only if the mover cannot finish
         // within that same call.
         scrollArea.onMoveFinished = OnInitialMovementEnd;
