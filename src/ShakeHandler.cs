@@ -194,8 +194,8 @@ public class ShakeHandler : MonoBehaviour
 	Vector2 GetRandomForce(GravityShakeElement shakeElement,float highest, float lowest,int directionSide)
 	{
 		Vector2 elemPos = shakeElement.transform.position;
-		// With highest equal to lowest this divides by zero and gives non-finite force.
-		float posRatio = (elemPos.y - lowest) / (highest - lowest);
+		// With highest equal to lowest every element is treated as the lowest one.
+		float posRatio = (highest > lowest) ? (elemPos.y - lowest) / (highest - lowest) : 0f;
 
 		float forceRatio = Mathf.Clamp(1.0f - posRatio,0f,1f);
 		
