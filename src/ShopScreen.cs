@@ -204,7 +204,7 @@ public class ShopScreen : View
 	{
 		TutorialPrelevel.Instance.HideHand(TutorialPrelevel.TutorialHandTarget.DRAGONSHOP_BUY_BUTTON);
 		
-		if (TutorialPrelevel.Instance.TutorialType == TutorialPrelevel.TutorialPreLevelType.AREABOMB)
+		if (withTutorial)
 		{
 			withTutorial = false;
 			tutorialObject = null;
@@ -243,7 +243,7 @@ public class ShopScreen : View
 	{
 		TutorialPrelevel.Instance.HideHand(TutorialPrelevel.TutorialHandTarget.DRAGONSHOP_BUY_BUTTON);
 		
-		if (TutorialPrelevel.Instance.TutorialType == TutorialPrelevel.TutorialPreLevelType.AREABOMB)
+		if (withTutorial)
 		{
 			withTutorial = false;
 			tutorialObject = null;
@@ -426,6 +426,7 @@ public class ShopScreen : View
 		// withTutorial is decided once here. It can be switched off further down if the player
 		// cannot afford the tutorial booster.
 		withTutorial = TutorialPrelevel.Instance.HasTutorial();
+		scrollView.enabled = true;
 		// Permanent Boosters
 		string[] infoKeys = new string[3] { "PlusMaxHeart", "LongerConnectRange", "FasterHeartCooldown" };
 		int[] prices = new int[3] { 60, 120, 60 };		

@@ -90,6 +90,8 @@ public class ShopViewContainer : MonoBehaviour {
     {
         unpurchasedButton.SetActive(true);
         purchasedButton.SetActive(false);
+        // Buttons a booster tutorial disabled on an earlier show are enabled again.
+        EnableButtons();
 
         int lastUnlockedLevel = LevelProgressionManager.Instance.GetLastUnlockedLevel();
         // A booster is unlocked when its unlock level is at or below the last unlocked level. For
