@@ -58,9 +58,9 @@ public class SupportFriendScreen : View
 	public void OnAcceptButtonClick()
 	{
 		Debug.Log("ACCEPT BUTTON CLICKED");
-		// UIToggle.list is global, so it covers every active toggle, not only this panel's. The
-		// master toggle is removed so only message rows count.
-		List<UIToggle> list = UIToggle.list.ToArray().ToList();
+		// UIToggle.list is global, so only the toggles under the grid are kept. The master toggle
+		// is removed so only message rows count.
+		List<UIToggle> list = UIToggle.list.ToArray().Where(t => t.transform.IsChildOf(grid.transform)).ToList();
 		list.Remove(toggleMainController);
 		
 		bool isAllUnchecked = list.All(message => message.value == false);
@@ -199,7 +199,7 @@ public class SupportFriendScreen : View
 	}
 
 	/// <summary>
-	/// The master toggle copies its value to every toggle and then notifies the rows. With an empty
+	/// The master toggle copies its value to every row toggle and then notifies the rows. With an empty
 	/// grid it is forced off and the accept button is disabled.
 	/// </summary>
 	public void SelectAllRequest()
@@ -214,7 +214,8 @@ public class SupportFriendScreen : View
 		BetterList<UIToggle> toggles = UIToggle.list;
 		foreach (UIToggle toggle in toggles)
 		{
-			toggle.value = toggleMainController.value;
+			if (toggle.transform.IsChildOf(grid.transform))
+				toggle.value = toggleMainController.value;
 		}
 		Parameters param = new Parameters();
 		param.PutExtra("onchange", toggleMainController.value);
@@ -238,8 +239,8 @@ public class SupportFriendScreen : View
 
 	private void CheckIfMessageSelected ()
 	{
-		List<UIToggle> list = UIToggle.list.ToArray().ToList();
-		// The accept button is enabled when any toggle is on; the master toggle is counted too.
+		List<UIToggle> list = UIToggle.list.ToArray().Where(t => t.transform.IsChildOf(grid.transform)).ToList();
+		// The accept button is enabled when any toggle under the grid is on.
 		bool isOneChecked = list.Count(m => m.value == true) > 0;
 		if (acceptButton != null)
 		{

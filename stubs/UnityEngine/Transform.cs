@@ -57,6 +57,7 @@ namespace UnityEngine
 		}
 		static float D(float a, float b) => b == 0 ? a : a / b;
 		internal void Detach() { par?.children.Remove(this); par = null; }
+		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.par) if (t == p) return true; return false; }
 		public Transform root { get { var t = this; while (t.par != null) t = t.par; return t; } }
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
