@@ -389,7 +389,7 @@ public class TileDataHandler : MonoBehaviour
 
         for (int i = 0; i < max; ++i)
         {
-            TileType type = (TileType)i;
+            TileType type = dataList[i].Type;
             if (f <= tileWeights[type])
             {
                 // if the extreme case, get nothing
@@ -400,8 +400,7 @@ public class TileDataHandler : MonoBehaviour
             }
         }
 
-        // The chosen type number is used directly as a list index, so this relies on dataList
-        // being ordered by type.
+        // The chosen value is the list index of the entry whose type matched.
         return dataList[mytype];
     }
     #endregion
