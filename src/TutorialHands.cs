@@ -223,7 +223,7 @@ public class TutorialHands : MonoBehaviour
         if (pathObject == null)
             return;
 
-        handPath.Clear();
+        handPath = new List<Vector3>();
         for (int ctr = 0; ctr < pathObject.Count; ctr++)
         {
             Vector3 pos = pathObject[ctr].transform.position;
@@ -240,7 +240,7 @@ public class TutorialHands : MonoBehaviour
         if (paths == null)
             return;
 
-        handPath.Clear();
+        handPath = new List<Vector3>();
         // The caller's list is used directly, not copied, so later changes to it change the path.
         handPath = paths;
 
@@ -249,7 +249,7 @@ public class TutorialHands : MonoBehaviour
 
     public void SetTarget(Vector3 pos)
     {
-        handPath.Clear();
+        handPath = new List<Vector3>();
         handPath.Add(pos);
         handTarget = HandTargetType.SINGLE_STATIC;
     }
@@ -259,7 +259,7 @@ public class TutorialHands : MonoBehaviour
         if (targetObj == null)
             return;
 
-        handPath.Clear();
+        handPath = new List<Vector3>();
         handPath.Add(targetObj.transform.position);
         handTarget = HandTargetType.SINGLE_FOLLOW;
         targetObject = targetObj;
