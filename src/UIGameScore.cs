@@ -53,10 +53,11 @@ public class UIGameScore : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Only the score observer is removed; the star observer registered in Start stays subscribed.
+	/// Removes the score and star observers registered in Start.
 	/// </summary>
 	void OnDestroy () {
 		EventBroadcaster.Instance.RemoveObserver(EventNames.ON_PLAYER_SCORE_CHANGED);
+		EventBroadcaster.Instance.RemoveObserver(EventNames.ON_UPDATE_SCORE_STAR);
 	}
 	
 	private void HideStarRating () {
