@@ -74,6 +74,10 @@ public class UIObjectiveSubView : MonoBehaviour, IObjectiveCompleteState {
 		}
 		
 		currentNumber = current;
+		// The count only goes down, so a number below current is left over (first use or after
+		// an instant setup) and the count starts from the limit.
+		if(movingNumber < current)
+			movingNumber = limit;
 		isSequenceActive = false;
 		
 		// Runs on GamePlayManager so the delay keeps going even if this object is inactive.
