@@ -181,6 +181,16 @@ public class GameplayMoreTests
 		Assert.Contains("label \"4\"", Section(map, "UI Root/LevelSelectHUDPanel"));
 		Assert.DoesNotContain("Exception", o);
 	}
+
+	// The app coming back (or Unity's first unpause call) without a pause before it leaves the level running.
+	[Fact]
+	public void J14_AResumeWithoutAPauseOpensNoPauseMenu()
+	{
+		var o = HostRun.Run("wait 10\nresume\nwait 1\nscreen\n", d => HostRun.PlayerPrefs(d, "{\"i\":{\"tutorialCompleted_1\":1},\"s\":{}}"));
+		var screen = HostRun.After(o, "screen");
+		Assert.Contains("panel UI Root/GameHUDPanel", screen);
+		Assert.DoesNotContain("PausePanel", screen);
+	}
 }
 
 // The booster payment rule J13 rests on, in-process on the game's own tracker: a free booster is spent
