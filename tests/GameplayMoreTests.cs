@@ -174,7 +174,9 @@ public class GameplayMoreTests
 		Assert.Contains("screen LevelWorldMap", map);
 		Assert.Contains("label \"5\"", Section(map, "UI Root/LevelSelectHUDPanel"));
 
-		o = HostRun.Run(play + "drag -1.55 -3.11 -0.68 -3.06 0.03 -2.40\nclick PauseButton\nclick adventureMap\nscreen\nclick GiveUpButton\nwait 8\nscreen\n", Player(4));
+		// Continue closes the dialog; opened again, it still acts.
+		o = HostRun.Run(play + "drag -1.55 -3.11 -0.68 -3.06 0.03 -2.40\nclick PauseButton\nclick adventureMap\nclick ContinueButton\nclick PauseButton\nclick adventureMap\nscreen\n" +
+			"click GiveUpButton\nwait 8\nscreen\n", Player(4));
 		Assert.Contains("panel UI Root/LeaveLevelPanel", HostRun.After(o, "screen", 0));
 		map = HostRun.After(o, "screen");
 		Assert.Contains("screen LevelWorldMap", map);
