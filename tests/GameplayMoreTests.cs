@@ -174,12 +174,24 @@ public class GameplayMoreTests
 		Assert.Contains("screen LevelWorldMap", map);
 		Assert.Contains("label \"5\"", Section(map, "UI Root/LevelSelectHUDPanel"));
 
-		o = HostRun.Run(play + "drag -1.55 -3.11 -0.68 -3.06 0.03 -2.40\nclick PauseButton\nclick adventureMap\nscreen\nclick GiveUpButton\nwait 8\nscreen\n", Player(4));
+		// Continue closes the dialog; opened again, it still acts.
+		o = HostRun.Run(play + "drag -1.55 -3.11 -0.68 -3.06 0.03 -2.40\nclick PauseButton\nclick adventureMap\nclick ContinueButton\nclick PauseButton\nclick adventureMap\nscreen\n" +
+			"click GiveUpButton\nwait 8\nscreen\n", Player(4));
 		Assert.Contains("panel UI Root/LeaveLevelPanel", HostRun.After(o, "screen", 0));
 		map = HostRun.After(o, "screen");
 		Assert.Contains("screen LevelWorldMap", map);
 		Assert.Contains("label \"4\"", Section(map, "UI Root/LevelSelectHUDPanel"));
 		Assert.DoesNotContain("Exception", o);
+	}
+
+	// The app coming back (or Unity's first unpause call) without a pause before it leaves the level running.
+	[Fact]
+	public void J14_AResumeWithoutAPauseOpensNoPauseMenu()
+	{
+		var o = HostRun.Run("wait 10\nresume\nwait 1\nscreen\n", d => HostRun.PlayerPrefs(d, "{\"i\":{\"tutorialCompleted_1\":1},\"s\":{}}"));
+		var screen = HostRun.After(o, "screen");
+		Assert.Contains("panel UI Root/GameHUDPanel", screen);
+		Assert.DoesNotContain("PausePanel", screen);
 	}
 }
 
