@@ -1,13 +1,13 @@
 using System;
 using Xunit;
 
-// J1 boot, J2 scene changes behind the loading overlay, J30 data files; each from the real start.
+// Boot, scene changes behind the loading overlay, data files; each from the real start.
 public class BootTests
 {
 	const string Played = "{\"i\":{\"HAS_PLAYER_PLAYED_TUTORIAL_PREFS\":1},\"s\":{}}";
 
 	[Fact]
-	public void J1_NewPlayerGoesToLevel1_PlayerWhoPlayedGetsTheMenu()
+	public void NewPlayerGoesToLevel1_PlayerWhoPlayedGetsTheMenu()
 	{
 		var o = HostRun.Run("wait 6\nscreen\n");
 		Assert.Contains("ShowMainMenu - start", o);
@@ -22,7 +22,7 @@ public class BootTests
 	}
 
 	[Fact]
-	public void J2_SceneChangeRunsBehindTheLoadingOverlay()
+	public void SceneChangeRunsBehindTheLoadingOverlay()
 	{
 		var o = HostRun.Run("wait 2.2\nscreen\nwait 4\nscreen\n");
 		var during = HostRun.After(o, "screen", 0);
@@ -34,7 +34,7 @@ public class BootTests
 	}
 
 	[Fact]
-	public void J30_ConstantsAndLocalizationComeFromTheDataFiles()
+	public void ConstantsAndLocalizationComeFromTheDataFiles()
 	{
 		var o = HostRun.Run("wait 2.2\nscreen\n");
 		Assert.Contains("label \"Link three or more cubes of the same colour to clear them.\"", o);

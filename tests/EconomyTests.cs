@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
-// J18-J22 from the real start on the map or in a level; the rules they rest on in-process. Gold a test gives
+// The economy from the real start on the map or in a level; the rules they rest on in-process. Gold a test gives
 // goes into the SDK's wallet through its own API, as the game does when gold is earned.
 public class EconomyTests
 {
@@ -36,7 +36,7 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void J18_GoldEarnedBuysInTheShopAndTheGoldStoreStopsOffline()
+	public void GoldEarnedBuysInTheShopAndTheGoldStoreStopsOffline()
 	{
 		string data = HostRun.NewData(), boosters = null, o;
 		try
@@ -82,7 +82,7 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void J19_BundlesShowAtTheirLevelsWithTheirCountdownAndExpire()
+	public void BundlesShowAtTheirLevelsWithTheirCountdownAndExpire()
 	{
 		// Level 21: the first-time buyer's offer with its five gold offers and 24 hours to go; buying checks the connection.
 		var o = HostRun.Run("wait 3\nclick PlayButton\nwait 25\nscreen\nclick BuyButton0\nwait 1\nscreen\nclick neutralButton\nscreen\n", Player(21));
@@ -119,7 +119,7 @@ public class EconomyTests
 	// Online, level 21: a first-time buyer's pack reaches the store (its promo packs are in the store's assets),
 	// which answers unpaid: the busy overlay goes, no gold, the offer stays.
 	[Fact]
-	public void J19_FirstTimeBuyersOnlinePurchaseIsAnsweredUnpaid()
+	public void FirstTimeBuyersOnlinePurchaseIsAnsweredUnpaid()
 	{
 		var o = HostRun.Run("wait 3\nclick PlayButton\nwait 25\nclick BuyButton0\nwait 3\nscreen\n", Player(21), online: true);
 		Assert.Contains("GoldStore: purchase of gold_2100 answered CANCELED", o);
@@ -131,7 +131,7 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void J20_ALostLevelCostsAHeartWhichGoldRefillsAndNoHeartsNoPlay()
+	public void ALostLevelCostsAHeartWhichGoldRefillsAndNoHeartsNoPlay()
 	{
 		string data = HostRun.NewData(), o;
 		try
@@ -174,7 +174,7 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void J21_NoVideoIsEverOfferedForFreeGoldOrHearts()
+	public void NoVideoIsEverOfferedForFreeGoldOrHearts()
 	{
 		var o = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/CloseButton\nclick AddLifeButton\nscreen\n", Player(17, 0, "", ("hearts", "4"), ("heartsSince", DateTime.UtcNow.Ticks.ToString())));
 		Assert.Contains("DNCCheck-FreeGold:True", o);
@@ -185,7 +185,7 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void J22_GachaChargesFromCubesFiresAndHatchesEggsInADebugBuild()
+	public void GachaChargesFromCubesFiresAndHatchesEggsInADebugBuild()
 	{
 		const string level11 = "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":11},\"s\":{}}";
 		var o = HostRun.Run("wait 10\nkey G\nscreen\ndrag -0.06 0.10 -0.94 0.58 -1.75 0.25 -1.22 -0.03 -0.70 -0.79 -1.55 -1.27\nwait 2\nscreen\nclick FIREDRAGON\nwait 1\nscreen\n",

@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
-// J9 boss, J11 retry, J12 hints/shuffle/shake, J13 boosters, J14 pause and leave; each from the real start (levels
+// Boss, retry, hints/shuffle/shake, boosters, pause and leave; each from the real start (levels
 // through the game's level-editor hook, or through the map as a player whose saved progress reaches `last`).
 public class GameplayMoreTests
 {
@@ -28,7 +28,7 @@ public class GameplayMoreTests
 	static string Section(string screen, string panel) => Regex.Match(screen, "panel " + Regex.Escape(panel) + "\n(  .*\n)*").Value;
 
 	[Fact]
-	public void J9_BossAttacksEverySecondTurnAndTheObjectiveFollowsItsHitPoints()
+	public void BossAttacksEverySecondTurnAndTheObjectiveFollowsItsHitPoints()
 	{
 		var o = HostRun.Run("wait 10\nscreen\n" +
 			"drag -2 -1.4 -1 -1.4 0 -1.4\nwait 3\ndrag -3 1.4 -2 1.4 -1 1.4\nwait 3\ndrag 0 1.4 1 1.4 2 1.4\nwait 3\n" +
@@ -54,7 +54,7 @@ public class GameplayMoreTests
 	}
 
 	[Fact]
-	public void J12_IdleHintShuffleWithoutChainsAndShakeOnceCharged()
+	public void IdleHintShuffleWithoutChainsAndShakeOnceCharged()
 	{
 		// The hint shows once after the first delay and timer (not every frame).
 		var o = HostRun.Run("wait 20\n", d => HostRun.PlayerPrefs(d, Level(11)));
@@ -84,7 +84,7 @@ public class GameplayMoreTests
 	}
 
 	[Fact]
-	public void J13_PreLevelAndInGameBoostersArePaidWithEarnedGold()
+	public void PreLevelAndInGameBoostersArePaidWithEarnedGold()
 	{
 		string wallet = null;
 		var o = HostRun.Run("wait 3\nclick PlayButton\nwait 8\nclick AreaBombBooster\nscreen\nclick ActivateButton\n" +
@@ -112,7 +112,7 @@ public class GameplayMoreTests
 	}
 
 	[Fact]
-	public void J11_RetryOpensTheBriefingWhosePlayRestartsTheLevelForAHeart()
+	public void RetryOpensTheBriefingWhosePlayRestartsTheLevelForAHeart()
 	{
 		const string fail = "wait 3\nclick PlayButton\nwait 8\nclick LevelBriefingScreenPanel/PlayButton\nwait 40\nclick closeButton\nwait 8\nclick retryButton\nscreen\n";
 		string sdk = null;
@@ -134,7 +134,7 @@ public class GameplayMoreTests
 	}
 
 	[Fact]
-	public void J13_AnOwnedBoosterShowsItsCountAndIsUsedFromItsButton()
+	public void AnOwnedBoosterShowsItsCountAndIsUsedFromItsButton()
 	{
 		string saved = null;
 		var o = HostRun.Run("wait 10\nscreen\nclick DestroyObsBooster\npress 1.20 -1.20\nrelease\nwait 2\nscreen\nclick AreaBombBooster\nscreen\nquit\n", d =>
@@ -160,7 +160,7 @@ public class GameplayMoreTests
 	}
 
 	[Fact]
-	public void J14_PauseFreezesTimeAndLeavingCostsAHeartOnlyAfterAMove()
+	public void PauseFreezesTimeAndLeavingCostsAHeartOnlyAfterAMove()
 	{
 		const string play = "wait 3\nclick PlayButton\nwait 8\nclick LevelBriefingScreenPanel/PlayButton\nwait 8\n";
 		var o = HostRun.Run(play + "click PauseButton\nwait 5\nscreen\nclick ResumeButton\nscreen\nclick PauseButton\nclick adventureMap\nscreen\n" +
@@ -186,7 +186,7 @@ public class GameplayMoreTests
 
 	// The app coming back (or Unity's first unpause call) without a pause before it leaves the level running.
 	[Fact]
-	public void J14_AResumeWithoutAPauseOpensNoPauseMenu()
+	public void AResumeWithoutAPauseOpensNoPauseMenu()
 	{
 		var o = HostRun.Run("wait 10\nresume\nwait 1\nscreen\n", d => HostRun.PlayerPrefs(d, "{\"i\":{\"tutorialCompleted_1\":1},\"s\":{}}"));
 		var screen = HostRun.After(o, "screen");
@@ -195,7 +195,7 @@ public class GameplayMoreTests
 	}
 }
 
-// The booster payment rule J13 rests on, in-process on the game's own tracker: a free booster is spent
+// The booster payment rule the boosters rest on, in-process on the game's own tracker: a free booster is spent
 // first, then one is bought for its gold price; without the gold nothing is taken.
 public class BoosterPaymentRuleTests
 {

@@ -3,7 +3,7 @@ using GravityCore;
 using UnityEngine;
 using Xunit;
 
-// The rules J8/J10 count with, in-process on the game's own classes: objective counters per type.
+// The rules obstacles and goals count with, in-process on the game's own classes: objective counters per type.
 public class GameplayRuleTests
 {
 	static GravityObjective Objective(ObjectiveType type, params (int type, int quantity)[] required)

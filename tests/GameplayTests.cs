@@ -2,18 +2,18 @@ using System;
 using System.Linq;
 using Xunit;
 
-// J6, J7, J10, J11: playing a level, from the real start (levels other than 1 through the game's level-editor
+// Playing a level, from the real start (levels other than 1 through the game's level-editor
 // test hook, PlayerPrefs useTestLevel/LevelEditorTestLevel).
 public class GameplayTests
 {
 	static string Level(int n) => "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":" + n + "},\"s\":{}}";
-	// Level 1 as a player who has done its tutorial (J15 covers the tutorial).
+	// Level 1 as a player who has done its tutorial (TutorialTests cover the tutorial).
 	static void TutorialDone(string data) => HostRun.PlayerPrefs(data, "{\"i\":{\"tutorialCompleted_1\":1},\"s\":{}}");
 
 	static int Cubes(string screen, string colour) => screen.Split('\n').Count(l => l.StartsWith("sprite body01 cube_" + colour + " "));
 
 	[Fact]
-	public void J6_ChainOfThreeSameColourClearsScoresSpendsAMoveAndRefills()
+	public void ChainOfThreeSameColourClearsScoresSpendsAMoveAndRefills()
 	{
 		var o = HostRun.Run("wait 10\nscreen\ndrag -1.55 -3.11 -0.68 -3.06\ndrag -0.68 -3.06 -1.03 -2.29 -0.59 -2.16\nscreen\n" +
 			"drag -1.55 -3.11 -0.68 -3.06 0.03 -2.40\nscreen\nwait 1\nscreen\n", TutorialDone);
@@ -35,7 +35,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void J7_LongChainLeavesALineBombThatExplodesWhenTapped()
+	public void LongChainLeavesALineBombThatExplodesWhenTapped()
 	{
 		var o = HostRun.Run("wait 10\ndrag -0.06 0.10 -0.94 0.58 -1.75 0.25 -1.22 -0.03 -0.70 -0.79 -1.55 -1.27\nwait 1\nscreen\n" +
 			"press -1.55 -1.27\nrelease\nwait 2\nscreen\n", d => HostRun.PlayerPrefs(d, Level(11)));
@@ -50,7 +50,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void J8_ChainBesideABlockerHitsItAndABrokenBlockerCountsForItsObjective()
+	public void ChainBesideABlockerHitsItAndABrokenBlockerCountsForItsObjective()
 	{
 		var o = HostRun.Run("wait 10\nscreen\ndrag -1.55 -3.11 -0.68 -3.06 0.03 -2.40 0.65 -2.07 0.55 -1.39\nwait 2\nscreen\n", d => HostRun.PlayerPrefs(d, Level(15)));
 		var start = HostRun.After(o, "screen", 0);
@@ -73,7 +73,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void J10_GoalsMetShowResultsSaveHighScoreAndUnlockTheNextLevel()
+	public void GoalsMetShowResultsSaveHighScoreAndUnlockTheNextLevel()
 	{
 		var o = HostRun.Run("wait 10\ndrag -1.85 1.25 -1.75 0.25 -0.94 0.58 -1.22 -0.03 -0.70 -0.79\nwait 10\nscreen\n", TutorialDone);
 		Assert.Contains("EndGameHandler - Goals Achieved", o);
@@ -84,7 +84,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void J11_OutOfTimeOffersMoreThenDecliningFailsTheLevel()
+	public void OutOfTimeOffersMoreThenDecliningFailsTheLevel()
 	{
 		var o = HostRun.Run("wait 32\nscreen\nclick closeButton\nwait 8\nscreen\n", d => HostRun.PlayerPrefs(d, Level(4)));
 		var offer = HostRun.After(o, "screen", 0);

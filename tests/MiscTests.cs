@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// J25 notifications, J26 settings, J27 saved player data, J28 analytics, J29 debug cheats: each from the real
+// Notifications, settings, saved player data, analytics, debug cheats: each from the real
 // start, then the rules they rest on (notification times, the data modules' merge rule, a reset).
 public class MiscTests
 {
@@ -18,11 +18,11 @@ public class MiscTests
 
 	static string Prefs(string d) => File.ReadAllText(Path.Combine(d, "PlayerPrefs.json"));
 
-	// Level 1 as a player who has done its tutorial (J15 covers the tutorial).
+	// Level 1 as a player who has done its tutorial (TutorialTests cover the tutorial).
 	static void TutorialDone(string d) => HostRun.PlayerPrefs(d, "{\"i\":{\"tutorialCompleted_1\":1},\"s\":{}}");
 
 	[Fact]
-	public void J25_PauseSchedulesNotificationsAndResumeCancelsThem()
+	public void PauseSchedulesNotificationsAndResumeCancelsThem()
 	{
 		var o = HostRun.Run("wait 6\npause\nresume\n", TutorialDone);
 		var paused = HostRun.After(o, "pause");
@@ -55,7 +55,7 @@ public class MiscTests
 	}
 
 	[Fact]
-	public void J26_SoundAndLanguageTakeEffectAndAreKeptAcrossARestart()
+	public void SoundAndLanguageTakeEffectAndAreKeptAcrossARestart()
 	{
 		var d = HostRun.NewData();
 		try
@@ -76,7 +76,7 @@ public class MiscTests
 	}
 
 	[Fact]
-	public void J26_RateUsFeedbackComingSoonAndHelpDoWhatTheCodeDoes()
+	public void RateUsFeedbackComingSoonAndHelpDoWhatTheCodeDoes()
 	{
 		string prefs = null;
 		var o = HostRun.Run(Map + "screen\nclick RateButton\nscreen\n", d => Played(d, 14), read: d => prefs = Prefs(d));
@@ -98,7 +98,7 @@ public class MiscTests
 	}
 
 	[Fact]
-	public void J27_StarsAndBoostersAreSavedOnChangeAndThereAfterARestart()
+	public void StarsAndBoostersAreSavedOnChangeAndThereAfterARestart()
 	{
 		var d = HostRun.NewData();
 		try
@@ -153,7 +153,7 @@ public class MiscTests
 	}
 
 	[Fact]
-	public void J28_LevelAndEconomyEventsReachTheAnalyticsStandIns()
+	public void LevelAndEconomyEventsReachTheAnalyticsStandIns()
 	{
 		var o = HostRun.Run("wait 32\nclick addButton\n", d => HostRun.PlayerPrefs(d, "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":4},\"s\":{}}"));
 		Assert.Contains("AppsFlyer: app launch", o);
@@ -164,7 +164,7 @@ public class MiscTests
 	}
 
 	[Fact]
-	public void J29_CheatEntryShowsOnlyInADebugBuildAndItsCheatsAct()
+	public void CheatEntryShowsOnlyInADebugBuildAndItsCheatsAct()
 	{
 		Assert.DoesNotContain("CheatsButton", HostRun.After(HostRun.Run("wait 10\nscreen\n"), "screen"));
 		var o = HostRun.Run("wait 10\nclick CheatsButton\nclick OnCompleteLevelClicked\nwait 10\nscreen\n", debug: true);

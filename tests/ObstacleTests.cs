@@ -7,14 +7,14 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// J8's remainder from the real start: level 24 (mud over a box, a rope holding a box, a trap; one goal each) and
-// level 26 (meat dropped every two moves); J31's tower (level 10); then the rules they rest on, in-process on the same levels.
+// The rest of the obstacles from the real start: level 24 (mud over a box, a rope holding a box, a trap; one goal each) and
+// level 26 (meat dropped every two moves); the tower (level 10); then the rules they rest on, in-process on the same levels.
 public class ObstacleTests
 {
 	static string Level(int n) => "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":" + n + "},\"s\":{}}";
 
 	[Fact]
-	public void J8_RopeMudAndTrapBreakAndCountAndMeatDropsFromAbove()
+	public void RopeMudAndTrapBreakAndCountAndMeatDropsFromAbove()
 	{
 		var o = HostRun.Run("wait 10\nscreen\ndrag -1.85 1.25 -1.75 0.25 -1.19 0.41 -1.22 -0.03\nwait 2\nscreen\n" +
 			"drag -1.55 -3.11 -0.68 -3.06 0.03 -2.40 0.65 -2.07 0.55 -1.39\nwait 2\nscreen\ndrag 0.48 -3.23 1.04 -3.29 1.53 -3.50\nwait 30\nscreen\n",
@@ -50,10 +50,10 @@ public class ObstacleTests
 		Assert.DoesNotContain("Exception", o);
 	}
 
-	// J31, tower level 10 (lesson done): the opening scroll from the last area to the first; five waters break area 1's
+	// Tower level 10 (lesson done): the opening scroll from the last area to the first; five waters break area 1's
 	// two boxes, its divider goes and the board scrolls to area 2 (its boxes come up ten units); three links there win.
 	[Fact]
-	public void J31_ClearingTheFirstAreasBlockersScrollsTheTowerToArea2()
+	public void ClearingTheFirstAreasBlockersScrollsTheTowerToArea2()
 	{
 		var o = HostRun.Run("wait 14\ndrag -1 -1.2 -1 -2.2 0 -2.2 1 -2.2 1 -1.2\nwait 4\nscreen\ndrag 0 -0.2 0 -1.2 0 -2.2\nwait 1\n" +
 			"drag -2 -0.2 -1 -0.2 -1 0.8\nwait 1\ndrag 1 -0.2 2 -0.2 2 0.8\nwait 1\n",

@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// J23 quests on the world map, from the real start as a player at level 11 (levels 1-10 done, so the quest
+// Quests on the world map, from the real start as a player at level 11 (levels 1-10 done, so the quest
 // button shows), with the quest definitions of StreamingAssets/GCData/QuestsData.
 public class QuestTests
 {
@@ -30,7 +30,7 @@ public class QuestTests
 	static JObject Prefs(string data, string key) => JObject.Parse((string)JObject.Parse(File.ReadAllText(Path.Combine(data, "PlayerPrefs.json")))["s"][key]);
 
 	[Fact]
-	public void J23_QuestsAdvanceByPlayAreClaimedAndSkippedAndSurviveARestart()
+	public void QuestsAdvanceByPlayAreClaimedAndSkippedAndSurviveARestart()
 	{
 		var data = HostRun.NewData();
 		try

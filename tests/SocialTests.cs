@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
-// J4 chapter gates and J24 social, from the real start on the map; the rules they rest on. Never logged in:
+// Chapter gates and social, from the real start on the map; the rules they rest on. Never logged in:
 // the social paths end at the connectivity check (offline) or the failed login (online).
 public class SocialTests
 {
@@ -36,7 +36,7 @@ public class SocialTests
 	static int Flames(string screen) => screen.Split('\n').Count(l => l.StartsWith("  sprite Flame"));
 
 	[Fact]
-	public void J4_TheGateAsksForTorchesAndEarnedGoldBuysTheMissingOnes()
+	public void TheGateAsksForTorchesAndEarnedGoldBuysTheMissingOnes()
 	{
 		string torches = null;
 		var o = HostRun.Run(ToMap + "screen\nclick BuyTorchesButton\nscreen\nclick BuyAllTorchPanel/BuyButton\nwait 30\nscreen\n", Player(10001, gold: 10),
@@ -91,7 +91,7 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void J24_OnlineTheLoginIsTriedAndFailsAndThePanelsStayNotLoggedIn()
+	public void OnlineTheLoginIsTriedAndFailsAndThePanelsStayNotLoggedIn()
 	{
 		var o = HostRun.Run("wait 3\nclick ConnectButton\nwait 1\nscreen\nclick PlayButton\nwait 12\nscreen\nclick ConnectFbPanel/ConnectButton\nwait 1\nscreen\n"
 			+ "click ConnectFbPanel/CloseButton\nscreen\nclick LevelBriefingScreenPanel/FacebookButton\nwait 1\nclick LevelBriefingScreenPanel/CloseButton\nclick MailButton\nscreen\n",

@@ -4,7 +4,7 @@ using LandaRen;
 using UnityEngine;
 using Xunit;
 
-// J15 tutorials from the real start: level 1's tutorial, its skip, a map tutorial, the lessons beyond level 1 (a bomb
+// Tutorials from the real start: level 1's tutorial, its skip, a map tutorial, the lessons beyond level 1 (a bomb
 // lesson, a booster lesson, the dragon shop on the map); the step rules in-process.
 public class TutorialTests
 {
@@ -17,7 +17,7 @@ public class TutorialTests
 	static void Level(string data, int n) => HostRun.PlayerPrefs(data, "{\"i\":{\"useTestLevel\":1,\"LevelEditorTestLevel\":" + n + "},\"s\":{}}");
 
 	[Fact]
-	public void J15_NewPlayerIsGuidedThroughLevel1ThenPlaysOnAndMeetsTheLevel2Preview()
+	public void NewPlayerIsGuidedThroughLevel1ThenPlaysOnAndMeetsTheLevel2Preview()
 	{
 		var data = HostRun.NewData();
 		try
@@ -99,7 +99,7 @@ public class TutorialTests
 	// Level 2's bomb lesson: the hand on the six focused fires; linking them leaves an area bomb the hand moves onto;
 	// tapping it ends the lesson, which is saved, and the level goes on.
 	[Fact]
-	public void J15_Level2TeachesTheAreaBombAndIsSaved()
+	public void Level2TeachesTheAreaBombAndIsSaved()
 	{
 		var data = HostRun.NewData();
 		try
@@ -125,7 +125,7 @@ public class TutorialTests
 	// Level 5's goals lesson: the hand on the three focused fires; linking them stops the display's effects and puts
 	// a hand over the goals with the score to reach; its clip's end ends the lesson, which is saved.
 	[Fact]
-	public void J15_Level5PointsAtTheScoreGoalAndIsSaved()
+	public void Level5PointsAtTheScoreGoalAndIsSaved()
 	{
 		var data = HostRun.NewData();
 		try
@@ -150,7 +150,7 @@ public class TutorialTests
 	// the hand then on the button; clicking it points at the focused box, the axe chops it, the next group of cubes
 	// lights up; linking them sends the hand back to the button; chopping the second box ends it.
 	[Fact]
-	public void J15_Level13TeachesTheAxeThroughItsButton()
+	public void Level13TeachesTheAxeThroughItsButton()
 	{
 		var data = HostRun.NewData();
 		try
@@ -176,7 +176,7 @@ public class TutorialTests
 
 	// Level 6's shake lesson on its preset board: once charged, the shake button shakes the board's cubes.
 	[Fact]
-	public void J15_Level6sShakeShakesThePresetCubes()
+	public void Level6sShakeShakesThePresetCubes()
 	{
 		var data = HostRun.NewData();
 		try
@@ -192,7 +192,7 @@ public class TutorialTests
 
 	// Level 41's lesson moves the meat (kinematic) down onto the detector, which collects it: the goal goes to 1.
 	[Fact]
-	public void J15_Level41sMeatIsCollectedOnTheDetector()
+	public void Level41sMeatIsCollectedOnTheDetector()
 	{
 		var data = HostRun.NewData();
 		try
@@ -208,7 +208,7 @@ public class TutorialTests
 	// The map's dragon-shop lesson at 16: the mascot speaks, the hand is on the shop (TopCenterAnchor/ShopContainer);
 	// opening the shop ends it and saves it.
 	[Fact]
-	public void J15_TheMapPointsAtTheDragonShopOnLevel16()
+	public void TheMapPointsAtTheDragonShopOnLevel16()
 	{
 		var data = HostRun.NewData();
 		try

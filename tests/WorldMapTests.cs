@@ -5,7 +5,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using Xunit;
 
-// J2 (the map stage), J3 world map, J5 HUD, dialogs and the popup chain; each from the real start, as a player
+// The map stage, world map, HUD, dialogs and the popup chain; each from the real start, as a player
 // whose saved progress (the SDK's progress store and PlayerPrefs) says levels 1..last-1 are done.
 public class WorldMapTests
 {
@@ -18,7 +18,7 @@ public class WorldMapTests
 	};
 
 	[Fact]
-	public void J2_MapIsBuiltInStagesBehindTheOverlay()
+	public void MapIsBuiltInStagesBehindTheOverlay()
 	{
 		var o = HostRun.Run("wait 3\nclick PlayButton\nwait 1\nscreen\nwait 6\nscreen\n", Player(4));
 		var during = HostRun.After(o, "screen", 0);
@@ -33,7 +33,7 @@ public class WorldMapTests
 	}
 
 	[Fact]
-	public void J3_UnlockedNodesOpenTheBriefingAndPlayLoadsTheLevel()
+	public void UnlockedNodesOpenTheBriefingAndPlayLoadsTheLevel()
 	{
 		var o = HostRun.Run(ToMap + "click LevelBriefingScreenPanel/CloseButton\nscreen\nclick 1_5\nclick 1_3\nscreen\nclick LevelBriefingScreenPanel/PlayButton\nwait 4\nscreen\n", Player(4));
 		var map = HostRun.After(o, "screen", 0);
@@ -48,7 +48,7 @@ public class WorldMapTests
 	}
 
 	[Fact]
-	public void J5_HudShowsGoldAndHeartsOpensPanelsAndDialogsClose()
+	public void HudShowsGoldAndHeartsOpensPanelsAndDialogsClose()
 	{
 		var o = HostRun.Run(ToMap + "screen\nclick AddGoldButton\nscreen\nclick ConnectionLostPanel/CloseButton\nclick MailButton\nscreen\n"
 			+ "click ConnectFbPanel/CloseButton\nclick AreaBombBooster\nscreen\nclick neutralButton\nscreen\n", Player(4));

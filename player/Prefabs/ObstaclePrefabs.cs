@@ -1,4 +1,4 @@
-// The rest of J8's board pieces: mud (covers a blocker and takes its collider), a rope (holds a blocker by a
+// The rest of the obstacles' board pieces: mud (covers a blocker and takes its collider), a rope (holds a blocker by a
 // hinge to its end body), a trap (cages the cubes around it in ice when it breaks), the meat collectible
 // a collect-objects level drops, and the collectible detector at the bottom of the board. Blank art.
 using UnityEngine;

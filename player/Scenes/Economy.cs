@@ -1,7 +1,7 @@
-// The economy's panels (J18-J21) on the world map and in GameScene: the dragon shop with its info and bought
+// The economy's panels on the world map and in GameScene: the dragon shop with its info and bought
 // panels, the gold store, the heart store and out-of-hearts panels with their hearts, the timed bundles and
 // their list, the reward panels; in GameScene the gold store, the first-time buyer's offer, out of hearts and
-// the gacha manager with its egg (J22). Panels that the map or level builders left plain are filled here: their
+// the gacha manager with its egg. Panels that the map or level builders left plain are filled here: their
 // wired children are replaced.
 using UnityEngine;
 using static Build;

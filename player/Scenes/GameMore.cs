@@ -1,4 +1,4 @@
-// GameScene, more of the level (J9, J12-J14): the HUD's pause and shake buttons, the hint timer, the shuffle grid,
+// GameScene, more of the level: the HUD's pause and shake buttons, the hint timer, the shuffle grid,
 // the pause and leave-level panels; the booster panel of the map's and the level's briefing; the boss prefab the
 // boss level names.
 using UnityEngine;
@@ -40,7 +40,7 @@ static class GameMore
 		Button(leave.transform, leave, "OnContinueButtonClick", "ContinueButton");
 	}
 
-	// The pre-level boosters (J13) on the map and on GameScene's briefing (Retry): the briefing keeps its booster
+	// The pre-level boosters on the map and on GameScene's briefing (Retry): the briefing keeps its booster
 	// buttons in MainView/BoostersContainer (where the booster panel looks for them) and BoosterInfoPanel activates one.
 	[ScenePart("LevelWorldMap")]
 	[ScenePart("GameScene")]

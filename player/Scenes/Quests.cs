@@ -1,4 +1,4 @@
-// The quests of the world map (J23): DailyQuestPanel (filled in on the plain panel LevelWorldMap.cs makes)
+// The quests of the world map: DailyQuestPanel (filled in on the plain panel LevelWorldMap.cs makes)
 // with its three slots, main quest first (MainQuest, SideQuest1, SideQuest2: title, description, progress
 // label and bar, objective and reward icons, DetailsBtn, RedeemBtn, SkipBtn on side quests), the quest's
 // story popup DailyQuestPopupPanel and the skip popup DailyQuestSkipPanel; the HUD quest button's complete mark.

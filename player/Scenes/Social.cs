@@ -1,6 +1,6 @@
-// The chapter gate's panels on the world map (J4): the torch gate (NewChapterGatePanel: torches against the
+// The chapter gate's panels on the world map: the torch gate (NewChapterGatePanel: torches against the
 // limit, gold price, ask friends, quests, video), its opened view (NewChapterGateCompletedPanel) and the
-// gold purchase of the missing torches (BuyAllTorchPanel). The social panels (J24), filled in on the plain
+// gold purchase of the missing torches (BuyAllTorchPanel). The social panels, filled in on the plain
 // ones LevelWorldMap.cs makes: the Facebook pitch (ConnectFbPanel), logout and mail (which the game opens
 // only for a logged-in player); the boss-defeated share (ShareBossCompletePanel); the
 // not-logged-in friends pane (OfflineFriendPanel) of the briefing and of the results.
