@@ -25,11 +25,11 @@ public class BanditBossMover : BossMover
 		Vector3 newPos = this.transform.position;
 		newPos.z = -10;
 		GameObject parent = GamePlayManager.Instance.GetBlockerHandler().gameObject;
-		GameObject toyot = gameObject.transform.parent.gameObject;
+		GameObject oldParent = gameObject.transform.parent.gameObject;
 		gameObject.transform.parent = parent.transform;
 		gameObject.transform.position = newPos;
 		
-		toyot.gameObject.SetActive(false);
+		oldParent.gameObject.SetActive(false);
 		gameObject.name = "MOVER";
 		
 		float yAxis = dropPosition.y;

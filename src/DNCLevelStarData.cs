@@ -56,13 +56,12 @@ public class DNCLevelStarDataMerger : DataMergerAbstract<DNCLevelStarData> {
 			}
 		}
 		
-		// Holds level stars despite its name.
-		List<LevelStarInventoryData> finalInGameBoosterList = new List<LevelStarInventoryData> ();
-		foreach (KeyValuePair<int, int> ig in levelStarData) {
-			finalInGameBoosterList.Add (new LevelStarInventoryData (ig.Key, ig.Value));
+		List<LevelStarInventoryData> finalLevelStarList = new List<LevelStarInventoryData> ();
+		foreach (KeyValuePair<int, int> levelStar in levelStarData) {
+			finalLevelStarList.Add (new LevelStarInventoryData (levelStar.Key, levelStar.Value));
 		}
 		
-		remoteValue.levelStarList = finalInGameBoosterList;
+		remoteValue.levelStarList = finalLevelStarList;
 		
 		// For example, local total 12 and remote 10 give 12 even if the merged per-level stars add
 		// up to more.

@@ -720,9 +720,9 @@ public class GravityBlockerHandler : MonoBehaviour
 		if (blocker.Type == BlockerType.ROTTEN_MEAT)
 		{
 			RottenMeatSettings settings = blocker.gameObject.GetComponent<RottenMeatSettings>();
-			RottenMeatData mettData = settings.Clone();
-			mettData.position = blocker.transform.position;
-			destroyedMeat.Add(mettData);
+			RottenMeatData meatData = settings.Clone();
+			meatData.position = blocker.transform.position;
+			destroyedMeat.Add(meatData);
 		}
 	}
 

@@ -560,7 +560,7 @@ public class GravityBombHandler : MonoBehaviour
 			TileType bombTileType = randomTile.GravityTileType;
 			
 			int randomValue = Random.Range(1, 5);
-			BombType bombTypeIDK = BombType.AREA_BOMB;
+			BombType bombType = BombType.AREA_BOMB;
 			bool isHorizontalBomb = false;
 			
 			if( randomValue > 1 )
@@ -568,7 +568,7 @@ public class GravityBombHandler : MonoBehaviour
                 if (randomValue == 4)
                 {
                     if (CheckForCompensation(colorBombMinLevel))
-                        bombTypeIDK = BombType.COLOR_BOMB;
+                        bombType = BombType.COLOR_BOMB;
                     else
                     {
                         int randomV = Random.Range(1, 4);
@@ -576,7 +576,7 @@ public class GravityBombHandler : MonoBehaviour
                         {
                             if (CheckForCompensation(lineBombMinLevel))
                             {
-                                bombTypeIDK = BombType.LINE_BOMB;
+                                bombType = BombType.LINE_BOMB;
                                 isHorizontalBomb = (randomValue == 2);
                             }
                         }
@@ -584,7 +584,7 @@ public class GravityBombHandler : MonoBehaviour
                 }
                 else if (CheckForCompensation(lineBombMinLevel))
                 {
-                    bombTypeIDK = BombType.LINE_BOMB;
+                    bombType = BombType.LINE_BOMB;
                     isHorizontalBomb = (randomValue == 2);
                 }
 			}
@@ -592,8 +592,8 @@ public class GravityBombHandler : MonoBehaviour
 			randomTile.gameObject.SetActive(false);
 
 			GameObject ref_bomb = referenceBomb;
-			if((int)bombTypeIDK < referenceBombs.Length){
-				ref_bomb = referenceBombs[(int)bombTypeIDK];
+			if((int)bombType < referenceBombs.Length){
+				ref_bomb = referenceBombs[(int)bombType];
 			}
 
 			GameObject goBomb = Instantiate(ref_bomb) as GameObject;
@@ -609,7 +609,7 @@ public class GravityBombHandler : MonoBehaviour
 			TileData tileData = TileDataHandler.Instance.GetData(bombTileType);
 			GravityUtils.CopySpriteRenderer(gBomb.TileSpriteRenderer, tileData.TileSpriteRenderer);
 			gBomb.HorizontalBomb = isHorizontalBomb;
-			gBomb.SetTileData(tileData, bombTypeIDK);
+			gBomb.SetTileData(tileData, bombType);
 			
 			activeBombs.Add(gBomb);
 			

@@ -2157,13 +2157,13 @@ public static class GravityTileUtils
 
 		{
 
-			Vector3 ypos = GravityInGame.GamePlayVariables.lastDividerPosition;
+			Vector3 dividerPosition = GravityInGame.GamePlayVariables.lastDividerPosition;
 
 			if(Physics2D.gravity.y < 0)
 
 			{
 
-				float xposy = ypos.y;
+				float dividerY = dividerPosition.y;
 
 				int count = freeTiles.Count;
 
@@ -2171,7 +2171,7 @@ public static class GravityTileUtils
 
 				{
 
-					if(freeTiles[i].transform.position.y < xposy)
+					if(freeTiles[i].transform.position.y < dividerY)
 
 					{
 
@@ -2187,7 +2187,7 @@ public static class GravityTileUtils
 
 			{
 
-				float xposy = ypos.y;
+				float dividerY = dividerPosition.y;
 
 				int count = freeTiles.Count;
 
@@ -2195,7 +2195,7 @@ public static class GravityTileUtils
 
 				{
 
-					if(freeTiles[i].transform.position.y > xposy)
+					if(freeTiles[i].transform.position.y > dividerY)
 
 					{
 

@@ -202,17 +202,16 @@ public class UnlockChapterScreen : View {
 	/// </summary>
 	private void UpdateTorchCounters() {
 		int limit = GetTorchLimitByGateLevel (chapterGateLevel);
-		int earned = LevelProgressionManager.Instance.GetNumKeysLeft (chapterGateLevel);
+		int keysLeft = LevelProgressionManager.Instance.GetNumKeysLeft (chapterGateLevel);
 
-		// Despite the names, this counts torches collected. Example: limit 40 with 10 still needed
-		// shows 30/40 and 0.75 on the bar.
-		int left = limit - earned;
-		torchCountLabel.FormatText ("TORCH_COUNTER_STRING", left, limit);
+		// Example: limit 40 with 10 still needed shows 30/40 and 0.75 on the bar.
+		int collected = limit - keysLeft;
+		torchCountLabel.FormatText ("TORCH_COUNTER_STRING", collected, limit);
 		torchObjectiveCountLabel.text = limit.ToString ();
 
-		torchProgressBar.value = (float)left / (float)limit;
+		torchProgressBar.value = (float)collected / (float)limit;
 		// The foreground sprite is hidden at zero, so an empty bar draws no sliver.
-		bool isFull = left > 0 ? true: false;
+		bool isFull = collected > 0 ? true: false;
 		torchProgressBar.transform.FindChild("Foreground").gameObject.SetActive(isFull);
 	}
 
