@@ -90,9 +90,8 @@ public class LevelProgressionUpdater
 			// a) earned more stars outside the game
 			// b) store data manipulation (which we assume wont happen, but we take note off)
 			// Then we will refresh our pointers towards the current users level
-			int tempCurrentLevel = endLevel;
 			WorldMapPositionHolder.Instance.SetCharacterPointers (endLevel, endLevel);
-			WorldMapPositionHolder.Instance.SetMapLevelPointers (tempCurrentLevel, tempCurrentLevel);
+			WorldMapPositionHolder.Instance.SetMapLevelPointers (endLevel, endLevel);
 		} else {
 			WorldMapPositionHolder.Instance.SetCharacterPointers (startLevel, endLevel);
 			WorldMapPositionHolder.Instance.SetMapLevelPointers (startLevel, endLevel);

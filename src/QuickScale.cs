@@ -19,7 +19,6 @@ public class QuickScale : MonoBehaviour
     {
         if (!isScaling)
         {
-            isScaling = false;
             currentTime = 0.0f;
             // Only x is read, so a non-uniform start scale is flattened to x.
             startScale = transform.localScale.x;
