@@ -19,7 +19,7 @@ public class GoldRewardScreen : ConcretePopupDialog
     /// <summary>
     /// Set through SetRewardBounty and passed to the chest animation on hide.
     /// </summary>
-    int GOLD_REWARD = 8;
+    int goldReward = 8;
     bool hasTutorial;
 
     void Start()
@@ -41,7 +41,7 @@ public class GoldRewardScreen : ConcretePopupDialog
         // animation is skipped.
         if (!hasTutorial)
         {
-            ShowGoldChestAnimation(GOLD_REWARD);
+            ShowGoldChestAnimation(goldReward);
         }
     }
 
@@ -55,7 +55,7 @@ public class GoldRewardScreen : ConcretePopupDialog
     {
         goldTitleLabel.text = Localization.Get("GOLD_REWARD");
         goldPrizeLabel.text = Localization.Get("FREE_GOLD_BODY");
-        this.GOLD_REWARD = numGold;
+        this.goldReward = numGold;
     }
 
     public override void OnNeutralButtonClicked()

@@ -9,7 +9,7 @@ namespace GravityPlayerSimulation
     /// </summary>
     public class SimulationAbilityDumb : SimulationAbility
     {
-        public SimulationAbilityType GetType()
+        public SimulationAbilityType GetAbilityType()
         {
             return SimulationAbilityType.DUMB;
         }

@@ -12,7 +12,7 @@ namespace GravityPlayerSimulation
         private SimulateObjective objectiveScorer;
         private bool initializeDone;
 
-        public SimulationAbilityType GetType()
+        public SimulationAbilityType GetAbilityType()
         {
             return SimulationAbilityType.GOAL_ORIENTED;
         }
