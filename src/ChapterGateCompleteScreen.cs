@@ -53,11 +53,13 @@ public class ChapterGateCompleteScreen : View {
 			return;
 		}
 		isPressed = true;
-		//deduct torches in current chapter
 		int torchCount = ChapterGateScreen.GetTorchLimitByGateLevel(chapterGateLevel);
-		ChapterGateScreen.DeductCurrentTorchCount(torchCount);
 		if (LevelProgressionManager.Instance.ReportLevelCompleted()) {
+			//deduct torches in current chapter
+			ChapterGateScreen.DeductCurrentTorchCount(torchCount);
 			LoadingManager.LoadScene("LevelWorldMap");
+		} else {
+			isPressed = false;
 		}
 	}
 

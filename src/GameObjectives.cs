@@ -509,12 +509,10 @@ public class GameObjectives : MonoBehaviour
             else
             {
                 var x = (Dictionary<BlockerType, ObstacleCounter>)formattedBundle["OBJECTIVE_COUNTING_BLOCKER_KEY"];
-                // Only the last counter enumerated is kept, so this reports one blocker type
-                // rather than a total.
                 foreach (BlockerType type in x.Keys)
                 {
                     ObstacleCounter temp = x[type];
-                    result = temp.current;
+                    result += temp.current;
                 }
                 return result;
             }
@@ -534,7 +532,7 @@ public class GameObjectives : MonoBehaviour
                 foreach (CollectibleType type in x.Keys)
                 {
                     CollectibleCounter temp = x[type];
-                    result = temp.current;
+                    result += temp.current;
                 }
                 return result;
             }

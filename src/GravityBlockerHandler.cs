@@ -667,6 +667,7 @@ public class GravityBlockerHandler : MonoBehaviour
 		impurityDestroy = false;
 
 		webCollect = false;
+		gooCollect = false;
 		stoneCollect = false;
 		barrelCollect = false;
 		woodCollect = false;

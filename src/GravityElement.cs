@@ -412,12 +412,13 @@ public class GravityElement : PausableObject {
     	if (Destroyed)
     		return;
 
-		// Velocity and position are read before zeroing so UnPause can put them back.
-		Body.Sleep();
+		// Velocity and position are read before zeroing so UnPause can put them back; a sleeping
+		// body has none.
 		this.prePauseKinematic = body.isKinematic;
 		this.prePauseVelocity = body.velocity;
 		this.prePauseAngularVelocity = body.angularVelocity;
 		this.prePausePosition = body.position;
+		Body.Sleep();
 		Body.isKinematic = true;
 		Body.velocity = Vector2.zero;
         Body.angularVelocity = 0;

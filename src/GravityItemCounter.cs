@@ -194,12 +194,11 @@ public class GravityItemCounter : MonoBehaviour
 
         if (countDown)
         {
-            // Unlike UpdateCurrentValue, a count-down here finishes at limit, and current is
-            // clamped up to limit.
-            limitReached = (current <= limit);
-            if (current < limit)
+            // As in UpdateCurrentValue, a count-down finishes at zero.
+            limitReached = (current <= 0);
+            if (current < 0)
             {
-                current = limit;
+                current = 0;
             }
         }
         else

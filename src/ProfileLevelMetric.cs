@@ -206,14 +206,12 @@ public class ProfileLevelMetric {
 		}
 	}
 
-	/// <summary>
-	/// TotalSecondsPlayed is not applied here, so loaded playtime restarts from 0.
-	/// </summary>
 	public void SaveLoadedData(int latestScoreEarned, int highestScoreEarned, float totalSecondsPlayed, int timesPlayed, int timesCompleted, int timesFailed, bool isFirstPlay, int numStarsEarned ){
 
 		// Save data here.
 		PutMetric("LatestScoreEarned", latestScoreEarned);
 		PutMetric("HighestScoreEarned", highestScoreEarned);
+		PutMetric("TotalSecondsPlayed", totalSecondsPlayed);
 		PutMetric("TimesPlayed", timesPlayed);
 		PutMetric("TimesCompleted", timesCompleted);
 		PutMetric("TimesFailed", timesFailed);

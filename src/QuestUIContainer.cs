@@ -83,6 +83,14 @@ public class QuestUIContainer : MonoBehaviour
 		/// Quest description
 		descLabel.FormatText(baseQuest.GetQuestDescription(), baseQuest.GetCounter().GetCountLimit());
 
+		if(baseQuest.GetCounter().GetCountingType() == QuestCounter.CountingType.GATHERED_STARS)
+		{
+			// Star quests take their progress from the saved total stars rather than from their
+			// counter.
+			int starCountFromPrefs = LevelProgressionManager.Instance.GetTotalStarsEarned();
+			baseQuest.GetCounter().SetProgress(starCountFromPrefs);
+		}
+
 		/// If quest is achieved, activate redeem button
 		if(baseQuest.IsQuestAchieved())
 		{
@@ -93,14 +101,6 @@ public class QuestUIContainer : MonoBehaviour
 		{
 			this.questDetailButton.gameObject.SetActive(true);
 			this.redeemButton.gameObject.SetActive(false);
-		}
-		
-		if(baseQuest.GetCounter().GetCountingType() == QuestCounter.CountingType.GATHERED_STARS)
-		{
-			// Star quests take their progress from the saved total stars rather than from their
-			// counter.
-			int starCountFromPrefs = LevelProgressionManager.Instance.GetTotalStarsEarned();
-			baseQuest.GetCounter().SetProgress(starCountFromPrefs);
 		}
 
 		/// Update reward display

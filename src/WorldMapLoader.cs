@@ -94,11 +94,11 @@ public class WorldMapLoader : MonoBehaviour
 				ChapterHandler.Instance.LoadInitialChapter();
 				TimeSpan span = System.DateTime.Now - firstTime;
 				Debug.Log ("<color=blue>LEVEL NODES initialize & CHAPTER HANDLER inital load: " +  span.TotalMilliseconds + " msecs</color>");
-			}
 
-			LoadingBarScreen.IncrementProgress ();
-			EndTimeLog("ending INITIAL_SETUP, time: ");
-			StartTimeLog();
+				LoadingBarScreen.IncrementProgress ();
+				EndTimeLog("ending INITIAL_SETUP, time: ");
+				StartTimeLog();
+			}
 		} 
 		else if (loadingState == LoadingState.LOADING_CHAPTERS)
 		{

@@ -48,10 +48,10 @@ namespace GravityAnimatedEffects
 		}
 
 		/// <summary>
-		/// Hides rather than overrides AnimatedSprite.Play, so Start, OnEnable and calls through an
-		/// AnimatedSprite reference never reach this and the children are not started by them.
+		/// Plays this and its child animations; Start, OnEnable and calls through an AnimatedSprite
+		/// reference reach it too.
 		/// </summary>
-		new public virtual void Play () 
+		public override void Play () 
 		{
 			base.Play();
 

@@ -163,11 +163,12 @@ namespace IxviMex
             }
 
             int levelUp = savedData.Level + 1;
+            if (levelUp > gData.maxLevel)
+                return;
             // GetCost falls back to the level-1 cost for levels that have no entry.
             int cost = gData.GetCost(levelUp);
             int currentGold = 1000;
-            // Gold equal to the cost is not enough. No gold is deducted, and there is no cap at
-            // maxLevel here.
+            // Gold equal to the cost is not enough. No gold is deducted.
             if (currentGold <= cost)
             {
                 Debug.Log("Not enough gold to buy : " + gachaName + " " + levelUp);
